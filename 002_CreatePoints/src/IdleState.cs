@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class IdleState : BaseState
+{
+    public IdleState()
+    {
+    }
+
+    public override void EnterState()
+    {
+    }
+
+    public override void UpdateState()
+    {
+        if (this.ai == null || this.ship == null)
+        {
+            return;
+        }
+        // The first matching ring wins: blue, then green, then chase for anything farther away.
+        if (this.ai.CheckValidEnemy())
+        {
+            Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
+            if (vector.magnitude < this.ship.blueRange)
+            {
+                this.ai.SwitchState(AIState.InnerBlueRange);
+            }
+            else if (vector.magnitude < this.ship.greenRange)
+            {
+                this.ai.SwitchState(AIState.InnerGreenRange);
+            }
+            else
+            {
+                this.ai.SwitchState(AIState.ChaseState);
+            }
+        }
+    }
+
+    public override void ExitState()
+    {
+    }
+}

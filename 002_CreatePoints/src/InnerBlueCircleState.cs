@@ -1,0 +1,79 @@
+using UnityEngine;
+
+public class InnerBlueCircleState : BaseState
+{
+    public InnerBlueCircleState()
+    {
+    }
+
+    public override void EnterState()
+    {
+    }
+
+    public override void UpdateState()
+    {
+        if (this.ai.target == null || this.ai.target.isDead)
+        {
+            this.ai.SwitchState(AIState.CheckState);
+            return;
+        }
+        // The same rings as the green circle state, checked outermost first so a target beyond
+        // green range never lands in the blue-to-green band.
+        Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
+        if (vector.magnitude > this.ship.greenRange)
+        {
+            this.ai.SwitchState(AIState.State_IsInGreenRange);
+            return;
+        }
+        if (vector.magnitude > this.ship.blueRange)
+        {
+            this.ai.SwitchState(31);
+            return;
+        }
+        // The speed goal here is maxSpeed times blueRange, a distance, not a rate; with maxSpeed
+        // 10 and blueRange 4 the goal is 40.
+        if (this.ship.MoveSpeed > (float)this.ship.maxSpeed * this.ship.blueRange)
+        {
+            this.ship.MoveSpeed -= Time.deltaTime * this.ship.acceleration;
+        }
+        else if (this.ship.MoveSpeed < (float)this.ship.maxSpeed * this.ship.blueRange)
+        {
+            this.ship.MoveSpeed += Time.deltaTime * this.ship.acceleration;
+        }
+        Vector2 rhs = new Vector2(vector.x, vector.z);
+        Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+        if (this.ai.CheckValidSpell() && this.ai.IsSpellRange())
+        {
+            this.ai.SpellCast();
+        }
+        if (Vector2.Dot(rhs, vector2) > 0f)
+        {
+            float num = Vector3.Angle(vector, this.ship.transform.right);
+            if (num > this.ship.rotateSpeed * Time.deltaTime)
+            {
+                this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime);
+            }
+            else
+            {
+                this.ship.transform.Rotate(Vector3.up * num);
+            }
+        }
+        else
+        {
+            float num2 = Vector3.Angle(vector, -this.ship.transform.right);
+            if (num2 > this.ship.rotateSpeed * Time.deltaTime)
+            {
+                this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime * -1f);
+            }
+            else
+            {
+                this.ship.transform.Rotate(Vector3.up * num2);
+            }
+        }
+        this.ship.RunTo(this.ship.transform.position + this.ship.transform.forward, 0.8f, false);
+    }
+
+    public override void ExitState()
+    {
+    }
+}

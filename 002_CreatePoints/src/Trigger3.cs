@@ -1,0 +1,50 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Collider))]
+public class Trigger3 : SceneTriggerBase
+{
+    public bool isWarriorTrigger = true;
+
+    public override void Start()
+    {
+        if (this.isPassNoTrigger && base.IsStagePassed())
+        {
+            return;
+        }
+        base.Start();
+        // The collider is enabled only here, so a passed stage with isPassNoTrigger leaves it
+        // untouched.
+        base.collider.enabled = true;
+    }
+
+    public override void OnEnter(GameObject other)
+    {
+        // A warrior trigger reacts only to the active player warrior, while a creature trigger
+        // reacts to any Creature.
+        if (this.isWarriorTrigger)
+        {
+            Warrior component = other.GetComponent<Warrior>();
+            if (component == null)
+            {
+                return;
+            }
+            if (FightMgr.Instance.activeWarrior != component)
+            {
+                return;
+            }
+        }
+        else
+        {
+            Creature component2 = other.GetComponent<Creature>();
+            if (component2 == null)
+            {
+                return;
+            }
+        }
+        if (base.collider)
+        {
+            base.collider.enabled = false;
+        }
+        base.StartTrigger();
+    }
+}

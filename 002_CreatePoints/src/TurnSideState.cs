@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class TurnSideState : BaseState
+{
+    public TurnSideState()
+    {
+    }
+
+    public override void EnterState()
+    {
+    }
+
+    public override void UpdateState()
+    {
+        if (this.ai.target == null)
+        {
+            this.ai.SwitchState(AIState.CheckState);
+            return;
+        }
+        Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
+        Vector2 lhs = new Vector2(vector.x, vector.z);
+        Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+        float num = Vector2.Angle(lhs, vector2);
+        // This is the same broadside window as SpellState. Once reached, the ship stops rotating
+        // and returns to the state that sent it here.
+        bool flag = (num >= 90f - this.ai.angleDeviation && num < 90f + this.ai.angleDeviation) || (num >= -90f - this.ai.angleDeviation && num < -90f + this.ai.angleDeviation);
+        if (flag)
+        {
+            this.ship.StopRotate();
+            this.ai.SwitchLastState();
+            return;
+        }
+        // Each frame the ship snaps 90 degrees to the side the target is on, until the target sits
+        // abeam.
+        if (Vector2.Dot(lhs, vector2) > 0f)
+        {
+            this.ship.SetRotationImmediate(Quaternion.LookRotation(this.ship.transform.right));
+        }
+        else
+        {
+            this.ship.SetRotationImmediate(Quaternion.LookRotation(-this.ship.transform.right));
+        }
+    }
+
+    public override void ExitState()
+    {
+    }
+}
