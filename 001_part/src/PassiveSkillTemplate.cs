@@ -267,12 +267,12 @@ public class PassiveSkillTemplateData : TemplateDict<int, PassiveSkillTemplate>
     }
 
     /// <summary>
-    /// Looks up the skill list by the entry argument. The card parameter is not read.
+    /// Looks up the card's skill list, then the rows of skill entry.
     /// </summary>
     public static PassiveSkillTemplate GetPassiveSkill(int card, int entry, int level, bool isWaken)
     {
         Dictionary<int, List<PassiveSkillTemplate>> subSkillTemplate = null;
-        int skillId = GetSkillWakenId(entry, isWaken);
+        int skillId = GetSkillWakenId(card, isWaken);
         matchSkillTemplate.TryGetValue(skillId, out subSkillTemplate);
         if (subSkillTemplate == null || subSkillTemplate.Count <= 0)
         {

@@ -3,6 +3,11 @@ using UnityEngine;
 [System.Serializable]
 public partial class SM_rotateThis : MonoBehaviour
 {
+    public float rotationSpeedX;
+    public float rotationSpeedY;
+    public float rotationSpeedZ;
+    private Vector3 rotationVector;
+
     public SM_rotateThis()
     {
         rotationSpeedX = 90;
