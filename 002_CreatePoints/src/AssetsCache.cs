@@ -129,14 +129,13 @@ public class AssetsCache : MonoBehaviour
     }
 
     /// <summary>
-    /// The write is delayed by one frame before it runs. The name is lowercased here even though
-    /// callers already pass it lowercased.
+    /// The write is delayed by one frame before it runs.
     /// </summary>
     IEnumerator SaveFile(FileData data)
     { 
         yield return null;//等一帧加载线程就走了
 
-        __writeFile(data.filename.ToLower(), data.bytes);
+        __writeFile(data.filename, data.bytes);
 
         WorkState = kWorkState.kWS_STOP;
 
@@ -152,7 +151,7 @@ public class AssetsCache : MonoBehaviour
             return;
         }
 
-        string fixedName = GameAssetConfig.GetLocalPath(assetName).ToLower();
+        string fixedName = GameAssetConfig.GetLocalPath(assetName.ToLower());
         foreach (object o in queue)
         {
             FileData item = o as FileData;

@@ -8,6 +8,7 @@ using UnityEngine;
 using ProtoBuf;
 using LitJson;
 using Global = NetConfig;
+using AppNetworkStatus = PlatformUtils.NetworkStatus;
 
 /// <summary>
 /// Bootstraps the game: Awake creates the core objects, Start runs the launch sequence as a

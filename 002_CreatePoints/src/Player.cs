@@ -989,7 +989,7 @@ public class Player : PlayerBase
         {
             if (code != 0)
             {
-                MessageBoxPanel.Show(GameLocalization.GetErrorString(code), string.Empty);
+                MessageBoxPanel.Show(GameLocalization.GetErrorString(code), string.Empty, MessageBoxButtonTypes.OK);
                 OnResult(false, 0);
             }
             else

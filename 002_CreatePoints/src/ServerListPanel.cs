@@ -31,7 +31,7 @@ public class ServerListPanel : MonoBehaviour {
 				if(isOk){
 					UIUpdate();
 				}else{
-					MessageBoxPanel.Show(GameLocalization.GetValue("ui_server_list_init_error"));
+					MessageBoxPanel.Show(GameLocalization.GetValue("ui_server_list_init_error"), string.Empty, MessageBoxButtonTypes.OK);
 					return;
 				}
 			});
@@ -120,7 +120,7 @@ public class ServerListPanel : MonoBehaviour {
 			if(isOk){
 				UIUpdate();
 			}else{
-				MessageBoxPanel.Show(GameLocalization.GetValue("ui_server_list_init_error"));
+				MessageBoxPanel.Show(GameLocalization.GetValue("ui_server_list_init_error"), string.Empty, MessageBoxButtonTypes.OK);
 				return;
 			}
 		});

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: serialized fields, text assets, asset bundles and Resources.
 // A bundle is a JSON text file: {"assets":[{"name":..., "gameObject":{node}} | {"name":..., "text":...}]}.
 // A node is {"name","active","layer","tag","position","rotation","scale","components":[{"type":..., field: value...}],"children":[...]}.
-// A field that holds an engine object takes "#path/in/tree" (a path from the asset's root, "#" for the root)
+// A field that holds an engine object takes "#path/in/tree" (a path from the asset's root, "#" for the root;
+// "#path:TypeName" for one component of that object)
 // or "@assetName" (another asset of the bundle, else of Resources).
 using System;
 using System.Collections;
@@ -185,8 +186,12 @@ namespace UnityEngine
                 Object o;
                 if (path.StartsWith("#"))
                 {
-                    Transform t = path.Length == 1 ? root.transform : root.transform.Find(path.Substring(1));
-                    o = t == null ? null : (Object)t.gameObject;
+                    // "#path:TypeName" names one component of the object, for fields typed MonoBehaviour or Component.
+                    string p = path.Substring(1), typeName = null;
+                    int colon = p.LastIndexOf(':');
+                    if (colon >= 0) { typeName = p.Substring(colon + 1); p = p.Substring(0, colon); }
+                    Transform t = p.Length == 0 ? root.transform : root.transform.Find(p);
+                    o = t == null ? null : typeName != null ? t.gameObject.GetComponent(typeName) : (Object)t.gameObject;
                 }
                 else o = other(path.TrimStart('@'), type);
                 if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);

@@ -163,4 +163,6 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { yield break; }
     }
     public class AnimationClip : Object { public float length { get; set; } = 1f; }
+    /// <summary>An IMGUI skin: a named asset the game keeps and looks up by name.</summary>
+    public class GUISkin : Object { }
 }

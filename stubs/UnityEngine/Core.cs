@@ -197,6 +197,12 @@ namespace UnityEngine
     }
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
+    public static class QualitySettings
+    {
+        public static int currentLevel { get; private set; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => currentLevel = index;
+    }
+
     public static class SystemInfo
     {
         public static int systemMemorySize => 4096;

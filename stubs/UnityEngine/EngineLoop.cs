@@ -130,14 +130,15 @@ namespace UnityEngine
             RunDestroys();
         }
 
-        /// <summary>Steps frames until the time has passed or the condition holds.</summary>
+        /// <summary>Steps frames until the condition holds or maxSeconds of real time have passed; a frame lasts at least a millisecond, so network replies come in.</summary>
         public static bool RunUntil(Func<bool> done, float maxSeconds, float deltaTime = 1f / 30f)
         {
-            float end = Time.time + maxSeconds;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             while (!done())
             {
-                if (Time.time >= end) return false;
+                if (clock.Elapsed.TotalSeconds >= maxSeconds) return false;
                 Step(deltaTime);
+                System.Threading.Thread.Sleep(1);
             }
             return true;
         }
@@ -283,7 +284,7 @@ namespace UnityEngine
             if (pendingLevel == null) return;
             string level = pendingLevel; int index = pendingLevelIndex;
             pendingLevel = null;
-            foreach (GameObject g in objects.Where(o => o.transform.parent == null && !o.keepOnLoad && !o.destroyed).ToArray()) DestroyNow(g);
+            foreach (GameObject g in objects.Where(o => o.transform.parent == null && !o.keepOnLoad && (o.hideFlags & HideFlags.DontSave) == 0 && !o.destroyed).ToArray()) DestroyNow(g);
             Application.SetLoadedLevel(level, index);
             SceneLoading?.Invoke(level);
             foreach (GameObject g in objects.ToArray())

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Xunit;
 using System.IO;
 using UnityEngine;
 
@@ -11,7 +13,7 @@ static class Host
 
     static Host()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        string dir = Path.Combine(Path.GetTempPath(), "Game-Tests-" + Environment.ProcessId);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
     }
 
@@ -24,6 +26,56 @@ static class Host
         UnityEngine.Object.DontDestroyOnLoad(dataSets);
         EngineLoop.Step(1f / 30f);
         dataLoaded = true;
+    }
+
+    static GameServer.Server server;
+    public static readonly List<string> Log = new List<string>();
+
+    /// <summary>The servers' stand-in on a free port of this machine, serving the app's bundles.</summary>
+    public static GameServer.Server Server
+    {
+        get
+        {
+            if (server == null)
+            {
+                server = new GameServer.Server(FreePort(), Path.Combine(Application.streamingAssetsPath, "assetbundles"));
+                server.Start();
+                Application.logMessageReceived += (text, stack, type) => { lock (Log) Log.Add(text); };
+            }
+            return server;
+        }
+    }
+
+    public static int FreePort()
+    {
+        var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    /// <summary>A new run of the player on a fresh persistent folder: the start command's path up to the open login panel.</summary>
+    public static bool FreshLaunch(string serverUrl = null)
+    {
+        EngineLoop.Reset();
+        string fy = Path.Combine(Application.persistentDataPath, "fy");
+        if (Directory.Exists(fy)) Directory.Delete(fy, true);
+        return Launch(serverUrl);
+    }
+
+    public static bool Launch(string serverUrl = null)
+    {
+        EngineLoop.Reset();
+        Launcher.PointAt(serverUrl ?? Server.BaseUrl);
+        Launcher.StartGame();
+        return EngineLoop.RunUntil(Launcher.IsLoginPanelOpen, 30f);
+    }
+
+    /// <summary>The game launched to its login panel, once for the tests that need it.</summary>
+    public static void Launched()
+    {
+        if (!Launcher.IsLoginPanelOpen()) Assert.True(Launch());
     }
 
     public static void Frames(int count, float dt = 0.1f)

@@ -12,7 +12,7 @@ public class TableTests
     {
         Assert.Equal("hero_101", WarriorCardTemplateData.GetTemplate(101).name);
         Assert.Null(WarriorCardTemplateData.GetTemplate(999));
-        Assert.True(TemplateDict<string, LocalizationTemplate>.HasTemplate("InitNet"));
+        Assert.True(TemplateDict<string, LocalizationTemplate>.HasTemplate("error_4"));
         Assert.False(TemplateDict<string, LocalizationTemplate>.HasTemplate("nope"));
         Assert.Equal(new[] { 1003, 1001, 1002, 2001 }, StageTemplateData.GetAll().Select(s => s.entry));
         Assert.Equal(new[] { 1, 2 }, ShipBaseTemplateData.allEntrys);

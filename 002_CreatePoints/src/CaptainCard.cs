@@ -1,0 +1,6 @@
+/// <summary>
+/// The captain a ship card carries.
+/// </summary>
+public class CaptainCard
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The fighting player a ship card is mounted on.
+/// </summary>
+public class FightShipPlayer
+{
+}

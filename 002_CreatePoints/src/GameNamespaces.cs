@@ -1,0 +1,5 @@
+// KFrame is named in `using` lines (LevelTreasureStage, LevelWorldBoss) but holds none of the types
+// the current build uses.
+namespace KFrame
+{
+}

@@ -1,0 +1,82 @@
+using System;
+
+/// <summary>
+/// A player-versus-creatures level: its entry, inviter and rewards, the gold it pays out and the
+/// scenes it loads. The constructor leaves the data alone; OnStart clears it, then loads the first
+/// scene.
+/// </summary>
+public class LevelPvE : LevelBase
+{
+    public int entry;
+    public int inviteId;
+    public int[] rewardEntries;
+
+    public int goldLeft;
+    /// <summary>
+    /// Gold still to be found in the loaded scene.
+    /// </summary>
+    public int sceneGoldLeft;
+    public int collectedGold;
+    public bool missionComplete;
+
+    public LevelPvE(int entry, int inviteId, int[] rewardEntries)
+    {
+        this.entry = entry;
+        this.inviteId = inviteId;
+        this.rewardEntries = rewardEntries;
+    }
+
+    public virtual int SceneCount
+    {
+        get { return 0; }
+    }
+
+    public virtual string stageTarget
+    {
+        get { return string.Empty; }
+    }
+
+    public virtual int CalcStarLv()
+    {
+        return 0;
+    }
+
+    public virtual WarriorCard[] GetFirstTeamCard()
+    {
+        return Player.mainPlayer.GetFirstTeamCard();
+    }
+
+    public virtual WarriorCard[] GetFightTeamCard()
+    {
+        return Player.mainPlayer.GetFightTeamCard();
+    }
+
+    protected virtual float GetLevelMultiplier(WarriorCard card)
+    {
+        return 1f;
+    }
+
+    protected virtual void ClearData()
+    {
+        goldLeft = 0;
+        sceneGoldLeft = 0;
+        collectedGold = 0;
+        missionComplete = false;
+    }
+
+    /// <summary>
+    /// Loads scene index of the level; false when there is no such scene.
+    /// </summary>
+    protected virtual bool LoadLevel(int index, Action onLoaded = null)
+    {
+        return false;
+    }
+
+    protected override void OnStart()
+    {
+        ClearData();
+        // All the gold left is in the first scene.
+        sceneGoldLeft = goldLeft;
+        LoadLevel(0);
+    }
+}

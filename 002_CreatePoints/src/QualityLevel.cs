@@ -1,0 +1,10 @@
+/// <summary>
+/// Graphics quality, lowest first; the value is the engine's quality level.
+/// </summary>
+public enum QualityLevel
+{
+    Poor,
+    Low,
+    Normal,
+    High,
+}

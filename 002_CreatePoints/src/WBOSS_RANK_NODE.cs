@@ -1,0 +1,6 @@
+/// <summary>
+/// One slot of the world boss damage ranking.
+/// </summary>
+public class WBOSS_RANK_NODE
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The player's state in the world battle.
+/// </summary>
+public class WorldBattleCard
+{
+}

@@ -1,0 +1,60 @@
+// The host's part, shared by the start and the tests: the first scene and the login scene's logic.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Launcher
+{
+    /// <summary>Points the game's config URL and every named host at the servers' stand-in on this machine.</summary>
+    public static void PointAt(string baseUrl)
+    {
+        Environment.SetEnvironmentVariable("GAME_CONFIG_URL", baseUrl + "/config");
+        Environment.SetEnvironmentVariable("GAME_HOST_REDIRECT", baseUrl);
+    }
+
+    /// <summary>The first scene: GameLaunch with its prefabs and texts from the launch bundle.</summary>
+    public static GameLaunch StartGame()
+    {
+        Application.levels.Clear();
+        Application.levels.AddRange(new[] { "Launch", "Login" });
+        EngineLoop.SceneLoading -= OnSceneLoading;
+        EngineLoop.SceneLoading += OnSceneLoading;
+        AssetBundle bundle = AssetBundle.CreateFromFile(Path.Combine(Application.dataPath, "Launch", "launch.unity3d"));
+        var go = new GameObject("GameLaunch");
+        go.SetActive(false);
+        GameLaunch launch = go.AddComponent<GameLaunch>();
+        launch.ConfigPrefab = (GameObject)bundle.Load("ConfigPrefab");
+        launch.SystemPrefab = (GameObject)bundle.Load("SystemPrefab");
+        launch.UIRootPrefab = (GameObject)bundle.Load("UIRootPrefab");
+        launch.SharedData = "SharedData";
+        launch.DataSets = new[] { "DataSets" };
+        launch.txtErrorMessage = (TextAsset)bundle.Load("ErrorMessage");
+        launch.txtMessage = (TextAsset)bundle.Load("Message");
+        go.SetActive(true);
+        return launch;
+    }
+
+    /// <summary>The login scene's logic: once the scene is in, it opens the login panel.</summary>
+    static void OnSceneLoading(string level)
+    {
+        if (level == "Login")
+            new GameObject("LoginScene").AddComponent<LoginSceneLogic>();
+    }
+
+    public static bool IsLoginPanelOpen()
+    {
+        LoginPanel panel = UnityEngine.Object.FindObjectOfType<LoginPanel>();
+        return panel != null && panel.gameObject.activeInHierarchy;
+    }
+}
+
+public class LoginSceneLogic : MonoBehaviour
+{
+    void Update()
+    {
+        if (Scene.isLoading)
+            return;
+        UIUtility.ShowPanel("LoginPanel");
+        Destroy(this);
+    }
+}
