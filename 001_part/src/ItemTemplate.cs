@@ -10,6 +10,25 @@ using System;
 [GameDataSet.ConfigStructAttr]
 public class ItemTemplate : ITemplate<int>
 {
+    /// <summary>
+    /// Kinds of item in mainType: SHOW items are hero cards (subType is the card entry, effect the
+    /// stars), RIDE items are mounts, MATERIAL items feed upgrades.
+    /// </summary>
+    public enum MainType
+    {
+        SHOW = 3,
+        RIDE = 4,
+        MATERIAL = 5,
+    }
+
+    /// <summary>
+    /// Material kinds in subType: LAND materials are fragments.
+    /// </summary>
+    public enum SubType
+    {
+        LAND = 1,
+    }
+
     public int entry;
     public string name;
     [AssetManager.AssetPathAttr]

@@ -21,6 +21,14 @@ public class CTimer
         return active;
     }
 
+    /// <summary>
+    /// Started and not yet timed out.
+    /// </summary>
+    public bool isTiming
+    {
+        get { return active && !IsTimeOut(); }
+    }
+
     public bool IsTimeOut()
     {
         return active && duration > 0f && Time.time - startTime >= duration;

@@ -27,7 +27,7 @@ public class CityPasserController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		target = GetComponent <Warrior>();
-		lastPosition = target.transform.position;
+		lastPosition = new Vector2 (target.transform.position.x, target.transform.position.z);
 		status = kActionState.kIdle;
 		// First move starts after a 2 s delay.
 		pollingDelay = 2;
@@ -95,10 +95,10 @@ public class CityPasserController : MonoBehaviour {
 	}
 
 	private void doCheckArrive() {
-		Vector2 start = new Vector2 (target.transform.position.x, target.transform.position.y);
-		Vector2 dest = new Vector2 (moveToQueue[0].x, moveToQueue[0].y);
+		Vector2 start = new Vector2 (target.transform.position.x, target.transform.position.z);
+		Vector2 dest = new Vector2 (moveToQueue[0].x, moveToQueue[0].z);
 
-		// Positions are compared in x/y only. Two consecutive checks moving less than 40 count as
+		// Positions are compared on the x/z ground. Two consecutive checks moving less than 40 count as
 		// stuck, and the point is skipped.
 		if (Vector2.Distance (start, lastPosition) < 40) {
 			jerkTime ++;

@@ -167,6 +167,8 @@ public class ControllerDemoBattle : MonoBehaviour
 		}
 		if (null != shipAI){
 			shipAI.gameunit = ship;
+			ship.ai = shipAI;
+			ship.onEnableAI = shipAI.OnEnableAi;
 		}
 		// SpawnWarriorNum counts completed load callbacks. The pre-battle move starts once it
 		// equals the card count.
@@ -353,8 +355,8 @@ public class ControllerDemoBattle : MonoBehaviour
 			if (BattleMgr.Instance.listSelfShip[i] == null || BattleMgr.Instance.listSelfShip[i].isDead)
 				continue;
 
-            // Speed is tripled for the exit run and halved on arrival, a net 1.5 times per
-            // transition. For example, maxSpeed 10 goes to 30, then to 15.
+            // Speed is tripled for the exit run and set back on arrival. For example, maxSpeed 10
+            // goes to 30, then back to 10.
             BattleMgr.Instance.listSelfShip[i].maxSpeed *= 3;
             BattleMgr.Instance.listSelfShip[i].acceleration *= 3;
 
@@ -381,8 +383,8 @@ public class ControllerDemoBattle : MonoBehaviour
 
 				BattleMgr.Instance.listSelfShip[i].ClearNormalSpellCD();
 
-                BattleMgr.Instance.listSelfShip[i].maxSpeed /= 2;
-                BattleMgr.Instance.listSelfShip[i].acceleration /= 2;
+                BattleMgr.Instance.listSelfShip[i].maxSpeed /= 3;
+                BattleMgr.Instance.listSelfShip[i].acceleration /= 3;
                 // AI stays off while ships are placed, and is turned back on 2 s later. Ultimate
                 // spells return 3 s after that.
                 BattleMgr.Instance.listSelfShip[i].onEnableAI(false);

@@ -7,6 +7,18 @@ public class ControllerPvE : MonoBehaviour
 {
     public static ControllerPvE Instance { get; private set; }
 
+    /// <summary>
+    /// The companions fight; off, their AI does not start.
+    /// </summary>
+    public bool isEnableFight = true;
+
+    private AutoObjectiveManager autoObjectiveMgr = new AutoObjectiveManager();
+
+    public AutoObjectiveManager AutoObjectiveMgr
+    {
+        get { return autoObjectiveMgr; }
+    }
+
     void Awake()
     {
         Instance = this;

@@ -93,11 +93,11 @@ public class ControllerSeaPvE : MonoBehaviour
 			//for 海战
 			ship.BindCombatData(new GameUnitCombatData());
 			
-			OnWarriorSpawned(card, ship, nIndex);
 			if (shipList[nIndex] != null) {
 				UnityEngine.Object.DestroyImmediate(shipList[nIndex].gameObject);
 			}
 			shipList[nIndex] = ship;
+			OnWarriorSpawned(card, ship, nIndex);
 		});
 	}
 	
@@ -130,9 +130,8 @@ public class ControllerSeaPvE : MonoBehaviour
 		// 等待所有暂时从第二阶段移动到静止阵型的战舰
 		for(int i = 0; i < shipList.Count; i++)
 		{
-			// This loop yields only one frame per ship still far away and does not wait for
-			// arrival.
-			if((shipList[i].transform.position-selfEndPosition[i].position).magnitude > 0.2f)
+			// Waits until ship i has arrived.
+			while((shipList[i].transform.position-selfEndPosition[i].position).magnitude > 0.2f)
 			{
 				yield return null;
 			}

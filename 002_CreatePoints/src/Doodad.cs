@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class Doodad : MonoBehaviour
 {
+    /// <summary>
+    /// The goals that open this object (a trigger waiting for kills).
+    /// </summary>
+    public System.Collections.Generic.List<Objective> objectives = new System.Collections.Generic.List<Objective>();
+
     public virtual void Awake()
     {
     }

@@ -3,3 +3,13 @@
 namespace KFrame
 {
 }
+
+// Phantom (the unit scripts) and DataConnectDef (the tutorial controller) are named in `using`
+// lines only.
+namespace Phantom
+{
+}
+
+namespace DataConnectDef
+{
+}

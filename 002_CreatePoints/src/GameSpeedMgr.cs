@@ -8,6 +8,14 @@ public static class GameSpeedMgr
     /// <summary>
     /// Back to normal speed.
     /// </summary>
+    /// <summary>
+    /// Sets the speed of game time for layer.
+    /// </summary>
+    public static void SetSpeed(GameSpeedLayer layer, float speed)
+    {
+        Time.timeScale = speed;
+    }
+
     public static void ClearSpeed()
     {
         Time.timeScale = 1f;

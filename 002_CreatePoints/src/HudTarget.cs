@@ -19,11 +19,54 @@ public class HudTarget : MonoBehaviour
     public HudPanelLogic hudPanel;
 
     /// <summary>
-    /// Replaces the current panel with the one named panelName. layer is the UI layer the panel
-    /// belongs to; the panel is not put under a UI layer yet.
+    /// Creates the default panel on start; owners that create their panel later turn it off.
     /// </summary>
-    public void CreateHudPanel(string panelName, int layer)
+    public bool autoCreateHudPanel = true;
+
+    /// <summary>
+    /// Where the panel shows, from the target's position.
+    /// </summary>
+    public Vector3 hudOffset = new Vector3(0f, 2f, 0f);
+
+    void Start()
     {
+        if (autoCreateHudPanel && !string.IsNullOrEmpty(defaultHudPanelName))
+        {
+            CreateHudPanel(defaultHudPanelName, (int)HudLayout.POPUP);
+        }
+    }
+
+    public Vector3 GetHudWorldPosition()
+    {
+        return transform.position + hudOffset;
+    }
+
+    public Vector3 offset
+    {
+        get { return hudOffset; }
+        set { hudOffset = value; }
+    }
+
+    /// <summary>The panel's object once loaded, else null.</summary>
+    public GameObject hudObj
+    {
+        get { return hudPanel == null ? null : hudPanel.gameObject; }
+    }
+    /// <summary>
+    /// The unit this target belongs to, when it is one.
+    /// </summary>
+    public GameUnit gameunit;
+
+    /// <summary>
+    /// Replaces the current panel with the one named panelName, put on the UI screen layer.
+    /// </summary>
+    public void CreateHudPanel(string panelName, int layer = (int)HudLayout.POPUP, object param = null, object userData = null)
+    {
+        // param, when given, replaces hudPanelParam; userData is the caller's and not read here.
+        if (param != null)
+        {
+            hudPanelParam = param;
+        }
         AssetLoader.Load(panelName, delegate(UnityEngine.Object asset)
         {
             if (asset == null)
@@ -50,6 +93,16 @@ public class HudTarget : MonoBehaviour
             }
             panel.hudTarget = this;
             hudPanel = panel;
+            // Without a parameter the panel shows the owner: the unit or the scene object.
+            if (hudPanelParam == null)
+            {
+                hudPanelParam = (object)GetComponentInParent<GameUnit>() ?? GetComponentInParent<Doodad>();
+            }
+            Transform screen = UIUtility.GetScreenTransform(layer);
+            if (screen != null)
+            {
+                obj.transform.AttachTo(screen, false);
+            }
         });
     }
 

@@ -30,13 +30,13 @@ public class InnerBlueCircleState : BaseState
             this.ai.SwitchState(31);
             return;
         }
-        // The speed goal here is maxSpeed times blueRange, a distance, not a rate; with maxSpeed
-        // 10 and blueRange 4 the goal is 40.
-        if (this.ship.MoveSpeed > (float)this.ship.maxSpeed * this.ship.blueRange)
+        // Eases speed toward maxSpeed times blueSpeedRate by acceleration per second; with
+        // maxSpeed 10 and rate 0.4 it settles near 4.
+        if (this.ship.MoveSpeed > (float)this.ship.maxSpeed * this.ship.blueSpeedRate)
         {
             this.ship.MoveSpeed -= Time.deltaTime * this.ship.acceleration;
         }
-        else if (this.ship.MoveSpeed < (float)this.ship.maxSpeed * this.ship.blueRange)
+        else if (this.ship.MoveSpeed < (float)this.ship.maxSpeed * this.ship.blueSpeedRate)
         {
             this.ship.MoveSpeed += Time.deltaTime * this.ship.acceleration;
         }

@@ -239,12 +239,10 @@ public class ItemCardItem : MonoBehaviour {
 		}
 		if(lblCountItem != null)
 		{
+			// A count of 0 or less hides the label.
+			lblCountItem.gameObject.SetActive(count > 0);
 			if(count > 0){
 				lblCountItem.text = count.ToString();
-			}else{
-				// A count of 0 or less hides the label; nothing here shows it again, so a reused
-				// row stays hidden.
-				lblCountItem.gameObject.SetActive(false);
 			}
 		}
 		if(texIconItem != null)
@@ -274,10 +272,9 @@ public class ItemCardItem : MonoBehaviour {
 		}
 		if(lblCountSoulItem != null)
 		{
+			lblCountSoulItem.gameObject.SetActive(count > 0);
 			if(count > 0){
 				lblCountSoulItem.text = count.ToString();
-			}else{
-				lblCountSoulItem.gameObject.SetActive(false);
 			}
 		}
 		if(texIconSoulItem != null)

@@ -12,21 +12,21 @@ public enum LevelTypes
 }
 
 /// <summary>
-/// How a level is left; LevelBase.OnDestroy receives it boxed.
-/// </summary>
-public enum LeaveTypes
-{
-    Leave,
-    Retry,
-    RetWBScene,
-}
-
-/// <summary>
 /// A level in play: its type, start time and pause state. LevelLoader starts, ends, summarizes and
 /// destroys it; the subclasses load their scenes in OnStart and leave them in OnDestroy.
 /// </summary>
 public abstract class LevelBase
 {
+    /// <summary>
+    /// How a level is left; OnDestroy receives it boxed.
+    /// </summary>
+    public enum LeaveTypes
+    {
+        Leave,
+        Retry,
+        RetWBScene,
+    }
+
     protected LevelTypes levelType = LevelTypes.None;
 
     /// <summary>
@@ -64,6 +64,78 @@ public abstract class LevelBase
     public virtual int missionLeftTime
     {
         get { return -1; }
+    }
+
+    private System.Collections.Generic.Dictionary<WarriorCard, WarriorCombatData> combatDataCache = new System.Collections.Generic.Dictionary<WarriorCard, WarriorCombatData>();
+
+    /// <summary>
+    /// Whether the ordinary creature AI runs in a level several players share.
+    /// </summary>
+    public static bool IsNormalCreatureAIOn = true;
+
+    /// <summary>
+    /// A fight against other players over the network; none of these levels is one.
+    /// </summary>
+    public static bool IsMultiPlayerLevel()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// The level in play is a world boss level.
+    /// </summary>
+    public static bool IsWorldBossLevel()
+    {
+        return LevelLoader.Instance.CurLevel is LevelWorldBoss;
+    }
+
+    /// <summary>
+    /// The card's stats for this level, times multiplier; made once per card and kept, so a unit
+    /// that loads again fights on with the same data.
+    /// </summary>
+    public WarriorCombatData GetWarriorCombatData(WarriorCard card, float multiplier)
+    {
+        WarriorCombatData data;
+        if (combatDataCache.TryGetValue(card, out data))
+        {
+            return data;
+        }
+        if (card.finalProperty == null)
+        {
+            card.BuildProperty();
+        }
+        Property prop = card.finalProperty ?? new Property();
+        data = new WarriorCombatData();
+        data.maxHp = prop.maxHP * multiplier;
+        data.hp = data.maxHp;
+        data.damage = prop.damage * multiplier;
+        data.armor = prop.armor;
+        data.crit = prop.crit;
+        data.hit = prop.hit;
+        data.dodge = prop.dodge;
+        data.speed = prop.speed;
+        data.critDmgRatio = prop.critDmgRatio;
+        data.hpSteal = prop.hpSteal;
+        data.dmgPower = prop.dmgPower;
+        data.dmgReduction = prop.dmgReduction;
+        data.armorReduction = prop.armorReduction;
+        if (data.maxHp <= 0f)
+        {
+            GameUnitCombatData defaults = GameUnitCombatData.GetDefault();
+            data.maxHp = defaults.maxHp;
+            data.hp = defaults.hp;
+            data.damage = defaults.damage;
+        }
+        combatDataCache[card] = data;
+        return data;
+    }
+
+    /// <summary>
+    /// The captain of the player's team; null without a player.
+    /// </summary>
+    public WarriorCard GetCaptainWarriorCard()
+    {
+        return Player.mainPlayer == null ? null : Player.mainPlayer.captainWarriorCard;
     }
 
     public void Start()

@@ -123,7 +123,7 @@ public class LevelExpStageScript : LevelTreasureStageScript
             ItemLoots waveLoot = itemLootByWave[currentWave];
             // lootWeight holds the spawn template entry set in SpawnCreature, not a weight.
             int lootTpl = (int)creature.lootWeight;
-            var tpl = StageExpSpawnTemplate.GetTemplate(lootTpl);
+            var tpl = TemplateDict<int, StageExpSpawnTemplate>.GetTemplate(lootTpl);
             if (tpl != null && tpl.lootWeightTable != null)
             {
                 for (int j = 0; j < tpl.lootWeightTable.Length; ++j)

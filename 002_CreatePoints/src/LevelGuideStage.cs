@@ -11,6 +11,46 @@ public class LevelGuideStage : LevelBase
         levelType = LevelTypes.GuideStage;
     }
 
+    /// <summary>
+    /// The controller of the tutorial scene in play.
+    /// </summary>
+    public static ControllerGuideStage controller;
+
+    /// <summary>
+    /// Called when the tutorial ends (it goes on to the login).
+    /// </summary>
+    public Action onEndEvent;
+
+    /// <summary>
+    /// The tutorial's scenes, in order; the teleporter goes on to the next one.
+    /// </summary>
+    public int[] sceneEntries = new int[0];
+    public int sceneIndex = 0;
+
+    protected override void OnStart()
+    {
+        if (sceneEntries.Length > 0)
+        {
+            Scene.LoadScene(sceneEntries[0]);
+        }
+    }
+
+    /// <summary>
+    /// Loads the next tutorial scene; after the last one the tutorial ends.
+    /// </summary>
+    public void TeleportNextLevel()
+    {
+        ++sceneIndex;
+        if (sceneIndex < sceneEntries.Length)
+        {
+            Scene.LoadScene(sceneEntries[sceneIndex]);
+        }
+        else if (onEndEvent != null)
+        {
+            onEndEvent();
+        }
+    }
+
     public static LevelGuideStage current
     {
         get { return LevelLoader.Instance.CurLevel as LevelGuideStage; }

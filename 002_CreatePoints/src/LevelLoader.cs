@@ -20,6 +20,34 @@ public class LevelLoader
 
     public LevelBase CurLevel { get; private set; }
 
+    private UnityEngine.GameObject go;
+    /// <summary>
+    /// The loader's object, kept across scenes; level-wide components (the ship loader) go on it.
+    /// </summary>
+    public UnityEngine.GameObject gameObject
+    {
+        get
+        {
+            if (go == null)
+            {
+                go = new UnityEngine.GameObject("LevelLoader");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+            }
+            return go;
+        }
+    }
+
+    /// <summary>
+    /// Pauses the current level's clock, as at the end of a fight.
+    /// </summary>
+    public void PauseLevel()
+    {
+        if (CurLevel != null)
+        {
+            CurLevel.Pause();
+        }
+    }
+
     /// <summary>
     /// Makes level the current one; a null level (a failed Create) leaves no current level.
     /// </summary>
@@ -58,7 +86,7 @@ public class LevelLoader
     /// <summary>
     /// Leaves the current level; it decides where to go from the leave type.
     /// </summary>
-    public void DestroyLevel(LeaveTypes leaveType)
+    public void DestroyLevel(LevelBase.LeaveTypes leaveType)
     {
         LevelBase level = CurLevel;
         CurLevel = null;

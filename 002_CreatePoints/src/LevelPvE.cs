@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// A player-versus-creatures level: its entry, inviter and rewards, the gold it pays out and the
@@ -18,6 +19,15 @@ public class LevelPvE : LevelBase
     public int sceneGoldLeft;
     public int collectedGold;
     public bool missionComplete;
+    /// <summary>
+    /// The item rewards still to be handed out in the level.
+    /// </summary>
+    public List<RewardTemplate> leftItemRewards = new List<RewardTemplate>();
+
+    public static LevelPvE current
+    {
+        get { return LevelLoader.Instance.CurLevel as LevelPvE; }
+    }
 
     public LevelPvE(int entry, int inviteId, int[] rewardEntries)
     {
@@ -62,6 +72,18 @@ public class LevelPvE : LevelBase
         sceneGoldLeft = 0;
         collectedGold = 0;
         missionComplete = false;
+        leftItemRewards.Clear();
+        if (rewardEntries != null)
+        {
+            foreach (int rewardEntry in rewardEntries)
+            {
+                RewardTemplate reward = TemplateDict<int, RewardTemplate>.GetTemplate(rewardEntry);
+                if (reward != null)
+                {
+                    leftItemRewards.Add(new RewardTemplate(reward));
+                }
+            }
+        }
     }
 
     /// <summary>

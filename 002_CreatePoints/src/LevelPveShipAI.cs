@@ -90,9 +90,9 @@ public class LevelPveShipAI : MonoBehaviour
         {
             while (!isSuitable)
             {
-                // Slerps toward the ship's own right side each frame, so the ship keeps turning
-                // until the target falls inside the broadside band.
-                gameunit.gameObject.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(transform.right), gameunit.turnSpeed * Time.deltaTime);
+                // Turns toward the ship's own right side at rotateSpeed degrees a second, until the
+                // target falls inside the broadside band.
+                gameunit.gameObject.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(transform.right), gameunit.rotateSpeed / 90f * Time.deltaTime);
                 directTarget = target.transform.position - transform.position;
                 v2cDirect = new Vector2(directTarget.x, directTarget.z);
                 v2cForward = new Vector2(this.transform.forward.x, this.transform.forward.z);
@@ -102,8 +102,7 @@ public class LevelPveShipAI : MonoBehaviour
             }
         }
         #endregion
-        // After turning, no next state is started here.
-        yield return null;
+        StartCoroutine(SpellState());
     }
 
     IEnumerator IdleState()
@@ -144,7 +143,13 @@ public class LevelPveShipAI : MonoBehaviour
             }
 
 
-            if (spellIndex >= 0)
+            // The target is the nearest living enemy; without one the ship waits.
+            if (target == null || target.isDead)
+            {
+                target = gameunit.FindNearestEnemy(999f);
+            }
+
+            if (spellIndex >= 0 && target != null)
             {
                 break;
             }   
@@ -198,6 +203,8 @@ public class LevelPveShipAI : MonoBehaviour
             }
             else
             {
+                // In range: turn the broadside to the target.
+                StartCoroutine(TurnState());
                 yield break;
             }
 

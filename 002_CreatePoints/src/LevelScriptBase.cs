@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class LevelScriptBase : MonoBehaviour
 {
+    /// <summary>
+    /// The camera that follows the scene's hero.
+    /// </summary>
+    public GameObject moveCamera;
+
     protected virtual void Update()
     {
         LevelBase level = LevelLoader.Instance.CurLevel;

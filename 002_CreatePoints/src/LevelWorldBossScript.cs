@@ -7,6 +7,11 @@ public class LevelWorldBossScript : LevelScriptBase
 {
     public static LevelWorldBossScript Instance { get; private set; }
 
+    /// <summary>
+    /// The hero the player steers in the world boss scene.
+    /// </summary>
+    public Warrior ActiveWarrior { get; set; }
+
     void Awake()
     {
         Instance = this;

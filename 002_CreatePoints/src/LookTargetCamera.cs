@@ -9,6 +9,10 @@ public class LookTargetCamera : MonoBehaviour
     public Vector3 targetPosition;
     public float distance = 15f;
     public float dampSpeed = 5f;
+    /// <summary>
+    /// The camera may leave the level's bounds (the KO close-up).
+    /// </summary>
+    public bool IsBreakLimit = false;
 
     /// <summary>
     /// The point the camera looked at last; null until it has looked at one.

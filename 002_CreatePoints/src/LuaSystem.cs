@@ -28,6 +28,7 @@ public class LuaSystem
     private void Init()
     {
         luaMgr = new LuaScriptMgr(GameAssetConfig.assetLuaRoot);
+        Singleton<LuaScriptMgr>.Instance = luaMgr;
         Bind(luaMgr.lua.L);
         try
         {

@@ -30,10 +30,10 @@ public class MeleeInnerBlueCircleState : BaseState
 			return;
 		}
 
-		if (ship.MoveSpeed > ship.maxSpeed * ship.blueRange) {
+		if (ship.MoveSpeed > ship.maxSpeed * ship.blueSpeedRate) {
 			ship.MoveSpeed -= Time.deltaTime * ship.acceleration;
 		}
-		else if(ship.MoveSpeed < ship.maxSpeed * ship.blueRange){
+		else if(ship.MoveSpeed < ship.maxSpeed * ship.blueSpeedRate){
 			ship.MoveSpeed += Time.deltaTime * ship.acceleration;
 		}
 		

@@ -586,12 +586,9 @@ public class Player : PlayerBase
             }
             else
             {
-                // Reset here and never set again in this method; awarded diamonds go straight into
-                // the point counter.
-                lastRewardDiamond = 0;
-
                 JsonData data = JsonHelper.ToObject(result);
                 var lastDiamond = (int)data["awardDiamond"];
+                lastRewardDiamond = lastDiamond;
                 if (lastDiamond > 0)
                 {
                     IncrPoint(PointTypes.Diamond, lastDiamond);
@@ -763,11 +760,11 @@ public class Player : PlayerBase
         // Captain id is captured before the team is replaced so a captain change can be detected
         // afterwards.
         int oldCaptainID = warriorCaptain;
+        var oldSecondTeamCards = GetSecondTeamCard();
         this.teams.Clear();
         this.teams.AddRange(teams);
 
         // 站位发生变化, 须重新计算受影响英雄的属性加成
-        var oldSecondTeamCards = GetFirstTeamCard();
         var newSecondTeamCards = GetSecondTeamCard();
         BuildFullTeam();
 

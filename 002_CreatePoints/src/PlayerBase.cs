@@ -144,7 +144,7 @@ public class PlayerBase
 		{
 			if( HeroData != null)
 				return (int)(double)HeroData.rawget("exp");
-			return 0;
+			return _exp;
 		}
 		set
 		{

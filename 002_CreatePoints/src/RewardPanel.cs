@@ -27,14 +27,12 @@ public class RewardPanel : PanelLogic
 			Debug.LogWarning("[RewardPanel::SetData]Length of items is not equal to length of countArray.");
 			return;
 		}
-		// Statics are set after ShowPanel, so if ShowPanel opens the panel at once OnOpen reads
-		// the previous call's values.
-		UIUtility.ShowPanel("RewardPanel");
-
 		titleSave = title;
 		countArraySave = countArray;
 		itemsSave = items;
 		onCloseCallbackSave = onClose;
+
+		UIUtility.ShowPanel("RewardPanel");
 	}
 	
 	protected override void OnOpen()

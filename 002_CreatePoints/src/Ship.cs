@@ -28,6 +28,8 @@ public enum ShipType
     Captain = 1, //船长船
     Warrior = 2,//船员船
     Pirate = 3,//海盗船
+    Melee = 4, //近战船: circles its target and closes to board
+    Ranged = 5, //远程船: circles its target and fires
 }
 
 public class Ship:GameUnit

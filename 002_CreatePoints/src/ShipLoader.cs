@@ -60,6 +60,15 @@ public class ShipLoader : UnityEngine.MonoBehaviour
             GameObject objShip, 
             GameObject objCaptain)
         {
+            // A failed load (null objects) is handed on as null.
+            if (objShip == null)
+            {
+                if (onLoaded != null)
+                {
+                    onLoaded(null);
+                }
+                return;
+            }
             objShip.name += "_(" + (topId++) + ")";
             // The prefab's movement tuning is copied before the Ship is replaced by a ShipWarrior,
             // so the new unit moves the same way.
@@ -147,6 +156,14 @@ public class ShipLoader : UnityEngine.MonoBehaviour
             GameObject objShip,
             GameObject objCaptain)
         {
+            if (objShip == null)
+            {
+                if (onLoaded != null)
+                {
+                    onLoaded(null);
+                }
+                return;
+            }
             // Runs before the material is loaded. ChangeMaterial only swaps the material once its
             // asset arrives.
             ChangeMaterial(objModel, avatarTemplate.materialPath); 

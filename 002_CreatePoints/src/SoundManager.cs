@@ -28,6 +28,22 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public static float SoundVolume { get; set; } = 1f;
 
+    /// <summary>
+    /// The sound ids played, latest last.
+    /// </summary>
+    public static System.Collections.Generic.List<int> playedSounds = new System.Collections.Generic.List<int>();
+
+    /// <summary>
+    /// Plays sound id without a place in the world.
+    /// </summary>
+    public static void Play2DSound(int id)
+    {
+        if (SoundVolume > 0f)
+        {
+            playedSounds.Add(id);
+        }
+    }
+
     void Awake()
     {
         musicPlayer = GetComponent<AudioSource>();

@@ -6,4 +6,5 @@ using UnityEngine;
 public class SpellFilter : MonoBehaviour
 {
     public NormalSpellBase prologueSpell;
+    public NormalSpellBase ultimateSpell;
 }

@@ -47,7 +47,7 @@ public class StateMachineShipAI : MonoBehaviour
     {
     }
 
-    private void OnEnableAi(bool isEnableAi)
+    public void OnEnableAi(bool isEnableAi)
     {
         this.isEnableAI = isEnableAi;
         if (this.isEnableAI)

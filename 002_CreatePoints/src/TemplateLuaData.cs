@@ -35,6 +35,18 @@ public static class TemplateLuaData
         return Get("GetStageTemplateData", entry) as LuaTable;
     }
 
+    /// <summary>The title row {iconPath, ...} of a title level, or null.</summary>
+    public static object GetTitleFromLua(int level)
+    {
+        return Get("GetTitleFromLua", level);
+    }
+
+    /// <summary>The world-map chapter row {starTotal, lvlimit, ...}, or null.</summary>
+    public static object GetCampaignTemplateData(int chapter)
+    {
+        return Get("GetCampaignTemplateData", chapter);
+    }
+
     public static string GetSpellLocalizationNameFromLua(string key)
     {
         return Get("GetSpellLocalizationNameFromLua", key) as string;

@@ -37,6 +37,7 @@ public class TitleInfo
         {
             level = (int)(double)player.HeroData.rawget("title");
         }
+        titleTeamplate = TitleTemplateData.GetTitleByLevel(level);
        
     }
     public bool Reduced()

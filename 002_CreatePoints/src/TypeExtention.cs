@@ -49,6 +49,28 @@ public static class TypeExtention
         return null;
     }
 
+    /// <summary>
+    /// A getter that answers null once the object is destroyed.
+    /// </summary>
+    public static System.Func<T> MakeSafeRef<T>(this T obj) where T : Object
+    {
+        return () => obj != null ? obj : null;
+    }
+
+    /// <summary>
+    /// Runs action seconds from now, while the behaviour lives.
+    /// </summary>
+    public static void ExecuteAfter(this MonoBehaviour behaviour, System.Action action, float seconds)
+    {
+        behaviour.StartCoroutine(ExecuteAfterRoutine(action, seconds));
+    }
+
+    private static System.Collections.IEnumerator ExecuteAfterRoutine(System.Action action, float seconds)
+    {
+        yield return new WaitForSeconds(seconds);
+        action();
+    }
+
     public static void ClearPRS(this Transform transform)
     {
         transform.localPosition = Vector3.zero;

@@ -174,6 +174,14 @@ public class UIUtility : MonoBehaviour
         Hide(screenHandle, panelName, false);
     }
 
+    /// <summary>
+    /// The numbered screen's node, made on first use; null without a UI root.
+    /// </summary>
+    public static Transform GetScreenTransform(int screenHandle)
+    {
+        return instance == null ? null : instance.GetScreen(screenHandle).transform;
+    }
+
     public static bool IsPanelShowing(string panelName)
     {
         return IsPanelShowing(DefaultScreen, panelName);

@@ -19,10 +19,81 @@ public class Warrior : GameUnit
     public CTimer timerJustFace = new CTimer();
     public CTimer timerJustMove = new CTimer();
 
+    /// <summary>
+    /// Nameplate options: the player-info button shows (a passer near the hero), the hp bar is
+    /// drawn in the friendly colour, or never shown.
+    /// </summary>
+    public bool showPlayerInfoButton;
+    public bool friendlyHpBar;
+    public bool alwaysHideHpBar;
+
     private bool mounted = false;
     private bool mountRecalled = false;
     private bool weaponSoulEquipped = false;
     private bool wingAttached = false;
+
+    /// <summary>
+    /// The player steers this hero.
+    /// </summary>
+    public bool isControlled;
+    /// <summary>
+    /// The hero is dead but coming back.
+    /// </summary>
+    public bool isRevive;
+    public bool passiveSpellsEnabled { get; private set; }
+
+    /// <summary>
+    /// Where a parked hero waits, out of every fight's reach.
+    /// </summary>
+    private static readonly Vector3 farAway = new Vector3(0f, -10000f, 0f);
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (_team == -1)
+        {
+            _team = (int)CombatUnitTeams.Self;
+        }
+    }
+
+    public SpecialEffectTarget specialEffectTarget
+    {
+        get { return NGUITools.AddMissingComponent<SpecialEffectTarget>(gameObject); }
+    }
+
+    public void EnablePassiveSpells()
+    {
+        passiveSpellsEnabled = true;
+    }
+
+    /// <summary>
+    /// Parks the hero out of the fight: stopped, invincible and without navigation.
+    /// </summary>
+    public void MoveFarAway()
+    {
+        Stop();
+        InterruptCurrentSpell();
+        invincible = true;
+        if (navAgent != null)
+        {
+            navAgent.enabled = false;
+        }
+        transform.position = farAway;
+    }
+
+    /// <summary>
+    /// Brings a parked hero back at pos, facing rot, into the fight.
+    /// </summary>
+    public void RestoreFormFarAway(Vector3 pos, Quaternion rot)
+    {
+        transform.position = pos;
+        transform.rotation = rot;
+        invincible = false;
+        if (navAgent != null)
+        {
+            navAgent.enabled = true;
+        }
+    }
 
     public SpellFilter spellFilter
     {

@@ -22,6 +22,23 @@ public class WarriorCard
 
     public PlayerBase player { get; set; }
 
+    private int _pid;
+
+    /// <summary>
+    /// The unit id the card's warrior takes in a fight; one per card.
+    /// </summary>
+    public int pid
+    {
+        get
+        {
+            if (_pid == 0)
+            {
+                _pid = GameUnit.NewPid();
+            }
+            return _pid;
+        }
+    }
+
     /// <summary>
     /// Ids above 0 name a card; 0 and below mark an empty slot.
     /// </summary>
@@ -33,6 +50,14 @@ public class WarriorCard
     public WarriorCardTemplate template
     {
         get { return TemplateDict<int, WarriorCardTemplate>.GetTemplate(entry); }
+    }
+
+    /// <summary>
+    /// The hero's icon at the card's quality; null without a template row.
+    /// </summary>
+    public TextureEx warriorIcon
+    {
+        get { return template == null ? null : new TextureEx(template.GetWarriorIcon(quality)); }
     }
 
     /// <summary>

@@ -7,6 +7,98 @@ public class WarriorController : MonoBehaviour
 {
     private Warrior warrior;
 
+    /// <summary>
+    /// Auto play stops while paused.
+    /// </summary>
+    public bool pause;
+    /// <summary>
+    /// The unit the warrior attacks; companions take over the active warrior's.
+    /// </summary>
+    public GameUnit target;
+
+    private SpellCastRuleBase spellCastRule;
+    private NormalSpellBase pendingSpell;
+    private Vector3? destPoint;
+
+    /// <summary>
+    /// The rule that picks auto spells: the warrior's own, else the shared default.
+    /// </summary>
+    public SpellCastRuleBase GetspellCastRule
+    {
+        get
+        {
+            if (spellCastRule == null)
+            {
+                spellCastRule = GetComponent<SpellCastRuleBase>();
+            }
+            return spellCastRule != null ? spellCastRule : DefaultSpellCastRule.GetDefault();
+        }
+    }
+
+    /// <summary>
+    /// Puts a rule of type T in place of the warrior's own.
+    /// </summary>
+    public T ReplaceSpellCastRule<T>() where T : SpellCastRuleBase
+    {
+        foreach (SpellCastRuleBase rule in GetComponents<SpellCastRuleBase>())
+        {
+            Destroy(rule);
+        }
+        T newRule = gameObject.AddComponent<T>();
+        spellCastRule = newRule;
+        return newRule;
+    }
+
+    /// <summary>
+    /// Casts spell at the target once the warrior is free.
+    /// </summary>
+    public void SetSpell(NormalSpellBase spell)
+    {
+        pendingSpell = spell;
+    }
+
+    /// <summary>
+    /// The warrior heads for pos and fights what it finds there: at its destination, or with an
+    /// enemy in range of a spell, it casts at the nearest enemy.
+    /// </summary>
+    public void SetDestPoint(Vector3 pos, bool force = false)
+    {
+        destPoint = pos;
+    }
+
+    void Update()
+    {
+        if (pause || Unit == null || Unit.isDead || FightMgr.pause || Unit.isSpellProcessing)
+        {
+            return;
+        }
+        if (pendingSpell != null)
+        {
+            NormalSpellBase spell = pendingSpell;
+            pendingSpell = null;
+            spell.Cast(target);
+            return;
+        }
+        if (destPoint == null)
+        {
+            return;
+        }
+        int spellIndex = GetspellCastRule.SelectAutoSpell(Unit);
+        GameUnit enemy = Unit.Spell(spellIndex) == null ? null : Unit.FindNearestEnemy(Unit.Spell(spellIndex).spellRantrge);
+        if (enemy != null)
+        {
+            Unit.Stop();
+            if (Unit.Cast(spellIndex, enemy))
+            {
+                GetspellCastRule.OnAutoSpellFire(Unit);
+            }
+        }
+        else if (!Unit.CheckPosition(destPoint.Value))
+        {
+            Unit.RunTo(destPoint.Value);
+        }
+    }
+
     private Warrior Unit
     {
         get

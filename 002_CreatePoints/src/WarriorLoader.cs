@@ -36,6 +36,7 @@ public static class WarriorLoader
                 warrior = obj.AddComponent<Warrior>();
             }
             warrior.warriorCard = card;
+            warrior.pid = card.pid;
             onLoaded(warrior);
         });
     }

@@ -14,7 +14,7 @@ public class WingTowerAuraTrap : SimpleAuraTotem
 
         if(trapDummy == null)
         {
-            Debug.LogWarning("WingTowerTriggerTrap does not assigned an owner.");
+            Debug.LogWarning("WingTowerAuraTrap does not assigned an owner.");
             Destroy(this.gameObject);
         }
 

@@ -16,7 +16,7 @@ public class WingTowerPerodicTrap : PeriodicTotem
 
         if (trapDummy == null)
         {
-            Debug.LogWarning("WingTowerTriggerTrap does not assigned an owner.");
+            Debug.LogWarning("WingTowerPerodicTrap does not assigned an owner.");
             Destroy(this.gameObject);
         }
 

@@ -11,15 +11,14 @@ public class WorldBattleMime : CityBuilding
     [HideInInspector]
     public int mimeId = 0;
     /// <summary>
-    /// Write-only. A repeated value is ignored, and the HUD panel is fetched on first need. If the
-    /// panel is still missing, the value is stored but not shown, and later equal writes are
-    /// skipped.
+    /// Write-only. A repeated value is ignored once shown, and the HUD panel is fetched on first
+    /// need. If the panel is still missing, the value is stored and shown by a later write.
     /// </summary>
     public int camp
     {
         set
         {
-            if (value == _camp)
+            if (value == _camp && hud != null)
             {
                 return;
             }

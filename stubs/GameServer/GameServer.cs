@@ -32,6 +32,8 @@ namespace GameServer
         };
         /// <summary>Every request to a named host (the stats log): host and path with query.</summary>
         public readonly List<string> HostRecords = new List<string>();
+        /// <summary>The notices the notice server gives the client's post panel.</summary>
+        public readonly NoticeBoard Notices = new NoticeBoard();
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<string, Func<Request, JsonData>> routes = new Dictionary<string, Func<Request, JsonData>>();
 
@@ -44,7 +46,11 @@ namespace GameServer
             Port = port;
             this.assetsRoot = assetsRoot;
             listener.Prefixes.Add(BaseUrl + "/");
+            Game = GameRoutes.Register(this);
         }
+
+        /// <summary>The game's endpoints and the players they hold.</summary>
+        public readonly GameRoutes Game;
 
         /// <summary>Adds a game endpoint (POST /game/{path}) answering JSON.</summary>
         public void Route(string path, Func<Request, JsonData> handler) => routes[path] = handler;
@@ -123,6 +129,7 @@ namespace GameServer
                 case "/serverlist": return Json(ServerList());
                 case "/login": return Json(Login(query));
                 case "/assets/catalog.json": return Json(Catalog());
+                case "/notice": return Json(Notices.ToJson());
             }
             if (path.StartsWith("/assets/"))
             {
@@ -189,7 +196,7 @@ namespace GameServer
             return d;
         }
 
-        /// <summary>A token for the account named by uid; an empty uid gets none.</summary>
+        /// <summary>A token for the account named by uid (its pid is 0 until it has a player); an empty uid gets none.</summary>
         JsonData Login(Dictionary<string, string> query)
         {
             string uid = query.GetValueOrDefault("uid") ?? "";
@@ -200,9 +207,10 @@ namespace GameServer
                 return d;
             }
             if (!accounts.TryGetValue(uid, out Account account))
-                accounts[uid] = account = new Account { uid = uid, pid = 10000 + accounts.Count + 1 };
+                accounts[uid] = account = new Account { uid = uid };
             account.token = Guid.NewGuid().ToString("N");
             var a = Obj();
+            a["id"] = uid;
             a["pid"] = account.pid;
             d["code"] = 0;
             d["account"] = a;

@@ -20,6 +20,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        Material() { }
         public Material(Shader s) { shader = s; }
         public Material(Material m) { shader = m?.shader; color = m?.color ?? Color.white; }
         public void SetColor(string n, Color c) => props[n] = c;
@@ -64,7 +65,7 @@ namespace UnityEngine
     public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
     public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; }
     public class MeshCollider : Collider { }
-    public class CharacterController : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; }
+    public class CharacterController : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public Vector3 center { get; set; } }
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }

@@ -185,6 +185,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The phone's own functions; a desktop player has no vibrator, so Vibrate does nothing.</summary>
+    public static class Handheld
+    {
+        public static void Vibrate() { }
+    }
+
     public static class Screen
     {
         public static int width { get; private set; } = 1280;

@@ -87,7 +87,8 @@ namespace UnityEngine
         static void Disable(Behaviour b)
         {
             if (!enabledCalled.Remove(b)) return;
-            if (b is MonoBehaviour mb) StopCoroutines(mb, c => true);
+            // As in Unity, turning a behaviour off leaves its coroutines running; deactivating its object stops them.
+            if (b is MonoBehaviour mb && !b.gameObject.activeInHierarchy) StopCoroutines(mb, c => true);
             Messages.Call(b, "OnDisable");
         }
 
@@ -123,6 +124,8 @@ namespace UnityEngine
                     Messages.Call(b, "Start");
                 }
             foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled && started.Contains(b)) Messages.Call(b, "Update");
+            // The animation step: each animator's object gets its root motion callback.
+            foreach (Behaviour b in LiveBehaviours()) if (b is Animator && b.isActiveAndEnabled) b.gameObject.SendMessage("OnAnimatorMove", SendMessageOptions.DontRequireReceiver);
             RunInvokes();
             RunCoroutines(false);
             foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled && started.Contains(b)) Messages.Call(b, "LateUpdate");

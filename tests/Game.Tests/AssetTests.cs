@@ -22,6 +22,8 @@ public class AssetTests
         foreach (string file in Directory.GetFiles(source, "*.unity3d"))
             File.Copy(file, Path.Combine(GameAssetConfig.assetBundleRoot, Path.GetFileName(file)), true);
         GameAsset.Init();
+        GameAsset.ClearLoadQueue();
+        AssetBundleLoader.ClearCachedBundles();
 
         var order = new List<string>();
         for (int i = 0; i < 16; i++)

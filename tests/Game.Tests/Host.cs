@@ -15,6 +15,7 @@ static class Host
     {
         string dir = Path.Combine(Path.GetTempPath(), "Game-Tests-" + Environment.ProcessId);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
+        Application.logMessageReceived += (text, stack, type) => { lock (Log) Log.Add(text); };
     }
 
     /// <summary>Loads the shipped data-set bundle, instantiates it and steps a frame; the tables load once a run.</summary>
@@ -40,7 +41,6 @@ static class Host
             {
                 server = new GameServer.Server(FreePort(), Path.Combine(Application.streamingAssetsPath, "assetbundles"));
                 server.Start();
-                Application.logMessageReceived += (text, stack, type) => { lock (Log) Log.Add(text); };
             }
             return server;
         }
@@ -67,15 +67,20 @@ static class Host
     public static bool Launch(string serverUrl = null)
     {
         EngineLoop.Reset();
+        // What a new run of the player starts without: a level, a paused or ended fight, a changed speed.
+        LevelLoader.Instance.CreateLevel(null);
+        FightMgr.pause = false;
+        FightMgr.IsGameOver = false;
+        GameSpeedMgr.ClearSpeed();
         Launcher.PointAt(serverUrl ?? Server.BaseUrl);
         Launcher.StartGame();
         return EngineLoop.RunUntil(Launcher.IsLoginPanelOpen, 30f);
     }
 
-    /// <summary>The game launched to its login panel, once for the tests that need it.</summary>
+    /// <summary>The game launched anew to its login panel, so each test starts from the same world.</summary>
     public static void Launched()
     {
-        if (!Launcher.IsLoginPanelOpen()) Assert.True(Launch());
+        Assert.True(Launch());
     }
 
     public static void Frames(int count, float dt = 0.1f)

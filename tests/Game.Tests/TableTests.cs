@@ -15,7 +15,7 @@ public class TableTests
         Assert.True(TemplateDict<string, LocalizationTemplate>.HasTemplate("error_4"));
         Assert.False(TemplateDict<string, LocalizationTemplate>.HasTemplate("nope"));
         Assert.Equal(new[] { 1003, 1001, 1002, 2001 }, StageTemplateData.GetAll().Select(s => s.entry));
-        Assert.Equal(new[] { 1, 2 }, ShipBaseTemplateData.allEntrys);
+        Assert.Equal(new[] { 1, 2, 11, 12, 13 }, ShipBaseTemplateData.allEntrys);
         Assert.Equal("ship_1_again", ShipBaseTemplateData.GetTemplate(1).Name);
         Assert.Equal(2, MountCardRankTemplateData.maxRank);
         Assert.Equal(3, MountCardTrainTemplateData.maxRank);

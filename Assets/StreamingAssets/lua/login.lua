@@ -16,3 +16,16 @@ end
 function OnLogout()
     LoginInfo = nil
 end
+
+-- Role creation: the carousel's heroes by slot (1-based) and the slot facing the player, which
+-- RoleCreate reports after each turn.
+CreateHeroAvatarIds = { 1001, 1002, 1003 }
+CreateHeroIndex = 1
+
+function OnCreateHeroSelected(index)
+    CreateHeroIndex = index
+end
+
+function GetCreateHeroAvatarId()
+    return CreateHeroAvatarIds[CreateHeroIndex]
+end

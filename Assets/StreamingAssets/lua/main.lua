@@ -1,6 +1,9 @@
 -- The game's main script, run once by LuaSystem. The C# side calls the global functions below by name.
 require "template"
 require "login"
+require "sea"
+require "city"
+require "behaviour"
 
 -- After every scene load, before the engine unloads unused assets: frees what Lua no longer holds.
 function LuaGC()

@@ -7,6 +7,7 @@ ConstTemplate = {
 MessageTemplate = {
     errorAgreeCheck = "请先阅读并同意用户协议",
     loading_info = "加载中...",
+    LeaveSafeZone = "你已离开安全区",
 }
 
 -- name -> { assetPath = ... }

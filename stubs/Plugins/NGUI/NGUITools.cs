@@ -29,6 +29,28 @@ public static class NGUITools
         }
     }
 
+    public static T AddMissingComponent<T>(this GameObject go) where T : Component
+    {
+        T comp = go.GetComponent<T>();
+        return comp != null ? comp : go.AddComponent<T>();
+    }
+
+    /// <summary>A copy of the prefab under parent, on the parent's layer, with a local identity transform.</summary>
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject go = (GameObject)Object.Instantiate(prefab);
+        if (parent != null)
+        {
+            Transform t = go.transform;
+            t.parent = parent.transform;
+            t.localPosition = Vector3.zero;
+            t.localRotation = Quaternion.identity;
+            t.localScale = Vector3.one;
+            go.layer = parent.layer;
+        }
+        return go;
+    }
+
     /// <summary>The first descendant of the object with this name, depth first, inactive ones included; null when none.</summary>
     public static Transform FindChild(GameObject parent, string name)
     {

@@ -38,6 +38,9 @@ public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
 
+    /// <summary>Toggles of the same non-zero group are exclusive.</summary>
+    public int group = 0;
+
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     bool mIsActive;

@@ -5,7 +5,16 @@ public class UIProgressBar : MonoBehaviour
 {
     [SerializeField] protected float mValue = 1f;
 
+    public UIWidget foregroundWidget;
+
     public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+
+    /// <summary>The bar's widgets' alpha (the foreground's).</summary>
+    public float alpha
+    {
+        get { return foregroundWidget != null ? foregroundWidget.alpha : 1f; }
+        set { if (foregroundWidget != null) foregroundWidget.alpha = value; }
+    }
 }
 
 public class UISlider : UIProgressBar

@@ -10,6 +10,8 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop, PingPong }
 
     public Style style = Style.Once;
+    /// <summary>Tweens of one group play together.</summary>
+    public int tweenGroup = 0;
     public float delay = 0f;
     public float duration = 1f;
     public bool ignoreTimeScale = true;

@@ -23,6 +23,8 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
+    public enum Effect { None, Shadow, Outline }
+
     [SerializeField] string mText = "";
 
     public string text { get { return mText; } set { mText = value ?? ""; } }

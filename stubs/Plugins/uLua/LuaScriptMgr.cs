@@ -3,6 +3,8 @@
 using System;
 using System.IO;
 using KeraLua;
+using LuaInterface;
+using LuaFunction = LuaInterface.LuaFunction;
 using UnityEngine;
 
 namespace LuaInterface
@@ -32,7 +34,10 @@ namespace LuaInterface
             this.setter = setter;
         }
     }
+}
 
+// As in uLua, the manager itself is outside the LuaInterface namespace, so the game's files name it
+// without a using line.
     public class LuaScriptMgr
     {
         public LuaState lua;
@@ -328,4 +333,3 @@ namespace LuaInterface
             LuaState.Get(L).PushArray(LuaDLL.For(L), a);
         }
     }
-}

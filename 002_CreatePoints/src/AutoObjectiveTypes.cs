@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of objective the hero on auto goes for.
+/// </summary>
+public enum AutoObjectiveTypes
+{
+    Normal,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The kind of fight in play.
+/// </summary>
+public enum Fight_Mode
+{
+    PVE,
+    PVP,
+    SEAPVE,
+}

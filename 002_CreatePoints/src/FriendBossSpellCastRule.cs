@@ -1,0 +1,6 @@
+/// <summary>
+/// The spell rule of the friend boss.
+/// </summary>
+public class FriendBossSpellCastRule : DefaultSpellCastRule
+{
+}

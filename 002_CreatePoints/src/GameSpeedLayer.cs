@@ -1,0 +1,7 @@
+/// <summary>
+/// Who sets the game speed.
+/// </summary>
+public enum GameSpeedLayer
+{
+    System,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The tutorial's fight panel.
+/// </summary>
+public class GuideStageFightPanel : PanelLogic
+{
+    public static void Show()
+    {
+        UIUtility.ShowPanel("GuideStageFightPanel");
+    }
+}

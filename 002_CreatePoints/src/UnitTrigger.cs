@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// A trigger sphere of range around a unit, on the unit's avatar node.
+/// </summary>
+public class UnitTrigger : MonoBehaviour
+{
+    public float range = 1f;
+    public GameUnit unit;
+
+    public void CreatTrigger()
+    {
+        SphereCollider sphere = gameObject.AddMissingComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = range;
+    }
+}

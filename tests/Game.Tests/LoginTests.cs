@@ -1,0 +1,163 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LoginTests
+{
+    internal static LoginPanel Panel => Object.FindObjectOfType<LoginPanel>();
+    internal static object Lua(string code) => LuaSystem.Instance().RunScript(code)?.FirstOrDefault();
+    internal static bool Shows(string text) => Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text);
+
+    /// <summary>A click on the panel's button as NGUI sends it, after the quick-click guard's half second.</summary>
+    internal static void Click(string name)
+    {
+        Host.Frames(6);
+        Panel.transform.FindRecursively(name).gameObject.SendMessage("OnClick");
+        Host.Frames(1);
+    }
+
+    /// <summary>The launched game's login panel, with the server list read and S1 chosen, past the 3 s a login waits for the one before.</summary>
+    internal static LoginPanel Open()
+    {
+        EngineLoop.RunUntil(() => !Scene.isLoading, 10f);
+        Host.Launched();
+        Host.Frames(31);
+        // With a last server remembered the panel does not read the list: the list's refresh does.
+        if (!EngineLoop.RunUntil(() => GameConfig.Instance.serverListConfigData.serverList.ContainsKey("1"), 2f))
+        {
+            Click("BtnServer");
+            Click("BtnRefresh");
+            Assert.True(EngineLoop.RunUntil(() => GameConfig.Instance.serverListConfigData.serverList.ContainsKey("1"), 10f));
+            Click("BtnClose");
+        }
+        Panel.ShowCurServerData(GameConfig.Instance.serverListConfigData.serverList["1"]);
+        MessageBoxPanel.Hide();
+        // Signed out as the SDK's logout does: the panel forgets the last login's token.
+        Scene.OnSDKLogOut();
+        Lua("LoginInfo = nil");
+        return Panel;
+    }
+
+    /// <summary>Types the account and password and presses Enter; true once Lua has the login.</summary>
+    internal static bool Login(string name, string password = "secret")
+    {
+        LoginPanel panel = Open();
+        panel.AccountInput.value = name;
+        panel.PasswordInput.value = password;
+        Click("BtnLogin");
+        return EngineLoop.RunUntil(() => (Lua("return LoginInfo and LoginInfo.name") as string) == name, 10f);
+    }
+
+    [Fact]
+    public void AccountLoginGetsATokenSavesTheAccountAndTellsLua()
+    {
+        Assert.True(Login("alice"));
+        Assert.Equal("S1", Panel.lblServerName.text);
+        Assert.Equal("alice", PlayerPrefs.GetString("AccountName_1"));
+        Assert.Equal("secret", PlayerPrefs.GetString("AccountPassword_1"));
+        Assert.Equal("alice", GameClient.account.name);
+        Assert.Equal(32, ((string)Lua("return LoginInfo.serverToken")).Length);
+        Assert.Equal("", Lua("return LoginInfo.sdkToken"));
+        Assert.Contains("\"id\":\"1\"", PlayerPrefs.GetString("LastGameServer"));
+    }
+
+    [Fact]
+    public void EmptyFieldsAndClosedServersAreRefused()
+    {
+        LoginPanel panel = Open();
+        panel.AccountInput.value = "carol";
+        panel.PasswordInput.value = "";
+        Click("BtnLogin");
+        Assert.True(Shows("ui_login_err_need_pwd"));
+        MessageBoxPanel.Hide();
+
+        // The full list, then the server that is not open yet, then the one in maintenance.
+        panel.PasswordInput.value = "pw";
+        Click("BtnServer");
+        Click("TabList");
+        foreach (var (server, message) in new[] { ("S3", "The server opens at 2027-01-01 10:00"), ("S2", "The server is in maintenance") })
+        {
+            ServerListItem row = Object.FindObjectsOfType<ServerListItem>().Single(i => i.lblServerName.text == server);
+            Host.Frames(6);
+            row.SendMessage("OnClick");
+            Assert.Equal(server, panel.lblServerName.text);
+            panel.AccountInput.value = "carol";
+            panel.PasswordInput.value = "pw";
+            Click("BtnLogin");
+            Assert.True(EngineLoop.RunUntil(() => Shows(message), 10f));
+            MessageBoxPanel.Hide();
+            Click("BtnServer");
+        }
+        Assert.Null(Lua("return LoginInfo"));
+    }
+
+    [Fact]
+    public void ThirdPartyLoginNeedsTheAgreementAndGetsNobodyFromTheSdk()
+    {
+        Open();
+        UIUtility.HidePanel("LoginPanel");
+        LoginPanel.ShowWithStyle(LoginPanel.PanelStyle.ThirdParty);
+        try
+        {
+            Host.Frames(2);
+            Click("ToggleAgree");
+            Click("LoginButton");
+            Assert.True(Shows("请先阅读并同意用户协议"));
+            MessageBoxPanel.Hide();
+            Click("ToggleAgree");
+            Click("LoginButton");
+            Host.Frames(20);
+            // The SDK stand-in signs nobody in: no token, so the login service is never asked.
+            Assert.Equal("", PlatformUtils.GetToken());
+            Assert.Null(Lua("return LoginInfo"));
+            Assert.True(Launcher.IsLoginPanelOpen());
+        }
+        finally
+        {
+            UIUtility.HidePanel("LoginPanel");
+            LoginPanel.ShowWithStyle(LoginPanel.PanelStyle.Normal);
+            Host.Frames(2);
+        }
+    }
+
+    [Fact]
+    public void SwipingTurnsTheCarouselAndTheChosenHeroIsShown()
+    {
+        Host.Launched();
+        RoleCreate.luaFunction = "OnCreateHeroSelected";
+        var carousel = new GameObject("RoleCarousel");
+        carousel.SetActive(false);
+        TweenRotation tween = carousel.AddComponent<TweenRotation>();
+        tween.duration = 0.3f;
+        tween.enabled = false;
+        carousel.AddComponent<RoleCreate>().tweener = tween;
+        carousel.SetActive(true);
+
+        // A drag of 200 pixels to the left turns by +120 degrees to the last slot.
+        Input.mousePosition = new Vector3(500, 300, 0);
+        Input.SetMouseButton(0, true);
+        Host.Frames(1);
+        Input.mousePosition = new Vector3(300, 300, 0);
+        Host.Frames(1);
+        Input.SetMouseButton(0, false);
+        Host.Frames(6);
+        Assert.Equal(3.0, Lua("return CreateHeroIndex"));
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0, 120, 0), carousel.transform.localRotation) < 0.1f);
+
+        var box = new GameObject("SceneBox").AddComponent<UISceneBox>();
+        var show = new GameObject("CreateWarrior");
+        show.SetActive(false);
+        show.AddComponent<ShowCreateWarrior>().uisceneBox = box.gameObject;
+        show.SetActive(true);
+        Assert.True(EngineLoop.RunUntil(() => box.transform.childCount == 1, 10f));
+        Transform model = box.transform.GetChild(0);
+        Assert.Equal("hero_1003(Clone)", model.name);
+        Assert.Equal("Create", model.GetComponent<Animator>().currentState);
+        Assert.Equal(2.2f, model.localScale.x, 3);
+        Host.Frames(30);
+        Assert.True(model.localPosition.x < -0.4f);
+        Object.Destroy(carousel);
+        Object.Destroy(show);
+        Object.Destroy(box.gameObject);
+    }
+}
