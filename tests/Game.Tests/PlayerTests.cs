@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -223,5 +224,21 @@ public class PlayerTests
         copy *= factor;
         Assert.Equal(300f, copy.maxHP);
         Assert.Equal(22f, copy.damage, 3);
+
+        var mount = new MountCard { rank = 2 };
+        Assert.Equal(200, mount.maxHp);
+        Assert.Equal("mount/m2", mount.avatarPath);
+        Assert.Equal(4, mount.consumeMap[5]);
+        Assert.False(mount.isNextRankReady);
+        Assert.Equal("ship_2", new ShipCard { entry = 2 }.template.Name);
+
+        // The battle registry keeps one unit a pid: a second one with the same pid replaces it.
+        int start = Host.Log.Count;
+        ShipWarrior first = new GameObject("a").AddComponent<ShipWarrior>(), second = new GameObject("b").AddComponent<ShipWarrior>();
+        first.pid = second.pid = 4242;
+        BattleMgr.Instance.AddUnit(first);
+        BattleMgr.Instance.AddUnit(second);
+        Assert.Contains(Host.Log.Skip(start), l => l.Contains("4242Already In mapGameUnits"));
+        BattleMgr.Instance.DelUnit(4242);
     }
 }
