@@ -139,7 +139,7 @@ public class ControllerPvP4 : MonoBehaviour
 			return;
 		// The callback runs later, so nIndex and bSelf are the values captured per call; the slot
 		// at nIndex must already exist in vecWarrior.
-		WarriorLoader.LoadWarriorAsync (card, spawntransofrm.position, spawntransofrm.localRotation, delegate(Warrior warrior) {
+		WarriorLoader.LoadWarriorAsync (card, spawntransofrm.position, spawntransofrm.rotation, delegate(Warrior warrior) {
 			warrior.BindCombatData (LevelLoader.Instance.CurLevel.GetWarriorCombatData (card, 1.0f));
 			warrior.EnablePassiveSpells ();
 

@@ -57,7 +57,7 @@ public class CreatureLoader : MonoBehaviour
     {
         Creature creature = CreatureLoader2.Create(creatureEntry, pos, rot, combatPropId);
         creature.pid = (int)id;
-        NormalCreatureAI ai = creature.gameObject.AddComponent<NormalCreatureAI>();
+        NormalCreatureAI ai = NGUITools.AddMissingComponent<NormalCreatureAI>(creature.gameObject);
         ai.agroRadius = agroRadius;
         creature.gameObject.AddComponent<ClubStageTimerSpell>();
         if (LevelClubStage.current != null)

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Makes creatures from their CreatureTemplate rows: a unit with its navigation and HUD target at
+/// Makes creatures from their CreatureTemplate rows: a unit with its navigation, HUD target and AI at
 /// once, its model (the row's avatar) under it when that has loaded.
 /// </summary>
 public static class CreatureLoader2
@@ -33,6 +33,7 @@ public static class CreatureLoader2
         obj.AddComponent<NavMeshAgent>();
         obj.AddComponent<HudTarget>();
         Creature creature = obj.AddComponent<Creature>();
+        obj.AddComponent<NormalCreatureAI>();
         creature.creatureEntry = entry;
         creature.combatPropId = combatPropId;
         obj.SetActive(true);

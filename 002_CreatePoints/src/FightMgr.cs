@@ -112,11 +112,12 @@ public class FightMgr
     }
 
     /// <summary>
-    /// The first warrior added becomes the active one.
+    /// The first warrior added becomes the active one. While the list holds null placeholders (a
+    /// team loading slot by slot) the loader fills its slot and picks the active one itself.
     /// </summary>
     public void AddSelfWarrior(Warrior warrior)
     {
-        if (warrior == null || listSelfWarriorTeam.Contains(warrior))
+        if (warrior == null || listSelfWarriorTeam.Contains(warrior) || listSelfWarriorTeam.Contains(null))
         {
             return;
         }

@@ -48,6 +48,8 @@ public class LevelExpStageScript : LevelTreasureStageScript
             }
         }
         
+        // Waves are shuffled before their loot shares are built, so each wave keeps its own share.
+        AlgorithmUtils.Shuffle4List<LevelExpStageWaveInfo>(ref waveInfos);
         BuildItemLoots();
 
         StartCoroutine(Play());
@@ -171,10 +173,6 @@ public class LevelExpStageScript : LevelTreasureStageScript
     IEnumerator WaveState()
     {
         List<GameUnit> units = new List<GameUnit>();
-
-        // Waves are shuffled before play, so itemLootByWave, built in the original order, is
-        // matched to waves by position, not by content.
-        AlgorithmUtils.Shuffle4List<LevelExpStageWaveInfo>(ref waveInfos);
 
         for (int wave = 0; wave < waveInfos.Count;)
         {

@@ -12,9 +12,15 @@ public class LevelWorldBossScript : LevelScriptBase
     /// </summary>
     public Warrior ActiveWarrior { get; set; }
 
+    /// <summary>
+    /// The world boss level this scene was loaded for.
+    /// </summary>
+    private LevelWorldBoss level;
+
     void Awake()
     {
         Instance = this;
+        level = LevelWorldBoss.current;
     }
 
     void OnDestroy()
@@ -26,13 +32,15 @@ public class LevelWorldBossScript : LevelScriptBase
     }
 
     /// <summary>
-    /// Back in the world boss scene after leaving the fight: the player waits to join again.
+    /// Back in the world boss scene after leaving the fight: the level the loader let go is the
+    /// current one again, and the player waits to join again.
     /// </summary>
     public void ReEnter()
     {
-        if (LevelWorldBoss.current != null)
+        if (level != null)
         {
-            LevelWorldBoss.current.isFighting = false;
+            LevelLoader.Instance.CreateLevel(level);
+            level.isFighting = false;
         }
     }
 }

@@ -101,7 +101,6 @@ public class CityTests
     {
         EnterCity();
         var cam = new GameObject("BossCam").AddComponent<Camera>();
-        cam.transform.position = new Vector3(0f, 10f, -10f);
         cam.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
         var go = new GameObject("BossHero");
         go.transform.position = new Vector3(5f, 0f, 5f);
@@ -111,15 +110,18 @@ public class CityTests
         controller.gameCamera = cam;
         Host.Frames(1);
         Assert.Equal(new Vector3(5f, 0f, 5f), WorldBossWarriorController.warriorPosition);
-        // A tap on the middle of the screen: the ray meets the ground at z = 0.
-        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        // A tap where the ground's origin shows on screen (the camera now looks at the hero).
+        Input.mousePosition = cam.WorldToScreenPoint(Vector3.zero);
         Input.SetMouseButton(0, true);
         Host.Frames(1);
         Assert.True(hero.IsStop());
         Input.SetMouseButton(0, false);
         Host.Frames(1);
-        // The tap is turned into a run to the ground point.
+        // The tap is turned into a run to the ground point, and the hero gets there.
         Assert.False(hero.IsStop());
+        Assert.True(EngineLoop.RunUntil(() => hero.IsStop(), 5f));
+        Assert.True(hero.transform.position.magnitude <= 0.8f);
+        Assert.Equal(hero.transform.position, WorldBossWarriorController.warriorPosition);
         Object.Destroy(go);
         Object.Destroy(cam.gameObject);
     }
@@ -179,7 +181,7 @@ public class CityTests
     }
 
     [Fact]
-    public void BuildingMarkersShowIconAndName()
+    public void BuildingMarkersShowIconNameAndAnArrowWhenOffScreen()
     {
         EnterCity();
         CityBuilding npc = CityBuilding.FindWithBuildingName("Npc");
@@ -192,6 +194,23 @@ public class CityTests
         Assert.Equal("UI/npc", npcHud.texIcon.MainTexture.assetPath);
         Assert.Equal("UI/BuildingIcon/mail", mailHud.texIcon.MainTexture.assetPath);
 
+        // The hero runs off from the building: its arrow shows once it is off screen, not before.
+        Warrior hero = CityWarriorController.warrior;
+        hero.transform.position = npc.transform.position + new Vector3(2f, 0f, 0f);
+        Host.Frames(20);
+        System.Func<bool> offScreen = () =>
+        {
+            Vector3 v = Camera.main.WorldToViewportPoint(npc.hudTarget.GetHudWorldPosition());
+            return v.x < 0f || v.x > 1f || v.y < 0f || v.y > 1f;
+        };
+        Assert.False(offScreen() || npcHud.goArrow.activeSelf);
+        hero.RunTo(npc.transform.position + new Vector3(40f, 0f, 40f));
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            Assert.False(npcHud.goArrow.activeSelf && !offScreen());
+            return npcHud.goArrow.activeSelf;
+        }, 15f));
+        hero.GetWarriorController().StopRun();
     }
 
     [Fact]
