@@ -25,7 +25,7 @@ public class RelicItem : Doodad
         AvatarTemplate template = TemplateDict<int, AvatarTemplate>.GetTemplate(this.avatarId);
         AvatarLoader.Load(template, delegate (GameObject obj)
         {
-            TransformEx.AttachTo(obj.transform, this.transform, true);
+            TypeExtention.AttachTo(obj.transform, this.transform, true);
             this.ani = obj.GetComponent<Animator>();
         });
     }

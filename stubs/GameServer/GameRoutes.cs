@@ -39,8 +39,7 @@ namespace GameServer
             return g;
         }
 
-        static JsonData Obj() { var d = new JsonData(); d.SetJsonType(JsonType.Object); return d; }
-        static JsonData Ok(JsonData data) { var d = Obj(); d["code"] = 0; d["data"] = data; return d; }
+        static JsonData Ok(JsonData data) { var d = Server.Obj(); d["code"] = 0; d["data"] = data; return d; }
         static long Pid(JsonData player) => (long)(int)player["uid"];
         static int Int(JsonData body, string key) => body.ContainsKey(key) && body[key].IsInt ? (int)body[key] : body.ContainsKey(key) && body[key].IsBoolean ? ((bool)body[key] ? 1 : 0) : 0;
 
@@ -60,23 +59,23 @@ namespace GameServer
             if (r.Account.pid != 0) return Server.Error(PlayerExists, "the account has a player");
             int job = Math.Max(1, Int(r.Body, "job"));
             long pid = nextPid++;
-            var p = Obj();
+            var p = Server.Obj();
             p["uid"] = (int)pid; p["name"] = r.Account.uid; p["icon"] = job; p["level"] = 1; p["exp"] = 0; p["viplv"] = 0;
             p["clubname"] = ""; p["createTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            var points = Obj(); points["0"] = 100; points["1"] = 1000; points["2"] = 0; points["3"] = 0;
+            var points = Server.Obj(); points["0"] = 100; points["1"] = 1000; points["2"] = 0; points["3"] = 0;
             p["points"] = points;
             var teams = new JsonData(); teams.Add(100 + job);
             p["teams"] = teams;
-            var hero = Obj(); hero["entry"] = 100 + job; hero["level"] = 1; hero["quality"] = 1; hero["stars"] = 1;
+            var hero = Server.Obj(); hero["entry"] = 100 + job; hero["level"] = 1; hero["quality"] = 1; hero["stars"] = 1;
             var warriors = new JsonData(); warriors.Add(hero);
             p["warriors"] = warriors;
-            var title = Obj(); title["level"] = 1; title["exp"] = 0;
+            var title = Server.Obj(); title["level"] = 1; title["exp"] = 0;
             p["title"] = title;
-            var wing = Obj(); wing["rank"] = 1; wing["level"] = 1; var bless = Obj(); bless["value"] = 0; wing["blessPoint"] = bless;
+            var wing = Server.Obj(); wing["rank"] = 1; wing["level"] = 1; var bless = Server.Obj(); bless["value"] = 0; wing["blessPoint"] = bless;
             p["wingCard"] = wing;
             Players[pid] = p;
             r.Account.pid = pid;
-            var data = Obj(); data["pid"] = (int)pid;
+            var data = Server.Obj(); data["pid"] = (int)pid;
             return Ok(data);
         }
 
@@ -99,7 +98,7 @@ namespace GameServer
 
         static JsonData Public(JsonData p)
         {
-            var d = Obj();
+            var d = Server.Obj();
             foreach (string key in p.Keys)
                 if (key != "points") d[key] = p[key];
             return d;
@@ -111,7 +110,7 @@ namespace GameServer
             int level = (int)wing["level"];
             if (level >= WingMaxLevelValue) return Server.Error(WingMaxLevel, "top level");
             wing["level"] = Math.Min(WingMaxLevelValue, level + (Int(body, "isContinue") != 0 ? 2 : 1));
-            var d = Obj(); d["level"] = wing["level"];
+            var d = Server.Obj(); d["level"] = wing["level"];
             return d;
         }
 
@@ -124,14 +123,14 @@ namespace GameServer
             int bless = up ? 0 : (int)wing["blessPoint"]["value"] + 10 * Math.Max(1, Int(body, "count"));
             if (up) wing["rank"] = (int)wing["rank"] + 1;
             wing["blessPoint"]["value"] = bless;
-            var d = Obj(); d["isRankUp"] = up; var b = Obj(); b["value"] = bless; d["blessPoint"] = b;
+            var d = Server.Obj(); d["isRankUp"] = up; var b = Server.Obj(); b["value"] = bless; d["blessPoint"] = b;
             return d;
         }
 
         JsonData FuseState(long pid)
         {
             int left = fuses.TryGetValue(pid, out Fuse f) ? (int)Math.Ceiling(Math.Max(0, (f.until - DateTime.UtcNow).TotalSeconds)) : 0;
-            var d = Obj(); var cd = Obj(); cd["seconds"] = left; d["cooldown"] = cd; d["totalSeconds"] = left > 0 ? FuseSeconds : 0;
+            var d = Server.Obj(); var cd = Server.Obj(); cd["seconds"] = left; d["cooldown"] = cd; d["totalSeconds"] = left > 0 ? FuseSeconds : 0;
             return d;
         }
 
@@ -161,7 +160,7 @@ namespace GameServer
                 freeEntries[pid] = left - 1;
             }
             fights[pid] = new Fight { rival = Pid(rival) };
-            var d = Obj(); d["rival"] = Public(rival); d["diamond"] = diamond;
+            var d = Server.Obj(); d["rival"] = Public(rival); d["diamond"] = diamond;
             return d;
         }
 
@@ -175,7 +174,7 @@ namespace GameServer
             int awardDiamond = win ? 10 : 0, awardFame = win ? 20 : 5;
             p["points"]["0"] = (int)p["points"]["0"] + awardDiamond;
             p["points"]["2"] = (int)p["points"]["2"] + awardFame;
-            var d = Obj(); d["awardDiamond"] = awardDiamond; d["awardFame"] = awardFame;
+            var d = Server.Obj(); d["awardDiamond"] = awardDiamond; d["awardFame"] = awardFame;
             return d;
         }
     }

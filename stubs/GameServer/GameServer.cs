@@ -109,8 +109,8 @@ namespace GameServer
         }
 
         static byte[] Json(JsonData d) => Encoding.UTF8.GetBytes(d.ToJson());
-        static JsonData Obj() { var d = new JsonData(); d.SetJsonType(JsonType.Object); return d; }
-        static JsonData Arr() { var d = new JsonData(); d.SetJsonType(JsonType.Array); return d; }
+        internal static JsonData Obj() { var d = new JsonData(); d.SetJsonType(JsonType.Object); return d; }
+        internal static JsonData Arr() { var d = new JsonData(); d.SetJsonType(JsonType.Array); return d; }
 
         byte[] Answer(HttpListenerRequest request, out int status)
         {

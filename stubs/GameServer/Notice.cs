@@ -15,8 +15,7 @@ namespace GameServer
         public JsonData ToJson()
         {
             var d = new JsonData();
-            var list = new JsonData();
-            list.SetJsonType(JsonType.Array);
+            JsonData list = Server.Arr();
             lock (List)
             {
                 foreach (Notice n in List)
