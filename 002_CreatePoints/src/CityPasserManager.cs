@@ -78,6 +78,15 @@ public class CityPasserManager : MonoBehaviour {
 		}
 
 		isQuerying = true;
+		// The server answers with the pids of other players to show, at most MAX_QUERY_AMOUNT.
+		WebRequest.PostTrivial("player/queryPassers", delegate(int code, string result) {
+			isQuerying = false;
+			if (code != 0 || this == null) {
+				return;
+			}
+			lstPassers4Show.AddRange(JsonHelper.ToObject<int[]>(result, false));
+			StartCoroutine(ShowPasserts());
+		}, "filter", req_pids, "amount", MAX_QUERY_AMOUNT);
 	}
 
 	IEnumerator ShowPasserts() {
@@ -123,8 +132,8 @@ public class CityPasserManager : MonoBehaviour {
 
 			warr.GetComponent <NavMeshAgent>().obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
 
-			// Passers are keyed by captain warrior, and the same key is used for removal.
-			passers[player.warriorCaptain] = warr;
+			// Passers are keyed by pid: players may share a captain hero.
+			passers[player.pid] = warr;
 			HudTarget ht = warr.hudTarget;
 			if (ht != null) {
 				ht.CreateHudPanel ("playerinfo_hud", (int)HudLayout.POPUP);
@@ -142,12 +151,12 @@ public class CityPasserManager : MonoBehaviour {
 		lstPassersShowing.Remove (player.pid);
 
 		Warrior warr = null;
-		passers.TryGetValue (player.warriorCaptain, out warr);
+		passers.TryGetValue (player.pid, out warr);
 		if (warr != null) {
 			Destroy (warr.gameObject);
 		}
 
-		passers.Remove (player.warriorCaptain);
+		passers.Remove (player.pid);
 
 		// Query for new passers only when the queue is empty; otherwise show the queued ones.
 		if (lstPassers4Show.Count == 0) {

@@ -27,7 +27,12 @@ public class CityScript : LevelScriptBase
         // Spawned warriors take spawner.rotation, so every warrior starts facing 90 degrees about
         // Y.
         spawner.eulerAngles = new Vector3(0, 90f, 0);
-        if (!IsReady || Scene.isLoading)
+        // Without a main player the error box is all there is.
+        if (!IsReady)
+        {
+            yield break;
+        }
+        if (Scene.isLoading)
         {
             yield return null;
         }

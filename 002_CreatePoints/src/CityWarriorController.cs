@@ -99,10 +99,11 @@ public class CityWarriorController : MonoBehaviour
 
     /// <summary>
     /// StopAllCoroutines ends any running WalkTo. Its pending Lua callback is disposed without
-    /// being called.
+    /// being called, and the buildings check the hero again.
     /// </summary>
     public void StopAutoWalk()
     {
+        CityBuilding.stopCheckInside = false;
         if (isAutoWalking)
         {
             isAutoWalking = false;

@@ -102,6 +102,7 @@ public class HudTarget : MonoBehaviour
             if (screen != null)
             {
                 obj.transform.AttachTo(screen, false);
+                panel.uiCamera = NGUITools.FindCameraForLayer(screen.gameObject.layer);
             }
         });
     }

@@ -74,11 +74,11 @@ public abstract class LevelBase
     public static bool IsNormalCreatureAIOn = true;
 
     /// <summary>
-    /// A fight against other players over the network; none of these levels is one.
+    /// A fight with other players over the network: the GvE fight, whose scene holds ControllerGvE.
     /// </summary>
     public static bool IsMultiPlayerLevel()
     {
-        return false;
+        return ControllerGvE.Instance != null;
     }
 
     /// <summary>

@@ -115,7 +115,7 @@ public class LuaHelp
 
     public static void EnterWorldStage(int stageId, int resultType, string source)
     {
-        EnterLevel(LevelStage.Create(stageId, 0, null));
+        EnterLevel(LevelWorldStage.Create(stageId));
     }
 
     public static void EnterExpeditionStage(int stage, int resultType, string source)

@@ -1,8 +1,8 @@
 namespace msg
 {
     /// <summary>
-    /// A message of the club stage to the game server; Create* fills it, SendMsg posts it without
-    /// waiting for the answer.
+    /// A message of the club stage to the game server; Create* fills it, SendMsg posts it. Once the
+    /// server has let the player quit, the stage is left.
     /// </summary>
     public class MsgClubStage
     {
@@ -20,7 +20,13 @@ namespace msg
 
         public void SendMsg()
         {
-            WebRequest.PostTrivial(path, null, args);
+            WebRequest.PostTrivial(path, delegate(int code, string result)
+            {
+                if (code == 0)
+                {
+                    LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+                }
+            }, args);
         }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the game server's player endpoints: player/*, wing/*, tournament/*. The players live
-// in memory; a request's account is the one whose login token it carries.
+// Stand-in for the game server's player endpoints: player/*, wing/*, tournament/*, clubstage/quit,
+// gve/quit. The players live in memory; a request's account is the one whose login token it carries.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -20,6 +21,8 @@ namespace GameServer
         readonly Dictionary<long, int> freeEntries = new Dictionary<long, int>();
         readonly Dictionary<long, Fight> fights = new Dictionary<long, Fight>();
         readonly Dictionary<long, Fuse> fuses = new Dictionary<long, Fuse>();
+        /// <summary>Where each player walks to in the city, by pid.</summary>
+        public readonly Dictionary<long, JsonData> Walks = new Dictionary<long, JsonData>();
         long nextPid = 10001;
 
         public static GameRoutes Register(Server server)
@@ -36,11 +39,16 @@ namespace GameServer
             server.Route("tournament/enter", r => g.Signed(r, p => g.Enter(p, r.Body, false)));
             server.Route("tournament/payedEnter", r => g.Signed(r, p => g.Enter(p, r.Body, true)));
             server.Route("tournament/finish", r => g.Signed(r, p => g.Finish(p, r.Body)));
+            server.Route("player/walk", r => g.Signed(r, p => g.Walk(Pid(p), r.Body)));
+            server.Route("player/queryPassers", r => g.Signed(r, p => g.Passers(Pid(p), r.Body)));
+            server.Route("clubstage/quit", r => g.Signed(r, p => Quit(p, r.Body)));
+            server.Route("gve/quit", r => g.Signed(r, p => Quit(p, r.Body)));
             return g;
         }
 
         static JsonData Ok(JsonData data) { var d = Server.Obj(); d["code"] = 0; d["data"] = data; return d; }
         static long Pid(JsonData player) => (long)(int)player["uid"];
+        static double Num(JsonData body, string key) => body.ContainsKey(key) && body[key].IsDouble ? (double)body[key] : Int(body, key);
         static int Int(JsonData body, string key) => body.ContainsKey(key) && body[key].IsInt ? (int)body[key] : body.ContainsKey(key) && body[key].IsBoolean ? ((bool)body[key] ? 1 : 0) : 0;
 
         /// <summary>Runs handler with the caller's player; a JsonData with a "code" from it is an error answer.</summary>
@@ -175,6 +183,31 @@ namespace GameServer
             p["points"]["0"] = (int)p["points"]["0"] + awardDiamond;
             p["points"]["2"] = (int)p["points"]["2"] + awardFame;
             var d = Server.Obj(); d["awardDiamond"] = awardDiamond; d["awardFame"] = awardFame;
+            return d;
+        }
+
+        /// <summary>The point the player walks to is kept, and given back.</summary>
+        JsonData Walk(long pid, JsonData body)
+        {
+            var d = Server.Obj(); d["x"] = Num(body, "x"); d["y"] = Num(body, "y"); d["z"] = Num(body, "z");
+            return Walks[pid] = d;
+        }
+
+        /// <summary>Up to amount pids of the other players, none of those in the filter (a comma list), newest first.</summary>
+        JsonData Passers(long pid, JsonData body)
+        {
+            var filter = (body.ContainsKey("filter") && body["filter"].IsString ? (string)body["filter"] : "").Split(',');
+            var d = Server.Arr();
+            foreach (long other in Players.Keys.OrderByDescending(k => k))
+                if (other != pid && Array.IndexOf(filter, other.ToString()) < 0 && d.Count < Int(body, "amount")) d.Add((int)other);
+            return d;
+        }
+
+        /// <summary>The player leaves the club stage or the GvE fight: only its own pid may.</summary>
+        static JsonData Quit(JsonData p, JsonData body)
+        {
+            if (Int(body, "pid") != Pid(p)) return Server.Error(NoSuchPlayer, "not this player");
+            var d = Server.Obj(); d["pid"] = (int)Pid(p);
             return d;
         }
     }

@@ -80,8 +80,9 @@ namespace UnityEngine
         public static Camera current => main;
         public static Camera[] allCameras => FindObjectsOfType<Camera>();
         public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
+        // Fields, so a bundle's camera (the UI root's) can be orthographic.
+        public float orthographicSize = 5f;
+        public bool orthographic;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;

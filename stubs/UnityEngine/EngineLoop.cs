@@ -288,6 +288,8 @@ namespace UnityEngine
             string level = pendingLevel; int index = pendingLevelIndex;
             pendingLevel = null;
             foreach (GameObject g in objects.Where(o => o.transform.parent == null && !o.keepOnLoad && (o.hideFlags & HideFlags.DontSave) == 0 && !o.destroyed).ToArray()) DestroyNow(g);
+            // What their OnDestroy destroys goes with them (a HUD panel kept under the UI root).
+            RunDestroys();
             Application.SetLoadedLevel(level, index);
             SceneLoading?.Invoke(level);
             foreach (GameObject g in objects.ToArray())

@@ -7,24 +7,24 @@ public class CityTests
 {
     static object Lua(string expr) => LuaSystem.Instance().RunScript("return " + expr)[0];
 
-    /// <summary>The launched game with a main player (captain card 101), in the city with its captain placed.</summary>
-    static Player EnterCity()
+    static int accounts;
+
+    /// <summary>
+    /// The launched game signed in with a new account, whose player Lua creates on the server and
+    /// sends into the city; back once the camera looks at the captain.
+    /// </summary>
+    internal static Player EnterCity()
     {
-        Host.Launched();
-        if (Scene.IsInCity() && CityWarriorController.warrior != null && Player.mainPlayer != null)
-            return Player.mainPlayer;
-        var player = new Player { pid = 777, level = 5, nickname = "Hero" };
-        var card = new WarriorCard { entry = 101, level = 5 };
-        card.player = player;
-        player.warriorInventory[101] = card;
-        player.teams.Add(101);
-        GameClient.pid = 777;
-        Player.mainPlayer = player;
-        LuaSystem.Instance().RunScript("UITextureTemplate['Npc'] = { assetPath = 'UI/npc', description = 'Old Man' }");
-        Scene.LoadScene(Scene.CITY_ID);
-        Assert.True(EngineLoop.RunUntil(() => !Scene.isLoading && CityWarriorController.instance != null
+        string account = "citizen" + ++accounts;
+        Assert.True(LoginTests.Login(account));
+        LuaSystem.Instance().RunScript("LoadedScene = nil; UITextureTemplate['Npc'] = { assetPath = 'UI/npc', description = 'Old Man' }");
+        // The signed-in account hands its token to C#, gets a player of job 1 and goes to the city.
+        LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = 1, wbid = 0, title = 1 }); "
+            + "PlayerUtility.CreateMainPlayer(1, '" + account + "', function(player) LuaHelp.ChooseLevel('400001') end)");
+        Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.instance != null
             && CityWarriorController.instance.firstCameraLookAt && Lua("LoadedScene") != null, 20f));
-        return player;
+        Assert.True(Player.mainPlayer.pid > 0 && Host.Server.Game.Players.ContainsKey(Player.mainPlayer.pid));
+        return Player.mainPlayer;
     }
 
     [Fact]
@@ -44,8 +44,8 @@ public class CityTests
         Assert.True(EngineLoop.RunUntil(() => hero.hudTarget.hudPanel is PlayerInfoHudPanel, 5f));
         var plate = (PlayerInfoHudPanel)hero.hudTarget.hudPanel;
         Host.Frames(1);
-        Assert.Equal("Hero", plate.playerNameLabel.text);
-        Assert.Equal("5", plate.playerLevelLabel.text);
+        Assert.Equal(player.nickname, plate.playerNameLabel.text);
+        Assert.Equal("1", plate.playerLevelLabel.text);
         Assert.Equal("-", plate.playerVipLevel.text);
         Assert.False(plate.playerVipBg.isEnabled);
 
@@ -54,6 +54,31 @@ public class CityTests
         Assert.True(EngineLoop.RunUntil(() => CityWarriorController.warrior != null && CityWarriorController.warrior != hero
             && CityScript.Instance.GetMainWarroir() == CityWarriorController.warrior, 10f));
         Assert.True(hero == null);
+    }
+
+    [Fact]
+    public void NameplatesAndMarkersStayOverWhatTheyMarkOnScreenAsTheHeroWalks()
+    {
+        EnterCity();
+        Warrior hero = CityWarriorController.warrior;
+        CityBuilding npc = CityBuilding.FindWithBuildingName("Npc");
+        Assert.True(EngineLoop.RunUntil(() => hero.hudTarget.hudPanel is PlayerInfoHudPanel && npc.hudTarget.hudPanel != null, 5f));
+        HudPanelLogic plate = hero.hudTarget.hudPanel, marker = npc.hudTarget.hudPanel;
+        // The UI root's own camera draws the HUD.
+        Camera ui = plate.uiCamera;
+        Assert.Same(Object.FindObjectOfType<UIUtility>().GetComponentInChildren<UICamera>().GetComponent<Camera>(), ui);
+        Assert.Same(ui, marker.uiCamera);
+        System.Func<HudPanelLogic, Vector2> error = p => (Vector2)(ui.WorldToScreenPoint(p.transform.position) - Camera.main.WorldToScreenPoint(p.hudTarget.GetHudWorldPosition()));
+        Host.Frames(30);
+        Assert.True(error(plate).magnitude < 1f && error(marker).magnitude < 1f);
+        Vector3 markerBefore = ui.WorldToScreenPoint(marker.transform.position);
+
+        // The hero walks off and the camera follows him: the marker moves on screen with its building.
+        hero.RunTo(hero.transform.position + new Vector3(6f, 0f, 4f));
+        Assert.True(EngineLoop.RunUntil(() => hero.IsStop(), 10f));
+        Host.Frames(30);
+        Assert.True(error(plate).magnitude < 1f && error(marker).magnitude < 1f);
+        Assert.True((ui.WorldToScreenPoint(marker.transform.position) - markerBefore).magnitude > 50f);
     }
 
     [Fact]
@@ -88,18 +113,18 @@ public class CityTests
         target.transform.position = hero.transform.position + new Vector3(-6f, 0f, 0f);
         controller.StartCoroutine(controller.WalkTo(target, (LuaFunction)LuaSystem.Instance().RunScript("return function(o) Arrived = true end")[0]));
         Host.Frames(2);
-        controller.StopAutoWalk();
+        LuaSystem.Instance().RunScript("LuaHelp.StopAutoWalk()");
         Host.Frames(40);
-        Assert.False(CityWarriorController.isAutoWalking);
+        Assert.False(CityWarriorController.isAutoWalking || CityBuilding.stopCheckInside);
         Assert.Null(Lua("Arrived"));
-        CityBuilding.stopCheckInside = false;
         Object.Destroy(target);
     }
 
     [Fact]
     public void WorldBossControllerWalksTheHeroToATappedPoint()
     {
-        EnterCity();
+        // A player past the first level, whose camera is put on the hero at once.
+        EnterCity().level = 5;
         var cam = new GameObject("BossCam").AddComponent<Camera>();
         cam.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
         var go = new GameObject("BossHero");
@@ -127,31 +152,36 @@ public class CityTests
     }
 
     [Fact]
-    public void BuildingsClickNearbyAskLuaToWalkWhenFarAndIgnoreTouchesWhileDisabled()
+    public void AFarTapWalksTheHeroToTheNpcForTheTalkAndAfterAStoppedWalkTheNpcStillTalksWhenReached()
     {
-        EnterCity();
+        Player player = EnterCity();
         Warrior hero = CityWarriorController.warrior;
         CityBuilding npc = CityBuilding.FindWithBuildingName("Npc");
-        CityBuilding.stopCheckInside = false;
-        LuaSystem.Instance().RunScript("WalkTarget = nil; TalkingNpc = nil");
+        LuaSystem.Instance().RunScript("TalkingNpc = nil");
 
-        // Far away: Lua is asked to walk there.
-        hero.transform.position = npc.transform.position + new Vector3(8f, 0f, 0f);
-        Host.Frames(1);
+        // The hero starts more than 4 away: Lua walks him there, the server hears where he walks,
+        // and on arrival the talk starts.
+        Assert.True((hero.transform.position - npc.transform.position).magnitude > 4f);
         npc.OnClick();
-        Assert.Equal(true, Lua("WalkTarget ~= nil"));
-        Assert.Null(Lua("TalkingNpc"));
-
-        // A disabled building ignores the hero walking in.
-        hero.transform.position = npc.transform.position + new Vector3(0.5f, 0f, 0f);
-        hero.GetWarriorController().StopRun();
         Host.Frames(1);
+        Assert.True(CityWarriorController.isAutoWalking);
+        Assert.True(EngineLoop.RunUntil(() => Lua("TalkingNpc") != null, 15f));
+        Assert.True((hero.transform.position - npc.transform.position).magnitude <= 2.5f);
+        Assert.True(EngineLoop.RunUntil(() => Host.Server.Game.Walks.ContainsKey(player.pid), 5f));
+        Assert.Equal(58.0, (double)Host.Server.Game.Walks[player.pid]["x"]);
+
+        // A walk to the mailbox stopped on the way; then the hero walks back up to the Npc.
+        LuaSystem.Instance().RunScript("TalkingNpc = nil");
+        CityBuilding.FindWithBuildingName("Mailbox").OnClick();
+        Host.Frames(2);
+        LuaSystem.Instance().RunScript("LuaHelp.StopAutoWalk()");
+        hero.RunTo(npc.transform.position, 0.5f);
+        Assert.True(EngineLoop.RunUntil(() => hero.IsStop(), 10f));
+        // A disabled building ignores the hero coming in; enabled, it clicks itself within 1.2.
         npc.enabled = false;
         npc.SendMessage("OnTriggerEnter", hero.GetComponent<Collider>());
         Host.Frames(3);
         Assert.Null(Lua("TalkingNpc"));
-
-        // Within 1.2 the building clicks itself: the talk goes to Lua.
         npc.enabled = true;
         npc.SendMessage("OnTriggerEnter", hero.GetComponent<Collider>());
         Host.Frames(3);
@@ -302,24 +332,15 @@ public class CityTests
     }
 
     [Fact]
-    public void JoystickTurnedByCameraYawRunsTheHeroAndHides()
+    public void TheStickTheUIHoldsShowsByItsRulesAndMovesTheHeroInTheCityAndInAClubStage()
     {
         EnterCity();
         Warrior hero = CityWarriorController.warrior;
-        if (KofJoystickEvent.Instance == null)
-        {
-            var root = new GameObject("Joystick");
-            var stick = new GameObject("Stick").AddComponent<EasyJoystick>();
-            stick.JoystickName = "Move_Turn_Joystick";
-            stick.transform.parent = root.transform;
-            root.AddComponent<KofJoystickEvent>();
-        }
-        KofJoystickEvent.OnWarriorLoaded(hero);
-        KofJoystickEvent.Instance.yAngle = 90f;
-        Assert.True(KofJoystickEvent.IsCanShow());
-        KofJoystickEvent.SetVisible(true);
-        Assert.True(KofJoystickEvent.IsShow());
+        Assert.True(EngineLoop.RunUntil(KofJoystickEvent.IsShow, 5f));
+        Assert.Same(hero, KofJoystickEvent.Instance.activeWarrior);
         EasyJoystick joy = KofJoystickEvent.Instance.GetComponentInChildren<EasyJoystick>();
+        Assert.Equal(EasyJoystick.DynamicArea.UserDefined, joy.area);
+        KofJoystickEvent.Instance.yAngle = 90f;
         Vector3 start = hero.transform.position;
         // Stick up, camera turned 90 degrees: the hero runs along +x.
         joy.Drag(new Vector2(0f, 1f));
@@ -330,35 +351,81 @@ public class CityTests
         joy.Release();
         Host.Frames(1);
         Assert.True(hero.IsStop());
-        KofJoystickEvent.SetVisible(false);
+        // In the city one panel on the stack keeps the stick, a second hides it.
+        UpMaxRankPanel.OpenUpMaxRankPanel(2, 1, 10);
+        FightPreparePanel.OpenFightPreparePanel();
+        Assert.True(EngineLoop.RunUntil(() => !KofJoystickEvent.IsShow(), 5f));
+        UIUtility.HidePanel("FightPreparePanel");
+        Host.Frames(1);
+        Assert.True(KofJoystickEvent.IsShow());
+        UIUtility.HidePanel("UpMaxRankPanel");
+
+        // A club stage entered from Lua; its scene's script spawns the team, and the stick steers the first hero.
+        LuaSystem.Instance().RunScript("StageTemplate[900001] = { sceneEntryList = { '410004' } }; LuaHelp.EnterClubStage(900001)");
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         Assert.False(KofJoystickEvent.IsShow());
+        var cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        var logic = new GameObject("LevelClubStageScript");
+        logic.SetActive(false);
+        logic.AddComponent<LevelClubStageScript>().spawner = new GameObject("spawner").transform;
+        logic.SetActive(true);
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null && KofJoystickEvent.IsShow(), 10f));
+        Warrior fighter = FightMgr.Instance.activeWarrior;
+        Assert.Equal(EasyJoystick.DynamicArea.Battle, joy.area);
+        start = fighter.transform.position;
+        // Stick right, camera turned 90 degrees: the hero runs along -z.
+        joy.Drag(new Vector2(1f, 0f));
+        Host.Frames(5);
+        moved = fighter.transform.position - start;
+        Assert.True(moved.z < -0.5f && Mathf.Abs(moved.x) < 0.01f);
+        joy.Release();
+        LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+        Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
     }
 
     [Fact]
-    public void PasserWalksTheManagersPointsOnTheGroundThenFinishes()
+    public void AnotherPlayerOfTheServerWalksThroughTheCitysRoutePointsAsAPasserAndGoes()
     {
+        Player other = EnterCity();
         EnterCity();
-        CityPasserManager manager = Object.FindObjectOfType<CityPasserManager>();
-        Assert.Same(manager, CityPasserManager.Instance);
-        var other = new Player { pid = 901, level = 3, nickname = "Passer" };
-        var go = new GameObject("Passer");
-        go.transform.position = manager.transRandomMoveTo[0].position;
-        go.AddComponent<NavMeshAgent>();
-        Warrior passer = go.AddComponent<Warrior>();
-        passer.warriorCard = new WarriorCard { entry = 101, player = other };
-        PlayerBase finished = null;
-        go.AddComponent<CityPasserController>().OnPasserRunFinished = p => finished = p;
-        float nearest = float.MaxValue;
+        CityPasserManager manager = CityPasserManager.Instance;
+        Assert.Same(Object.FindObjectOfType<CityPasserManager>(), manager);
+        // The server names its other players, newest first; the passer is loaded from the player's own data.
+        Warrior passer = null;
+        Assert.True(EngineLoop.RunUntil(() => (passer = Object.FindObjectsOfType<CityPasserController>().Select(c => c.GetComponent<Warrior>())
+            .FirstOrDefault(w => w.warriorCard.player.pid == other.pid)) != null, 20f));
+        Assert.Equal(other.nickname, passer.warriorCard.player.nickname);
+        // It walks to each route point and is gone from the last one.
+        var reached = new System.Collections.Generic.HashSet<Transform>();
+        Vector3 last = passer.transform.position;
         Assert.True(EngineLoop.RunUntil(() =>
         {
-            EngineLoop.Step(0.5f);
+            if (passer == null) return true;
+            last = passer.transform.position;
             foreach (Transform t in manager.transRandomMoveTo)
-                if (t != manager.transRandomMoveTo[0]) nearest = Mathf.Min(nearest, (go.transform.position - t.position).magnitude);
-            return finished != null;
-        }, 20f));
-        Assert.Same(other, finished);
-        // It walked off towards the other points on the x/z ground.
-        Assert.True(nearest < 10f);
-        Object.Destroy(go);
+                if ((last - t.position).magnitude < 1f) reached.Add(t);
+            return false;
+        }, 60f, 0.1f));
+        Assert.Equal(manager.transRandomMoveTo.Length, reached.Count);
+        Assert.Contains(manager.transRandomMoveTo, t => (last - t.position).magnitude < 1f);
+    }
+
+    [Fact]
+    public void TheCityWithoutAMainPlayerShowsTheErrorBoxAfterThirtySecondsAndGoesNoFurther()
+    {
+        Assert.True(LoginTests.Login("nobody" + ++accounts));
+        LuaSystem.Instance().RunScript("PlayerUtility.LogoutMainPlayer(); LuaHelp.ChooseLevel('400001')");
+        Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+        int logged = Host.Log.Count;
+        Host.Frames(290);
+        Assert.False(MessageBoxPanel.IsShowing());
+        Host.Frames(20);
+        Assert.True(LoginTests.Shows(GameLocalization.GetErrorString(1)));
+        Host.Frames(20);
+        Assert.DoesNotContain(Host.Log.Skip(logged), line => line.Contains("Exception"));
+        Assert.False(UIUtility.IsPanelShowing((int)MainUIRoot.UILayer.Main, "MainPanel"));
+        MessageBoxPanel.Hide();
     }
 }

@@ -22,40 +22,81 @@ public class PanelAndWidgetTests
         return go.AddComponent<T>();
     }
 
-    [Fact]
-    public void ThePausedPanelPausesResumesRetriesAndQuitsAClubStage()
+    static void Yes() => Object.FindObjectsOfType<Transform>().First(t => t.name == "ButtonYes" && t.gameObject.activeInHierarchy).gameObject.SendMessage("OnClick");
+
+    /// <summary>A stage entered from Lua, once its first scene is in.</summary>
+    static LevelBase EnterStage(string lua, int scene)
     {
-        Host.Launched();
-        var stage = new LevelWorldStage();
-        LevelLoader.Instance.CreateLevel(stage);
+        LuaSystem.Instance().RunScript(lua);
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == scene && !Scene.isLoading, 10f));
+        return LevelLoader.Instance.CurLevel;
+    }
+
+    /// <summary>The stage is left for the city, its fight and clock running again.</summary>
+    static void LeftForTheCity(LevelBase stage)
+    {
+        Assert.True(EngineLoop.RunUntil(() => LevelLoader.Instance.CurLevel == null && Scene.IsInCity() && !Scene.isLoading, 10f));
+        Assert.False(stage.IsPaused || FightMgr.pause || UIUtility.IsPanelShowing("LevelPausedPanel"));
+    }
+
+    /// <summary>The paused panel, opened as the fight's pause button opens it, past the quick-click guard.</summary>
+    static GameObject Pause()
+    {
         UIUtility.ShowPanel("LevelPausedPanel");
         GameObject panel = Panel("LevelPausedPanel");
+        Host.Frames(6);
+        return panel;
+    }
+
+    [Fact]
+    public void ThePausedPanelPausesResumesRetriesAndEachQuitLeavesItsStage()
+    {
+        CityTests.EnterCity();
+        int logged = Host.Log.Count;
+        LevelBase stage = EnterStage("StartStage(1003)", 200001);
+        GameObject panel = Pause();
         Assert.True(stage.IsPaused);
         Assert.True(panel.transform.Find("Normal").gameObject.activeSelf);
-
-        Host.Frames(6);
         Click(panel, "Normal/Continue");
         Assert.False(UIUtility.IsPanelShowing("LevelPausedPanel"));
         Assert.False(stage.IsPaused);
 
-        UIUtility.ShowPanel("LevelPausedPanel");
-        Click(panel, "Normal/Restart");
+        Click(Pause(), "Normal/Restart");
         Host.Frames(2);
-        Object.FindObjectsOfType<Transform>().First(t => t.name == "ButtonYes" && t.gameObject.activeInHierarchy).gameObject.SendMessage("OnClick");
-        Assert.Null(LevelLoader.Instance.CurLevel);
-        Assert.False(UIUtility.IsPanelShowing("LevelPausedPanel"));
+        Yes();
+        LeftForTheCity(stage);
 
-        // A club stage quits at once, without a prompt, and resumes on the way out.
-        Player.mainPlayer = new Player { pid = 10001 };
-        var club = new LevelClubStage(1, null);
-        LevelLoader.Instance.CreateLevel(club);
-        UIUtility.ShowPanel("LevelPausedPanel");
-        Assert.True(club.IsPaused);
+        // Each quit, from a stage entered from Lua: the normal one and the world map's ask first.
+        foreach (string enter in new[] { "StartStage(1003)", "LuaHelp.EnterWorldStage(1003, 0, '')" })
+        {
+            stage = EnterStage(enter, 200001);
+            panel = Pause();
+            FightMgr.pause = true;
+            Click(panel, "Normal/Abort");
+            Host.Frames(2);
+            Yes();
+            LeftForTheCity(stage);
+        }
+        Assert.DoesNotContain(Host.Log.Skip(logged), line => line.Contains("Exception"));
+
+        // A GvE fight, whose scene holds its controller, is not paused; its quit is posted.
+        stage = EnterStage("LuaHelp.SetFightWarriors('[]'); LuaHelp.EnterGveStage(1003, 0, '')", 200001);
+        new GameObject("GvE").AddComponent<ControllerGvE>();
+        panel = Pause();
+        Assert.False(stage.IsPaused);
+        Click(panel, "Normal/Abort");
+        Host.Frames(2);
+        Yes();
+        LeftForTheCity(stage);
+
+        // A club stage quits at once, without a prompt, once the server lets the player go.
+        stage = EnterStage("StageTemplate[900001] = { sceneEntryList = { '410004' } }; LuaHelp.EnterClubStage(900001)", 410004);
+        panel = Pause();
+        Assert.True(stage.IsPaused);
         Click(panel, "Normal/Abort");
         Assert.False(UIUtility.IsPanelShowing("LevelPausedPanel"));
-        Assert.False(club.IsPaused);
-        LevelLoader.Instance.CreateLevel(null);
-        Player.mainPlayer = null;
+        Assert.Same(stage, LevelLoader.Instance.CurLevel);
+        LeftForTheCity(stage);
     }
 
     [Fact]
@@ -285,12 +326,10 @@ public class PanelAndWidgetTests
     public void TipsTriggerFontStylePoolAndRepeatedMessages()
     {
         Host.Launched();
-        Camera cam = Widget<Camera>(null, "UICamera");
-        cam.orthographic = true;
-        cam.transform.position = new Vector3(0, 0, -10);
-        cam.gameObject.AddComponent<UICamera>();
-        cam.gameObject.AddComponent<UITipsTrigger>();
-        Receiver target = Widget<Receiver>(null, "Target");
+        // The UI root's camera finds what is pressed; the target stands in its middle.
+        Camera cam = Object.FindObjectOfType<UITipsTrigger>().GetComponent<Camera>();
+        Receiver target = Widget<Receiver>(cam.transform, "Target");
+        target.transform.localPosition = new Vector3(0, 0, 1);
         target.gameObject.AddComponent<BoxCollider>();
         Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         Input.mousePosition = centre;
@@ -307,7 +346,6 @@ public class PanelAndWidgetTests
         Input.SetMouseButton(0, false);
         Host.Frames(1);
         Assert.Equal(2, target.tips.Count);
-        Object.Destroy(cam.gameObject);
 
         var style = new FloatingTextStyle();
         var bitmap = Widget<UIFont>(null, "Bitmap");

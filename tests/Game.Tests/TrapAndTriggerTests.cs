@@ -335,6 +335,28 @@ public class TrapAndTriggerTests
     }
 
     [Fact]
+    public void AOneTimeTriggerStartsInAStageNotWonYetAndStaysOffOnceItIsWon()
+    {
+        CityTests.EnterCity();
+        LuaSystem.Instance().RunScript("StartStage(1003)");
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 200001 && !Scene.isLoading, 10f));
+        List<string> log = new List<string>();
+        foreach (string name in new[] { "first", "won" })
+        {
+            Trigger1 once = new GameObject(name).AddComponent<Trigger1>();
+            once.levelType = LevelTypes.Stage;
+            once.isPassNoTrigger = true;
+            once.actions.Add(Step(log, name));
+            Host.Frames(2);
+            LuaSystem.Instance().RunScript("StageScores[1003] = 3");
+        }
+        Assert.Equal(new[] { "first" }, log);
+        LuaSystem.Instance().RunScript("StageScores[1003] = nil");
+        LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+        Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+    }
+
+    [Fact]
     public void SceneTriggersFireOnKillsHpFractionAndPlayerLevel()
     {
         Vector3 o = new Vector3(700, 0, 0);

@@ -24,9 +24,9 @@ function OnSceneLoaded(entry)
     LoadedScene = entry
 end
 
--- A building too far away to use: the hero is to walk there; it is clicked on arrival.
+-- A building too far away to use: the hero walks to it, then uses it as if clicked there.
 function WalkToNpc(npc)
-    WalkTarget = npc
+    LuaHelp.WalkTo(npc.gameObject, function() npc:OnClick() end)
 end
 
 -- A talk building was clicked; true when the talk is handled here.

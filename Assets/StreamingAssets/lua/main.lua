@@ -3,6 +3,7 @@ require "template"
 require "login"
 require "sea"
 require "city"
+require "stage"
 require "behaviour"
 
 -- After every scene load, before the engine unloads unused assets: frees what Lua no longer holds.

@@ -51,6 +51,19 @@ public static class NGUITools
         return go;
     }
 
+    /// <summary>The camera that draws the layer: an event camera (UICamera) first, else the main camera; null when none does.</summary>
+    public static Camera FindCameraForLayer(int layer)
+    {
+        foreach (UICamera eventCamera in Object.FindObjectsOfType<UICamera>())
+        {
+            Camera cam = eventCamera.GetComponent<Camera>();
+            if (cam != null && (cam.cullingMask & (1 << layer)) != 0)
+                return cam;
+        }
+        Camera main = Camera.main;
+        return main != null && (main.cullingMask & (1 << layer)) != 0 ? main : null;
+    }
+
     /// <summary>The first descendant of the object with this name, depth first, inactive ones included; null when none.</summary>
     public static Transform FindChild(GameObject parent, string name)
     {

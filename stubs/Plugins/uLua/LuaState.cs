@@ -331,11 +331,19 @@ return H";
 
         // ---- classes ----
 
-        /// <summary>Pushes the class metatable of the type, creating it when missing.</summary>
+        /// <summary>
+        /// Pushes the class metatable of the type, creating it when missing; a new one chains to its
+        /// base class's, as when every class between has its generated binding.
+        /// </summary>
         internal void PushMeta(Type type)
         {
             if (!lua.NewMetaTable(type.FullName))
                 return;
+            if (type.BaseType != null)
+            {
+                PushMeta(type.BaseType);
+                lua.SetMetaTable(-2);
+            }
             lua.PushString("__cs");
             lua.PushBoolean(true);
             lua.RawSet(-3);
