@@ -245,9 +245,17 @@ public class ControllerDemoBattle : MonoBehaviour
 
 	public virtual void Update()
 	{
+		if (isBattleBegin && !FightMgr.pause && shipList.TrueForAll(ship => ship.isDead))
+		{
+			OnGameOver(false);
+		}
 		if (LevelLoader.Instance.CurLevel == null)
 		{
 			return;
+		}
+		if (!FightMgr.pause && LevelLoader.Instance.CurLevel.missionLeftTime == 0)
+		{
+			OnTimeOut();
 		}
 	}
 	
@@ -256,7 +264,7 @@ public class ControllerDemoBattle : MonoBehaviour
 	/// 10000 with multiplier 1.5 gives maxHp 15000. When finalProperty is null, default data is
 	/// returned.
 	/// </summary>
-	public virtual GameUnitCombatData GetShipCardCombatData(ShipCard card, float multiplier = 1)
+	public static GameUnitCombatData GetShipCardCombatData(ShipCard card, float multiplier = 1)
 	{
 		GameUnitCombatData data = new GameUnitCombatData();
 		

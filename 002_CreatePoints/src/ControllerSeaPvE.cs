@@ -91,7 +91,7 @@ public class ControllerSeaPvE : MonoBehaviour
 				return;
 			}
 			//for 海战
-			ship.BindCombatData(new GameUnitCombatData());
+			ship.BindCombatData(ControllerDemoBattle.GetShipCardCombatData(card));
 			
 			if (shipList[nIndex] != null) {
 				UnityEngine.Object.DestroyImmediate(shipList[nIndex].gameObject);
@@ -148,6 +148,8 @@ public class ControllerSeaPvE : MonoBehaviour
 		//战舰开始播装大炮动画
 		for(int i = 0; i < shipList.Count; i++)
 		{
+			// The ship's PvE AI, which onBattleBegin switches on.
+			shipList[i].gameObject.AddComponent<LevelPveShipAI>();
 			if(shipList[i].onBattleBegin !=null)
 			{
 				shipList[i].onBattleBegin();
@@ -204,10 +206,15 @@ public class ControllerSeaPvE : MonoBehaviour
 	
 	public virtual void Update()
 	{
+		if (isBattleBegin && !FightMgr.pause && shipList.TrueForAll(ship => ship.isDead)) {
+			OnGameOver(false);
+		}
 		if (level == null) {
 			return;
 		}
-		
+		if (!FightMgr.pause && level.missionLeftTime == 0) {
+			OnTimeOut();
+		}
 	}
 	
 }

@@ -203,7 +203,8 @@ public class LevelPveShipAI : MonoBehaviour
             }
             else
             {
-                // In range: turn the broadside to the target.
+                // In range: stop, then turn the broadside to the target.
+                gameunit.Stop();
                 StartCoroutine(TurnState());
                 yield break;
             }

@@ -33,12 +33,15 @@ public class NormalParabolaSpell : NormalSpellBase
         {
             target = caster.FindNearestEnemy(spellRantrge);
         }
-        if (target == null || !base.Cast(target))
-        {
-            return false;
-        }
+        return target != null && base.Cast(target);
+    }
+
+    /// <summary>
+    /// The cast's one hit comes when the shell lands.
+    /// </summary>
+    protected override void Hit(GameUnit unit, GameUnit target)
+    {
         StartCoroutine(Fire(target));
-        return true;
     }
 
     IEnumerator Fire(GameUnit target)

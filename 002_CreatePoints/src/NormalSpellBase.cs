@@ -94,7 +94,7 @@ public class NormalSpellBase : SpellBase
     }
 
     /// <summary>
-    /// Plays the animation, hits, keeps the caster busy for castTime and starts the cooldown. A
+    /// Plays the animation, hits (Hit), keeps the caster busy for castTime and starts the cooldown. A
     /// target that is no enemy (null, the caster) makes the spell pick the nearest enemy in range,
     /// or, with a radius, hit around the caster. False when cooling or without a caster.
     /// </summary>
@@ -111,7 +111,23 @@ public class NormalSpellBase : SpellBase
             animator.Play(animationName);
         }
         SetCooldown(cooldown);
+        Hit(unit, target);
 
+        if (castTime > 0f && !unit.isDead)
+        {
+            unit.isSpellProcessing = true;
+            casting = true;
+            castEndTime = Time.time + castTime;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// The cast's hit, at once: target when it is an enemy, else the nearest enemy in range; with a
+    /// radius, every enemy around it (or around the caster).
+    /// </summary>
+    protected virtual void Hit(GameUnit unit, GameUnit target)
+    {
         bool onEnemy = GameUnit.IsValidEnemy(unit, target);
         if (radius > 0f)
         {
@@ -126,14 +142,6 @@ public class NormalSpellBase : SpellBase
             GameUnit hit = onEnemy ? target : unit.FindNearestEnemy(spellRantrge);
             unit.DamageTarget(hit, GetStandardDmgAmount());
         }
-
-        if (castTime > 0f && !unit.isDead)
-        {
-            unit.isSpellProcessing = true;
-            casting = true;
-            castEndTime = Time.time + castTime;
-        }
-        return true;
     }
 
     void Update()

@@ -67,8 +67,10 @@ static class Host
     public static bool Launch(string serverUrl = null)
     {
         EngineLoop.Reset();
-        // What a new run of the player starts without: a level, a paused or ended fight, a changed speed.
+        // What a new run of the player starts without: a level, a paused or ended fight, a changed speed, a sea battle's ships.
         LevelLoader.Instance.CreateLevel(null);
+        BattleMgr.Instance.Clear();
+        BattleMgr.Instance.creatureNum = 0;
         FightMgr.pause = false;
         FightMgr.IsGameOver = false;
         GameSpeedMgr.ClearSpeed();

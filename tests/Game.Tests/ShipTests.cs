@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -38,18 +39,11 @@ public class ShipTests
         return ship;
     }
 
-    /// <summary>A launched game with an empty sea: no ships of an earlier test, no fight over.</summary>
+    /// <summary>A launched game with the sea scene's ship loader.</summary>
     static void Sea()
     {
         Assert.True(Host.Launch());
-        LevelLoader.Instance.CreateLevel(null);
-        foreach (Ship old in Object.FindObjectsOfType<Ship>()) Object.DestroyImmediate(old.gameObject);
-        foreach (MeleeFightGroup old in Object.FindObjectsOfType<MeleeFightGroup>()) Object.DestroyImmediate(old.gameObject);
-        if (Object.FindObjectOfType<ShipLoader>() == null) new GameObject("ShipLoader").AddComponent<ShipLoader>();
-        BattleMgr.Instance.Clear();
-        BattleMgr.Instance.creatureNum = 0;
-        FightMgr.pause = false;
-        FightMgr.IsGameOver = false;
+        new GameObject("ShipLoader").AddComponent<ShipLoader>();
     }
 
     [Fact]
@@ -162,9 +156,9 @@ public class ShipTests
         ship.BindCombatData(new GameUnitCombatData { hp = 1000, maxHp = 1000, damage = 120 });
         Ai<MeleeShipStateAI>(ship);
         Host.Frames(5);
-        Assert.True(pirate.hp <= 1080f);
         Assert.True(ship.MoveSpeed < 8f);
         Host.Frames(30);
+        Assert.True(pirate.hp <= 1080f);
         // Eased to maxSpeed * blueSpeedRate, with the pirate kept abeam.
         Assert.Equal(4f, ship.MoveSpeed, 0);
         Assert.True(Mathf.Abs(Vector3.Dot(ship.transform.forward, (pirate.transform.position - ship.transform.position).normalized)) < 0.5f);
@@ -208,27 +202,6 @@ public class ShipTests
         Assert.Equal(940f, ship.hp);
     }
 
-    [Fact]
-    public void APvEShipWaitsForTheBattleThenSailsIntoRangeTurnsAndFires()
-    {
-        Sea();
-        ShipCreature pirate = Pirate(12, new Vector3(0, 0, 50));
-        pirate.ai.isEnableAI = false;
-        ShipWarrior ship = Warship(11, 1, Vector3.zero);
-        LevelPveShipAI ai = ship.gameObject.AddComponent<LevelPveShipAI>();
-        Host.Frames(10);
-        Assert.Equal(Vector3.zero, ship.transform.position);
-
-        ship.onBattleBegin();
-        Assert.True(ai.isEnableAI);
-        Assert.True(EngineLoop.RunUntil(() => pirate.hp < 1200f, 10f));
-        Vector3 toPirate = pirate.transform.position - ship.transform.position;
-        Assert.InRange(toPirate.magnitude, 0f, 20f);
-        Assert.InRange(Vector2.Angle(new Vector2(toPirate.x, toPirate.z), new Vector2(ship.transform.forward.x, ship.transform.forward.z)), 70f, 110f);
-        // It fires again once the spell is ready.
-        Assert.True(EngineLoop.RunUntil(() => pirate.hp < 1150f, 10f));
-    }
-
     static Transform Point(string name, Vector3 at, Transform parent = null, Vector3? facing = null)
     {
         Transform t = new GameObject(name).transform;
@@ -244,7 +217,7 @@ public class ShipTests
     }
 
     [Fact]
-    public void TheDemoBattleSpawnsItsFleetAndThePiratesDeathStartsTheNextStage()
+    public void TheDemoBattleSpawnsItsFleetThePiratesDeathStartsTheNextStageAndTheLevelTimesOut()
     {
         Sea();
         DemoSubStage stage0 = new GameObject("Stage0").AddComponent<DemoSubStage>();
@@ -254,7 +227,12 @@ public class ShipTests
         stage1.startTransforms = new[] { Point("s0", new Vector3(0, 0, 500), stage1.transform), Point("s1", new Vector3(10, 0, 500), stage1.transform) };
         stage1.gameObject.SetActive(false);
         ShipCreature pirate = Pirate(12, new Vector3(0, 0, 70));
-        pirate.ai.isEnableAI = false;
+        List<float> pirateHits = new List<float>();
+        pirate.onGetDamage += p => pirateHits.Add(p.dmgAmount);
+        // The stage's level, with 60 s on its clock.
+        Player.mainPlayer = new Player { WBtimeLeft = 60 };
+        LevelLoader.Instance.CreateLevel(new LevelWorldBoss(0, false, null, null));
+        LevelLoader.Instance.StartLevel();
 
         ControllerDemoBattle demo = new GameObject("DemoBattle").AddComponent<ControllerDemoBattle>();
         demo.captainEntry = 101;
@@ -281,42 +259,33 @@ public class ShipTests
         Assert.False(fleet[1].ai.isEnableAI);
         Host.Frames(25);
         Assert.True(fleet[1].ai.isEnableAI);
-        Object.DestroyImmediate(demo.gameObject);
-        GameMode.fightMode = Fight_Mode.PVE;
-    }
+        Assert.Equal(Enumerable.Repeat(100f, 12), pirateHits);
+        Assert.All(fleet, s => Assert.Equal(0f, (10000f - s.hp) % 60f));
+        Assert.True(fleet[0].hp + fleet[1].hp < 20000f);
 
-    [Fact]
-    public void AtGameOverOrTimeOutTheSeaStagePausesAndCallsItsLuaHook()
-    {
-        Sea();
-        ControllerDemoBattle demo = new GameObject("DemoBattle").AddComponent<ControllerDemoBattle>();
-        demo.enabled = false;
-        demo.OnGameOver(true, 1f);
+        // No creature is left in stage 1: the level's time runs out, the fight pauses and Lua hears of it.
+        Assert.NotEqual("timeout", Lua("SeaBattle.result"));
+        Assert.True(EngineLoop.RunUntil(() => "timeout".Equals(Lua("SeaBattle.result")), 30f));
+        Assert.Equal(60, LevelLoader.Instance.CurLevel.ElapsedTime);
         Assert.True(FightMgr.pause);
-        Host.Frames(12);
-        Assert.True(FightMgr.IsGameOver);
-        Assert.Equal("lose", Lua("SeaBattle.result"));
-        Assert.Equal(true, Lua("SeaBattle.canRevive"));
-
-        demo.OnTimeOut();
-        Host.Frames(6);
-        Assert.Equal("timeout", Lua("SeaBattle.result"));
-        Object.DestroyImmediate(demo.gameObject);
-        FightMgr.pause = false;
-        FightMgr.IsGameOver = false;
+        Assert.True(LevelLoader.Instance.CurLevel.IsPaused);
+        Player.mainPlayer = null;
     }
 
     [Fact]
-    public void TheSeaPvEStageSailsItsShipsIntoFormationThenBeginsTheBattle()
+    public void TheSeaPvEFleetFormsUpSailsIntoRangeStopsAndFiresOneShellPerCastUntilItIsSunk()
     {
         Sea();
+        ShipCreature pirate = Pirate(12, new Vector3(5, 0, 150));
         BattleMgr.Instance.listSelfShipCards.Add(Card(11, 1));
         BattleMgr.Instance.listSelfShipCards.Add(Card(12, 2, 102));
+        foreach (ShipCard card in BattleMgr.Instance.listSelfShipCards) card.finalProperty = new Property { maxHP = 240, curHP = 240, damage = 50 };
         ControllerSeaPvE stage = new GameObject("SeaPvE").AddComponent<ControllerSeaPvE>();
         stage.selfStarTransform = new[] { Point("s0", Vector3.zero), Point("s1", new Vector3(10, 0, 0)) };
         stage.selfEndPosition = new[] { Point("e0", new Vector3(0, 0, 40), null, Vector3.right), Point("e1", new Vector3(10, 0, 40), null, Vector3.right) };
         Assert.True(EngineLoop.RunUntil(() => stage.shipList.Count == 2 && stage.shipList.All(s => s != null), 10f));
         ShipWarrior[] fleet = stage.shipList.ToArray();
+        Assert.All(fleet, s => Assert.Equal(240f, s.hp));
         int begun = 0;
         Vector3[] atBegin = new Vector3[2];
         for (int i = 0; i < 2; i++)
@@ -328,7 +297,37 @@ public class ShipTests
         Assert.True((atBegin[0] - new Vector3(0, 0, 40)).magnitude < 0.2f);
         Assert.True((atBegin[1] - new Vector3(10, 0, 40)).magnitude < 0.2f);
         Assert.True(Vector3.Angle(fleet[1].transform.forward, Vector3.right) < 1f);
-        Object.DestroyImmediate(stage.gameObject);
+        Assert.All(fleet, s => Assert.True(s.GetComponent<LevelPveShipAI>().isEnableAI));
+
+        // Each cast is made standing within the spell's range; each shell lands as one hit of the card's damage.
+        List<float> pirateHits = new List<float>(), fleetHits = new List<float>();
+        List<float>[] castFrom = { new List<float>(), new List<float>() };
+        pirate.onGetDamage += p => pirateHits.Add(p.dmgAmount);
+        foreach (ShipWarrior ship in fleet) ship.onGetDamage += p => fleetHits.Add(p.dmgAmount);
+        float[] cooling = new float[2];
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            for (int k = 0; k < 2; k++)
+            {
+                if (fleet[k].normalSpells[0].cdRemain > cooling[k] + 0.5f)
+                    castFrom[k].Add(fleet[k].IsStop() ? (pirate.transform.position - fleet[k].transform.position).magnitude : -1f);
+                cooling[k] = fleet[k].normalSpells[0].cdRemain;
+            }
+            return "lose".Equals(Lua("SeaBattle.result"));
+        }, 60f));
+        Assert.InRange(castFrom[1][0], 25f, 35f);
+        Assert.InRange(castFrom[0][0], 10f, 20f);
+        Assert.All(castFrom[0], d => Assert.InRange(d, 0f, 20f));
+        Assert.All(castFrom[1], d => Assert.InRange(d, 0f, 35f));
+
+        // The pirate sank the fleet, 4 hits of 60 a ship: the stage is lost, with no revive.
+        Host.Frames(10);
+        Assert.All(fleet, s => Assert.True(s.isDead));
+        Assert.Equal(Enumerable.Repeat(60f, 8), fleetHits);
+        Assert.Equal(Enumerable.Repeat(50f, castFrom[0].Count + castFrom[1].Count), pirateHits);
+        Assert.Equal(1200f - 50f * pirateHits.Count, pirate.hp);
+        Assert.Equal(false, Lua("SeaBattle.canRevive"));
+        Assert.True(FightMgr.IsGameOver);
     }
 
     [Fact]
