@@ -193,6 +193,11 @@ public class GameUnit : MonoBehaviour
         {
             hudTarget = GetComponent<HudTarget>();
         }
+        // A unit's target that names no panel of its own shows the unit's hp bar, as a ship's does.
+        if (hudTarget != null && string.IsNullOrEmpty(hudTarget.defaultHudPanelName))
+        {
+            hudTarget.defaultHudPanelName = "gameunit_hud";
+        }
     }
 
     /// <summary>

@@ -19,7 +19,8 @@ public class HudTarget : MonoBehaviour
     public HudPanelLogic hudPanel;
 
     /// <summary>
-    /// Creates the default panel on start; owners that create their panel later turn it off.
+    /// Creates the default panel on start; owners that create their panel later turn it off, and a
+    /// panel asked for before start replaces the default.
     /// </summary>
     public bool autoCreateHudPanel = true;
 
@@ -62,6 +63,7 @@ public class HudTarget : MonoBehaviour
     /// </summary>
     public void CreateHudPanel(string panelName, int layer = (int)HudLayout.POPUP, object param = null, object userData = null)
     {
+        autoCreateHudPanel = false;
         // param, when given, replaces hudPanelParam; userData is the caller's and not read here.
         if (param != null)
         {

@@ -20,7 +20,6 @@ public class CityTests
         player.teams.Add(101);
         GameClient.pid = 777;
         Player.mainPlayer = player;
-        LuaSystem.Instance().RunScript("UITextureTemplate['Npc'] = { assetPath = 'UI/npc', description = 'Old Man' }");
         Scene.LoadScene(Scene.CITY_ID);
         Assert.True(EngineLoop.RunUntil(() => !Scene.isLoading && CityWarriorController.instance != null
             && CityWarriorController.instance.firstCameraLookAt && Lua("LoadedScene") != null, 20f));
@@ -217,7 +216,7 @@ public class CityTests
     public void WorldMapMarkerShowsChapterProgressAndPortMarkerClicksToLua()
     {
         EnterCity();
-        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 30, [1] = 15 }; CampaignTemplate[1] = { starTotal = 30, lvlimit = 10 }");
+        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 9, [1] = 6 }");
         var go = new GameObject("Chapter1");
         HudTarget target = go.AddComponent<HudTarget>();
         WorldMapBuilding building = go.AddComponent<WorldMapBuilding>();
@@ -231,8 +230,9 @@ public class CityTests
         Host.Frames(3);
         var hud = (WorldMapBuildingHudPanel)target.hudPanel;
         Assert.Equal("Harbour", hud.nameLabel.text);
-        Assert.Equal(0.5f, hud.slider.value);
-        Assert.Equal("50%", hud.lblprogress.text);
+        // 6 of chapter 1's 9 stars.
+        Assert.Equal(6f / 9f, hud.slider.value);
+        Assert.Equal("66%", hud.lblprogress.text);
         Assert.False(hud.objlock.activeSelf);
         // Chapter 1 is the newest with stars, so chapter 2 is the newly opened one: no arrow on 1.
         Assert.False(hud.goArrow.activeSelf);

@@ -30,10 +30,16 @@ public class HeroStageTests
     [Fact]
     public void ImmuneShieldZeroesHitsForItsCountThenDamageAndDeathGoThrough()
     {
-        EngineLoop.Reset();
-        Host.LoadDataSets();
+        Host.Launched();
         Creature attacker = Unit<Creature>("attacker", Vector3.zero, 1);
-        Warrior hero = Unit<Warrior>("hero", new Vector3(1, 0, 0), 0, 50f);
+        Warrior hero = null;
+        WarriorLoader.LoadWarriorAsync(new WarriorCard { entry = 101 }, new Vector3(1, 0, 0), Quaternion.identity, w => hero = w);
+        // The hero of the shipped prefab gets his hp bar.
+        Assert.True(EngineLoop.RunUntil(() => hero != null && hero.hudTarget.hudPanel is GameUnitHudPanel, 5f));
+        GameUnitHudPanel bar = (GameUnitHudPanel)hero.hudTarget.hudPanel;
+        GameUnitCombatData data = GameUnitCombatData.GetDefault();
+        data.maxHp = data.hp = 50f;
+        hero.BindCombatData(data);
         DeathWatch watch = hero.gameObject.AddComponent<DeathWatch>();
         ImmuneToDamageShieldBuff shield = hero.gameObject.AddComponent<ImmuneToDamageShieldBuff>();
         shield.effected = hero;
@@ -44,11 +50,14 @@ public class HeroStageTests
         attacker.DamageTarget(hero, 20f);
         attacker.DamageTarget(hero, 20f);
         Assert.Equal(50f, hero.hp);
+        Assert.Equal(new[] { GameLocalization.GetValue("FloatText_Immune"), GameLocalization.GetValue("FloatText_Immune") }, bar.floatingTexts);
         Host.Frames(2);
         // The second hit used the last charge: the shield is gone and hits land.
         Assert.True(shield == null);
         attacker.DamageTarget(hero, 20f);
         Assert.Equal(30f, hero.hp);
+        Host.Frames(1);
+        Assert.Equal(0.6f, bar.hpPercSlider.value, 3);
         attacker.DamageTarget(hero, 40f);
         Assert.True(hero.isDead);
         Assert.Equal(1, watch.deaths);
@@ -109,32 +118,59 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void GoldBossWalksItsRouteAndEscapingSummarizesTheLevel()
+    public void GoldStageBossPaysGoldPerHitWalksItsRouteAndEscapingSummarizesTheLevel()
     {
-        EngineLoop.Reset();
-        Host.LoadDataSets();
-        LevelPvE level = new LevelPvE(1, 0, null);
-        LevelLoader.Instance.CreateLevel(level);
-        level.IsStart = true;
-        Creature boss = Unit<Creature>("boss", Vector3.zero, 1);
+        Host.Launched();
+        Player.mainPlayer = new Player();
+        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(3, '', 0, 'city')");
+        LevelTreasureStage level = LevelTreasureStage.current;
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
+        MainCamera();
+        // The host puts the gold scene's objects in: its script, the boss's spawner and route.
+        GameObject scene = new GameObject("LevelGoldStageScript");
+        scene.SetActive(false);
+        scene.AddComponent<LevelGoldStageScript>();
         LevelGoldStageBossWaypoint first = new GameObject("wp1").AddComponent<LevelGoldStageBossWaypoint>();
         LevelGoldStageBossWaypoint last = new GameObject("wp2").AddComponent<LevelGoldStageBossWaypoint>();
         first.transform.position = new Vector3(3, 0, 0);
-        last.transform.position = new Vector3(6, 0, 0);
+        last.transform.position = new Vector3(30, 0, 0);
         first.nextWaypoint = last;
         first.activateGoOnReach = new GameObject[0];
         last.activateGoOnReach = new GameObject[0];
-        LevelGoldStageBossAI ai = boss.gameObject.AddComponent<LevelGoldStageBossAI>();
-        ai.waypoint = first;
+        GameObject spawnPoint = new GameObject("spawner");
+        spawnPoint.transform.parent = scene.transform;
+        LevelGoldStageBossSpawner spawner = spawnPoint.AddComponent<LevelGoldStageBossSpawner>();
+        spawner.bossEntry = 3001;
+        spawner.bossWaypointHead = first;
+        scene.SetActive(true);
 
-        Host.Frames(30);
-        Assert.True(boss.CheckPosition(first.transform.position));
+        Creature boss = null;
+        Assert.True(EngineLoop.RunUntil(() => (boss = Object.FindObjectOfType<Creature>()) != null && boss.hudTarget.hudPanel is GameUnitHudPanel, 5f));
+        // 70% of the scene's 1000 gold is kept for the boss.
+        Assert.Equal(300, level.GetSceneGold());
+        Warrior hero = Unit<Warrior>("hero", new Vector3(0, 0, 1), 0);
+        float maxHp = boss.maxHp;
+        hero.DamageTarget(boss, maxHp / 4f);
+        // Each hit pays its share of the stage's 1000 gold, floated over the boss.
+        int gold = (int)(1000 * (maxHp - boss.hp) / maxHp);
+        Assert.True(gold > 0);
+        Assert.Equal("+" + gold, boss.hudTarget.hudPanel.floatingTexts[^1]);
+        Assert.Equal(gold, level.KilledGold);
+        Assert.Equal(gold, level.collectedGold);
+
+        Assert.True(EngineLoop.RunUntil(() => boss.CheckPosition(first.transform.position), 10f));
+        // 7 s in, the stage's tip shows for 3 s.
+        Assert.True(EngineLoop.RunUntil(() => UIUtility.IsPanelShowing("VoiceoverLablePanel"), 10f));
+        Host.Frames(1);
+        Assert.Equal(GameLocalization.GetValue("ui_stageTips_Gold"), Object.FindObjectOfType<VoiceoverLablePanel>().lblText.text);
+        Assert.True(EngineLoop.RunUntil(() => !UIUtility.IsPanelShowing("VoiceoverLablePanel"), 10f));
         Assert.True(level.IsStart);
-        Host.Frames(60);
-        // At the route's end the boss escapes: hidden, and the level is summarized.
+        // At the route's end the boss escapes: hidden, and the level is summarized with the gold taken.
+        Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 15f));
         Assert.False(boss.gameObject.activeSelf);
-        Assert.False(level.IsStart);
+        Assert.Equal((double)gold, LuaSystem.Instance().RunScript("return TreasureResult[2]")[0]);
         LevelLoader.Instance.CreateLevel(null);
+        Player.mainPlayer = null;
     }
 
     static Camera MainCamera()
@@ -162,7 +198,6 @@ public class HeroStageTests
     public void ClubStageSpawnsTheTeamThenTheServersBossAndTheHerosDeathPauses()
     {
         Host.Launched();
-        LuaSystem.Instance().RunScript("StageTemplate[900001] = { sceneEntryList = { '410004' } }");
         LevelClubStage level = LevelClubStage.Create(900001);
         LevelLoader.Instance.CreateLevel(level);
         LevelLoader.Instance.StartLevel();
@@ -223,6 +258,9 @@ public class HeroStageTests
         Assert.Equal(10000f, controller.bossOriginHp);
         Host.Frames(40);
         Assert.True(boss.hp < 10000f);
+        // The fight's panel is up and counts the damage dealt.
+        Assert.True(UIUtility.IsPanelShowing("FriendBossFightPanel"));
+        Assert.Equal(10000f - boss.hp, FriendBossFightPanel.damageDealt);
         // A fallen warrior's slot takes the last card of the queue.
         Warrior first = controller.GetSelfWarriors()[0];
         boss.DamageTarget(first, first.hp + 1f);
@@ -286,6 +324,7 @@ public class HeroStageTests
         // The other hero stays parked far away.
         Assert.True(team[1].transform.position.magnitude > 100f);
         Assert.Equal(5000f, controller.boss.GetComponent<NormalCreatureAI>().agroRadius);
+        Assert.True(EngineLoop.RunUntil(() => UIUtility.IsPanelShowing("GuideStageFightPanel"), 5f));
 
         controller.OnTrigger1Finished();
         Assert.Same(team[1], FightMgr.Instance.activeWarrior);
@@ -304,7 +343,6 @@ public class HeroStageTests
     public void ArenaTeamsSpawnTargetTheNearestEnemyAndTheTimeLimitEndsInALossReportedToLuaAndTheLevel()
     {
         Host.Launched();
-        LuaSystem.Instance().RunScript("function SetPvPFinishState(win, ids, hps, eids, ehps, timeout) PvPResult = { win = win, timeout = timeout } end");
         bool? won = null;
         LevelTournament level = LevelTournament.Create(410004, false, null, (win, time, l) => won = win);
         LevelLoader.Instance.CreateLevel(level);
@@ -351,29 +389,28 @@ public class HeroStageTests
     public void TreasureLevelEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
     {
         Host.Launched();
-        LuaSystem.Instance().RunScript("StageTemplate[900003] = { stageType = 3, timeLimit = 10, rewardGold = 500, sceneEntryList = { '410004' }, scoreTimeList = { '1', '2,60', '3,50', '4' } }; "
-            + "function OnTreasureWin(elapsed, gold, stars, normalEnd) TreasureResult = { elapsed, gold, stars, normalEnd } end");
         Player.mainPlayer = new Player();
-        Player.mainPlayer.EnterTreasureStage(900003, new int[0], 0, null);
+        // Lua enters treasure stage 2 (800 gold, 120 s) as the game does.
+        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '', 0, 'city')");
         LevelTreasureStage level = LevelTreasureStage.current;
-        Assert.Equal(500, level.goldLeft);
-        Assert.Equal(500, level.sceneGoldLeft);
+        Assert.Equal(800, level.goldLeft);
+        Assert.Equal(800, level.sceneGoldLeft);
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         new GameObject("script").AddComponent<LevelTreasureStageScript>();
         Warrior hero = Unit<Warrior>("hero", Vector3.zero, 0);
         FightMgr.Instance.AddSelfWarrior(hero);
         // The scene's gold goes to the player as it is taken, never more than is left.
         level.KilledGold += level.StealSceneGold(200);
-        level.KilledGold += level.StealSceneGold(400);
-        Assert.Equal(500, level.KilledGold);
+        level.KilledGold += level.StealSceneGold(700);
+        Assert.Equal(800, level.KilledGold);
         Assert.Equal(0, level.GetSceneGold());
 
         Assert.True(level.IsStart);
-        Assert.InRange(level.missionLeftTime, 1, 10);
-        // Time is up: the level is summarized, all four star rules hold.
-        Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 15f));
+        Assert.InRange(level.missionLeftTime, 1, 120);
+        // Time is up: the level is summarized; of the four star rules, "under 60 s" fails.
+        Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 30f, 0.5f));
         Assert.Equal(0, level.missionLeftTime);
-        Assert.Equal(new object[] { 10.0, 500.0, 4.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[1], TreasureResult[2], TreasureResult[3], TreasureResult[4]"));
+        Assert.Equal(new object[] { 120.0, 800.0, 3.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[1], TreasureResult[2], TreasureResult[3], TreasureResult[4]"));
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         Player.mainPlayer = null;
@@ -383,8 +420,6 @@ public class HeroStageTests
     public void ExpStageWavesSpawnAtTheNumberedPointsEachWithItsLootShareThenTheMissionCompletes()
     {
         Host.Launched();
-        LuaSystem.Instance().RunScript("StageTemplate[1001] = { stageType = 4, timeLimit = 0, rewardGold = 0, sceneEntryList = { '410004' }, scoreTimeList = { '1' } }; "
-            + "function OnTreasureWin(elapsed, gold, stars, normalEnd) TreasureResult = { elapsed, gold, stars, normalEnd } end");
         Player.mainPlayer = new Player();
         Player.mainPlayer.EnterTreasureStage(1001, new int[0], 0, new[] { 1 });
         LevelExpStage level = (LevelExpStage)LevelTreasureStage.current;
@@ -432,7 +467,6 @@ public class HeroStageTests
     public void WorldBossLevelLoadsItsSceneCountsDownFromThePlayersTimesReportsTheFinishAndReEntersOrGoesToTheCity()
     {
         Host.Launched();
-        LuaSystem.Instance().RunScript("function OnTournamentResult(win) WBResult = win end");
         Player.mainPlayer = new Player { level = 5, WBtimeLeft = 60, WBrepaireTimeLeft = -1 };
         int finished = 0;
         Assert.Null(LevelWorldBoss.Create(0, false, null, null));

@@ -133,7 +133,6 @@ public class PlayerTests
         p.EnterStage(1001, 0, null);
         Assert.IsType<LevelStage>(LevelLoader.Instance.CurLevel);
         Assert.True(LevelLoader.Instance.CurLevel.IsStart);
-        LoginTests.Lua("StageTemplate[1] = { stageType = 3, title = 'treasure_1', sceneEntryList = { '410004' }, rewardGold = 500 }");
         EngineLoop.RunUntil(() => !Scene.isLoading, 10f);
         p.EnterTreasureStage(1, new[] { 101 }, 0, null);
         Assert.IsType<LevelTreasureStage>(LevelLoader.Instance.CurLevel);

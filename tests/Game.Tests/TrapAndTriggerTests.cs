@@ -152,7 +152,9 @@ public class TrapAndTriggerTests
         Warrior hero = Unit<Warrior>("hero", o, 0);
         Warrior other = Unit<Warrior>("other", o, 0);
         FightMgr.Instance.AddSelfWarrior(hero);
-        PveFightBottomPanel bottom = new GameObject("PveFightBottomPanel").AddComponent<PveFightBottomPanel>();
+        PveFightBottomPanel.Show(() => true, () => hero, null, () => false, false, false);
+        Assert.True(EngineLoop.RunUntil(() => PveFightBottomPanel.instance != null, 5f));
+        PveFightBottomPanel bottom = PveFightBottomPanel.instance;
         SafeZoneTrap zone = Trap<SafeZoneTrap>(o);
         Touch(zone, hero);
         Assert.False(bottom.isSkillEnabled);
@@ -160,7 +162,7 @@ public class TrapAndTriggerTests
         Assert.False(bottom.isSkillEnabled);
         Touch(zone, hero, false);
         Assert.True(bottom.isSkillEnabled);
-        Object.Destroy(bottom.gameObject);
+        UIUtility.HidePanel("PveFightBottomPanel");
 
         GameObject cam = new GameObject("camera");
         cam.tag = "MainCamera";

@@ -47,8 +47,10 @@ function GetTitleFromLua(level)
     return TitleTemplate[level]
 end
 
--- chapter -> { starTotal, lvlimit }
-CampaignTemplate = {}
+-- chapter -> { starTotal, lvlimit }: the stars of its stages (three each) and the level it opens at.
+CampaignTemplate = {
+    [1] = { starTotal = 9, lvlimit = 1 },
+}
 
 function GetCampaignTemplateData(chapter)
     return CampaignTemplate[chapter]

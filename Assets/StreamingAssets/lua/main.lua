@@ -2,6 +2,7 @@
 require "template"
 require "login"
 require "sea"
+require "stage"
 require "city"
 require "behaviour"
 
