@@ -53,17 +53,18 @@ public class CreatureLoader : MonoBehaviour
     /// A creature the server placed (the club boss): entry at pos, its id as pid, the stats of
     /// combatPropId and its AI's agro radius.
     /// </summary>
-    public static Creature LoadCreatureFromServer(int creatureEntry, Vector3 pos, Quaternion rot, long id, int combatPropId, float agroRadius)
+    public static void LoadCreatureFromServer(int creatureEntry, Vector3 pos, Quaternion rot, long id, int combatPropId, float agroRadius)
     {
-        Creature creature = CreatureLoader2.Create(creatureEntry, pos, rot, combatPropId);
-        creature.pid = (int)id;
-        NormalCreatureAI ai = NGUITools.AddMissingComponent<NormalCreatureAI>(creature.gameObject);
-        ai.agroRadius = agroRadius;
-        creature.gameObject.AddComponent<ClubStageTimerSpell>();
-        if (LevelClubStage.current != null)
+        CreatureLoader2.Load(creatureEntry, pos, rot, combatPropId, delegate(Creature creature)
         {
-            LevelClubStageScript.clubBoss = creature;
-        }
-        return creature;
+            creature.pid = (int)id;
+            NormalCreatureAI ai = NGUITools.AddMissingComponent<NormalCreatureAI>(creature.gameObject);
+            ai.agroRadius = agroRadius;
+            creature.gameObject.AddComponent<ClubStageTimerSpell>();
+            if (LevelClubStage.current != null)
+            {
+                LevelClubStageScript.clubBoss = creature;
+            }
+        });
     }
 }

@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Makes creatures from their CreatureTemplate rows: a unit with its navigation, HUD target and AI at
-/// once, its model (the row's avatar) under it when that has loaded.
+/// Makes creatures from their CreatureTemplate rows: the row's avatar model, with the spells it
+/// carries, becomes a unit with its navigation, HUD target and AI. A creature without a row or
+/// model is the bare unit.
 /// </summary>
 public static class CreatureLoader2
 {
@@ -13,20 +14,31 @@ public static class CreatureLoader2
     /// </summary>
     public static void LoadCreatureAsync(int entry, Transform spawnPoint, Action<Creature> onLoaded, bool checkRandom = false)
     {
-        Creature creature = Create(entry, spawnPoint.position, spawnPoint.rotation, entry);
-        if (onLoaded != null)
-        {
-            onLoaded(creature);
-        }
+        Load(entry, spawnPoint.position, spawnPoint.rotation, entry, onLoaded);
     }
 
     /// <summary>
-    /// The creature's stats come from the CreatureCombatPropTemplate row combatPropId.
+    /// onLoaded gets the creature once its model has loaded; its stats come from the
+    /// CreatureCombatPropTemplate row combatPropId.
     /// </summary>
-    public static Creature Create(int entry, Vector3 position, Quaternion rotation, int combatPropId)
+    public static void Load(int entry, Vector3 position, Quaternion rotation, int combatPropId, Action<Creature> onLoaded)
     {
         CreatureTemplate template = TemplateDict<int, CreatureTemplate>.GetTemplate(entry);
-        GameObject obj = new GameObject(template != null && !string.IsNullOrEmpty(template.name) ? template.name : "creature_" + entry);
+        AvatarTemplate avatar = template == null ? null : TemplateDict<int, AvatarTemplate>.GetTemplate(template.avatarEntry);
+        if (avatar == null)
+        {
+            onLoaded(Create(new GameObject(), template, entry, position, rotation, combatPropId));
+            return;
+        }
+        AvatarLoader.Load(avatar, delegate(GameObject model)
+        {
+            onLoaded(Create(model ?? new GameObject(), template, entry, position, rotation, combatPropId));
+        });
+    }
+
+    static Creature Create(GameObject obj, CreatureTemplate template, int entry, Vector3 position, Quaternion rotation, int combatPropId)
+    {
+        obj.name = template != null && !string.IsNullOrEmpty(template.name) ? template.name : "creature_" + entry;
         obj.SetActive(false);
         obj.transform.position = position;
         obj.transform.rotation = rotation;
@@ -37,18 +49,6 @@ public static class CreatureLoader2
         creature.creatureEntry = entry;
         creature.combatPropId = combatPropId;
         obj.SetActive(true);
-
-        AvatarTemplate avatar = template == null ? null : TemplateDict<int, AvatarTemplate>.GetTemplate(template.avatarEntry);
-        if (avatar != null)
-        {
-            AvatarLoader.Load(avatar, delegate(GameObject model)
-            {
-                if (model != null && creature != null)
-                {
-                    model.transform.AttachTo(creature.transform, true);
-                }
-            });
-        }
         return creature;
     }
 }

@@ -49,10 +49,14 @@ public class CityTests
         Assert.Equal("-", plate.playerVipLevel.text);
         Assert.False(plate.playerVipBg.isEnabled);
 
-        // A captain change in the city rebuilds the hero.
-        player.RepositionWarriorTeamReturn(new[] { 101 }, true);
+        // A captain change in the city rebuilds the hero, from the new captain's own prefab.
+        var second = new WarriorCard { entry = 102, level = 5, player = player };
+        player.warriorInventory[102] = second;
+        player.RepositionWarriorTeamReturn(new[] { 102 }, true);
         Assert.True(EngineLoop.RunUntil(() => CityWarriorController.warrior != null && CityWarriorController.warrior != hero
             && CityScript.Instance.GetMainWarroir() == CityWarriorController.warrior, 10f));
+        Assert.Same(second, CityWarriorController.warrior.warriorCard);
+        Assert.Equal("w102(Clone)", CityWarriorController.warrior.name);
         Assert.True(hero == null);
     }
 

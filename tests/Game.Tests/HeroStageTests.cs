@@ -417,6 +417,18 @@ public class HeroStageTests
             Assert.Equal(script.waveInfos[wave].weight == 3f ? 375 : 125, loot[0].itemCount);
             total += loot[0].itemCount;
             Assert.False(level.missionComplete);
+            if (wave == 1)
+            {
+                // Row 3002's creature: its model with its spell, and the stats of its combat prop row.
+                Host.Frames(1);
+                Assert.Equal("monster_3002", creature.name);
+                Assert.Equal(400f, creature.maxHp);
+                Assert.Single(creature.normalSpells);
+                // Alive at the wave's end, it plays Escape and goes.
+                Assert.True(EngineLoop.RunUntil(() => creature.animator.currentState == "Escape", 15f));
+                Assert.True(EngineLoop.RunUntil(() => creature == null, 5f));
+                break;
+            }
             hero.DamageTarget(creature, creature.hp + 1f);
             Object.DestroyImmediate(creature.gameObject);
         }
@@ -436,10 +448,10 @@ public class HeroStageTests
         Player.mainPlayer = new Player { level = 5, WBtimeLeft = 60, WBrepaireTimeLeft = -1 };
         int finished = 0;
         Assert.Null(LevelWorldBoss.Create(0, false, null, null));
-        LevelWorldBoss level = LevelWorldBoss.Create(410004, true, () => finished++, null);
+        LevelWorldBoss level = LevelWorldBoss.Create(Scene.WBOSS_ID, true, () => finished++, null);
         LevelLoader.Instance.CreateLevel(level);
         LevelLoader.Instance.StartLevel();
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.WBOSS_ID && !Scene.isLoading, 10f));
         Assert.Same(level, LevelWorldBoss.current);
         Assert.InRange(level.missionLeftTime, 59, 60);
         Assert.Equal(-1, level.realFightLeftTime);

@@ -68,7 +68,7 @@ public class LoginTests
         panel.AccountInput.value = "carol";
         panel.PasswordInput.value = "";
         Click("BtnLogin");
-        Assert.True(Shows("ui_login_err_need_pwd"));
+        Assert.True(Shows("Enter your password"));
         MessageBoxPanel.Hide();
 
         // The full list, then the server that is not open yet, then the one in maintenance.

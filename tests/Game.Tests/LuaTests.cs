@@ -28,6 +28,7 @@ public class LuaTests
         // Fight, chat, SDK.
         Assert.Equal(true, Lua("LuaHelp.SetGamePause(true); return LuaHelp.IsGamePause()"));
         Lua("LuaHelp.SetGamePause(false)");
+        Assert.Equal(400.0, Lua("return LuaHelp.GetCreatureMaxHpByCombatPropId(3002)"));
         Lua("LuaHelp.SetWhisperTarget(7, 'amy'); LuaHelp.AddServerChat('{\"channel\":\"whisper\",\"pid\":9,\"name\":\"bob\",\"text\":\"hi\"}')");
         Assert.Equal(9.0, Lua("return LuaHelp.GetNextWhisperMessagePlayerId()"));
         Assert.Equal(1.0, Lua("return LuaHelp.GetWhisperWhisperNum()"));

@@ -48,7 +48,10 @@ public class PlayerTests
         Assert.Equal("erin", main.nickname);
         Assert.Equal(new[] { 101 }, main.teams);
         Assert.Equal(101, main.captainWarriorCard.entry);
-        Assert.True(main.captainWarriorCard.fightPower > 0);
+        // A lone level-1 hero gets no team bonus: quality and star rows only (hp 100 + 10, damage 10 + 1,
+        // armor 5 + 1, crit 1, dodge 1, crit damage 1.5), weighed by the power factors 1, 5, 2, 10, 10, 10.
+        Assert.Equal(110f, main.captainWarriorCard.finalProperty.maxHP);
+        Assert.Equal(110 + 55 + 12 + 10 + 10 + 15, main.captainWarriorCard.fightPower);
 
         // From C#: the player again, then another one as others see it.
         server.Game.Players[main.pid]["level"] = 7;
@@ -152,6 +155,7 @@ public class PlayerTests
         Assert.True(EngineLoop.RunUntil(() => p.tournamentEnemyPlayer != null, 10f));
         Assert.Equal("ivy", p.tournamentEnemyPlayer.nickname);
         Assert.Equal(LevelTypes.Tournament, LevelLoader.Instance.CurLevel.LevelType);
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 700001 && !Scene.isLoading, 10f));
 
         LevelTournament.current.OnFinishCombat(true, 30f);
         Assert.True(EngineLoop.RunUntil(() => p.lastRewardDiamond != 0, 10f));

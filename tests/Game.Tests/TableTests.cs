@@ -18,7 +18,7 @@ public class TableTests
         Assert.Equal(new[] { 1, 2, 11, 12, 13 }, ShipBaseTemplateData.allEntrys);
         Assert.Equal("ship_1_again", ShipBaseTemplateData.GetTemplate(1).Name);
         Assert.Equal(2, MountCardRankTemplateData.maxRank);
-        Assert.Equal(3, MountCardTrainTemplateData.maxRank);
+        Assert.Equal(2, MountCardTrainTemplateData.maxRank);
         Assert.Equal(4, TitleTemplateData.maxLevel);
         Assert.Equal(3, ItemStarPropTemplateData.itemMaxStar);
         Assert.Equal(6, WarriorQualityTemplateData.maxQuality);
@@ -92,7 +92,7 @@ public class TableTests
         Assert.Equal("title_2", TitleTemplateData.GetTitleByLevel(2).name);
 
         Assert.Equal(2, TeamAdditionTemplateData.GetAddition(AddType.Level, 25).entry);
-        Assert.Null(TeamAdditionTemplateData.GetAddition(AddType.Quality, 25));
+        Assert.Equal(7, TeamAdditionTemplateData.GetAddition(AddType.Quality, 25).entry);
 
         Assert.Equal(new[] { 1001, 1003 }, StageTemplateData.GetStages(1, 1).Select(s => s.entry));
         Assert.Empty(StageTemplateData.GetStages(9, 1));
