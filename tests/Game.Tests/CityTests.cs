@@ -17,7 +17,7 @@ public class CityTests
     {
         string account = "citizen" + ++accounts;
         Assert.True(LoginTests.Login(account));
-        LuaSystem.Instance().RunScript("LoadedScene = nil; UITextureTemplate['Npc'] = { assetPath = 'UI/npc', description = 'Old Man' }");
+        LuaSystem.Instance().RunScript("LoadedScene = nil");
         // The signed-in account hands its token to C#, gets a player of job 1 and goes to the city.
         LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = 1, wbid = 0, title = 1 }); "
             + "PlayerUtility.CreateMainPlayer(1, '" + account + "', function(player) LuaHelp.ChooseLevel('400001') end)");
@@ -49,10 +49,14 @@ public class CityTests
         Assert.Equal("-", plate.playerVipLevel.text);
         Assert.False(plate.playerVipBg.isEnabled);
 
-        // A captain change in the city rebuilds the hero.
-        player.RepositionWarriorTeamReturn(new[] { 101 }, true);
+        // A captain change in the city rebuilds the hero, from the new captain's own prefab.
+        var second = new WarriorCard { entry = 102, level = 5, player = player };
+        player.warriorInventory[102] = second;
+        player.RepositionWarriorTeamReturn(new[] { 102 }, true);
         Assert.True(EngineLoop.RunUntil(() => CityWarriorController.warrior != null && CityWarriorController.warrior != hero
             && CityScript.Instance.GetMainWarroir() == CityWarriorController.warrior, 10f));
+        Assert.Same(second, CityWarriorController.warrior.warriorCard);
+        Assert.Equal("w102(Clone)", CityWarriorController.warrior.name);
         Assert.True(hero == null);
     }
 
@@ -247,7 +251,7 @@ public class CityTests
     public void WorldMapMarkerShowsChapterProgressAndPortMarkerClicksToLua()
     {
         EnterCity();
-        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 30, [1] = 15 }; CampaignTemplate[1] = { starTotal = 30, lvlimit = 10 }");
+        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 9, [1] = 6 }");
         var go = new GameObject("Chapter1");
         HudTarget target = go.AddComponent<HudTarget>();
         WorldMapBuilding building = go.AddComponent<WorldMapBuilding>();
@@ -261,8 +265,9 @@ public class CityTests
         Host.Frames(3);
         var hud = (WorldMapBuildingHudPanel)target.hudPanel;
         Assert.Equal("Harbour", hud.nameLabel.text);
-        Assert.Equal(0.5f, hud.slider.value);
-        Assert.Equal("50%", hud.lblprogress.text);
+        // 6 of chapter 1's 9 stars.
+        Assert.Equal(6f / 9f, hud.slider.value);
+        Assert.Equal("66%", hud.lblprogress.text);
         Assert.False(hud.objlock.activeSelf);
         // Chapter 1 is the newest with stars, so chapter 2 is the newly opened one: no arrow on 1.
         Assert.False(hud.goArrow.activeSelf);
@@ -361,7 +366,7 @@ public class CityTests
         UIUtility.HidePanel("UpMaxRankPanel");
 
         // A club stage entered from Lua; its scene's script spawns the team, and the stick steers the first hero.
-        LuaSystem.Instance().RunScript("StageTemplate[900001] = { sceneEntryList = { '410004' } }; LuaHelp.EnterClubStage(900001)");
+        LuaSystem.Instance().RunScript("LuaHelp.EnterClubStage(900001)");
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         Assert.False(KofJoystickEvent.IsShow());
         var cam = new GameObject("Main Camera");

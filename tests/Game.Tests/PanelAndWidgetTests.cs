@@ -79,9 +79,11 @@ public class PanelAndWidgetTests
         }
         Assert.DoesNotContain(Host.Log.Skip(logged), line => line.Contains("Exception"));
 
-        // A GvE fight, whose scene holds its controller, is not paused; its quit is posted.
-        stage = EnterStage("LuaHelp.SetFightWarriors('[]'); LuaHelp.EnterGveStage(1003, 0, '')", 200001);
-        new GameObject("GvE").AddComponent<ControllerGvE>();
+        // A GvE fight, whose scene holds its script and controller, is not paused; its quit is posted.
+        stage = EnterStage("LuaHelp.EnterGveStage(1003, 0, '')", 200001);
+        var gve = new GameObject("GvE");
+        gve.AddComponent<LevelScript>();
+        gve.AddComponent<ControllerGvE>();
         panel = Pause();
         Assert.False(stage.IsPaused);
         Click(panel, "Normal/Abort");
@@ -90,7 +92,7 @@ public class PanelAndWidgetTests
         LeftForTheCity(stage);
 
         // A club stage quits at once, without a prompt, once the server lets the player go.
-        stage = EnterStage("StageTemplate[900001] = { sceneEntryList = { '410004' } }; LuaHelp.EnterClubStage(900001)", 410004);
+        stage = EnterStage("LuaHelp.EnterClubStage(900001)", 410004);
         panel = Pause();
         Assert.True(stage.IsPaused);
         Click(panel, "Normal/Abort");

@@ -2,8 +2,8 @@
 require "template"
 require "login"
 require "sea"
-require "city"
 require "stage"
+require "city"
 require "behaviour"
 
 -- After every scene load, before the engine unloads unused assets: frees what Lua no longer holds.
