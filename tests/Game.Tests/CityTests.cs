@@ -271,6 +271,9 @@ public class CityTests
         Assert.False(hud.objlock.activeSelf);
         // Chapter 1 is the newest with stars, so chapter 2 is the newly opened one: no arrow on 1.
         Assert.False(hud.goArrow.activeSelf);
+        // Its tap box is the building's box as seen on screen, put in the UI through the UI root's camera.
+        go.AddComponent<BoxCollider>();
+        Assert.NotEqual(Vector3.zero, hud.AddTestCollider().size);
         Object.Destroy(go);
 
         var port = new GameObject("Port1");
