@@ -278,7 +278,7 @@ public class GameUnit : MonoBehaviour
 
     /// <summary>
     /// The unit takes amount of damage from attacker. Listeners of onGetDamage see the hit after
-    /// hp has dropped; at 0 hp the unit dies.
+    /// hp has dropped; a hit from another unit is recorded for LuaHelp.GetAllDamage; at 0 hp the unit dies.
     /// </summary>
     public virtual void GetDamageReal(GameUnit attacker, float amount)
     {
@@ -314,6 +314,7 @@ public class GameUnit : MonoBehaviour
         }
         if (attacker != null && attacker != this)
         {
+            LuaHelp.RecordDamage(attacker, param.dmgAmount);
             SendMessage("OnHostileSpell", attacker, SendMessageOptions.DontRequireReceiver);
         }
         if (hp <= 0f)

@@ -395,10 +395,25 @@ public class LuaHelp
     }
 
     private static Dictionary<int, int> damages = new Dictionary<int, int>();
+    private static Dictionary<int, int> hits = new Dictionary<int, int>();
 
+    /// <summary>Forgets the damage and the hits recorded so far.</summary>
     public static void ClearAllDamage()
     {
         damages.Clear();
+        hits.Clear();
+        maxHitNum = 0;
+    }
+
+    /// <summary>A hit that took amount: the attacker's damage and hit count grow by it.</summary>
+    public static void RecordDamage(GameUnit attacker, float amount)
+    {
+        int dealt, count;
+        damages.TryGetValue(attacker.pid, out dealt);
+        hits.TryGetValue(attacker.pid, out count);
+        damages[attacker.pid] = dealt + Mathf.RoundToInt(amount);
+        hits[attacker.pid] = ++count;
+        maxHitNum = Mathf.Max(maxHitNum, count);
     }
 
     /// <summary>Gives Lua the damage of each unit (OnAllDamage(table of pid -> damage)).</summary>
@@ -407,6 +422,7 @@ public class LuaHelp
         LuaSystem.Instance().CacheCall("OnAllDamage", JsonMapper.ToJson(damages));
     }
 
+    /// <summary>The most hits one unit has landed since the last ClearAllDamage.</summary>
     public static int GetMaxHitNum()
     {
         return maxHitNum;

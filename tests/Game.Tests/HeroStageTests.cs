@@ -1,3 +1,4 @@
+using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -475,33 +476,64 @@ public class HeroStageTests
         Player.mainPlayer = null;
     }
 
+    /// <summary>A player of level 5 whose team is hero 101 of the quality given, with the world boss times given.</summary>
+    static Player WorldBossPlayer(int quality, int timeLeft, int waitLeft)
+    {
+        Player player = new Player { pid = 777, level = 5, WBtimeLeft = timeLeft, WBrepaireTimeLeft = waitLeft };
+        player.warriorInventory[101] = new WarriorCard { entry = 101, level = 5, quality = quality, player = player };
+        player.teams.Add(101);
+        player.BuildFullTeam();
+        return Player.mainPlayer = player;
+    }
+
+    /// <summary>The world boss scene's objects: the script with the team's spawner, and the spawn point of boss 3002 (400 hp, 25 a hit).</summary>
+    static LevelWorldBossScript WorldBossScene()
+    {
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.WBOSS_ID && !Scene.isLoading, 10f));
+        MainCamera();
+        GameObject obj = new GameObject("LevelWorldBossScript");
+        obj.SetActive(false);
+        LevelWorldBossScript script = obj.AddComponent<LevelWorldBossScript>();
+        script.spawner = new GameObject("spawner").transform;
+        script.bossLoader = new GameObject("boss").AddComponent<CreatureLoader>();
+        script.bossLoader.transform.position = new Vector3(0, 0, 5);
+        script.bossLoader.creatureEntry = 3002;
+        script.bossLoader.createDelay = -1f;
+        obj.SetActive(true);
+        return script;
+    }
+
     [Fact]
-    public void WorldBossLevelLoadsItsSceneCountsDownFromThePlayersTimesReportsTheFinishAndReEntersOrGoesToTheCity()
+    public void WorldBossFromLuaPlacesTheTeamFightsTheBossToItsFallAndReportsTheWinTheDamageAndTheHitsThenReEntersOrGoesToTheCity()
     {
         Host.Launched();
-        Player.mainPlayer = new Player { level = 5, WBtimeLeft = 60, WBrepaireTimeLeft = -1 };
-        int finished = 0;
-        Assert.Null(LevelWorldBoss.Create(0, false, null, null));
-        LevelWorldBoss level = LevelWorldBoss.Create(Scene.WBOSS_ID, true, () => finished++, null);
-        LevelLoader.Instance.CreateLevel(level);
-        LevelLoader.Instance.StartLevel();
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.WBOSS_ID && !Scene.isLoading, 10f));
-        Assert.Same(level, LevelWorldBoss.current);
+        Player player = WorldBossPlayer(6, 60, -1);
+        LuaSystem.Instance().RunScript("LuaHelp.ClearAllDamage(); LuaHelp.SetAutoFight(true); LuaHelp.EnterWorldBoss()");
+        LevelWorldBoss level = LevelWorldBoss.current;
+        LevelWorldBossScript script = WorldBossScene();
         Assert.InRange(level.missionLeftTime, 59, 60);
-        Assert.Equal(-1, level.realFightLeftTime);
-        // The host puts the scene's script and the steered hero in.
-        new GameObject("LevelWorldBossScript").AddComponent<LevelWorldBossScript>();
-        Warrior hero = Unit<Warrior>("hero", new Vector3(3, 0, 0), 0);
-        WorldBossWarriorController wbc = hero.gameObject.AddComponent<WorldBossWarriorController>();
-        wbc.gameCamera = MainCamera();
-        Host.Frames(2);
-        Assert.Same(hero, WorldBossWarriorController.warrior);
-        Assert.Equal(hero.transform.position, WorldBossWarriorController.warriorPosition);
 
-        level.isFighting = true;
-        level.OnFinishCombat(true, 12f);
-        Assert.Equal(1, finished);
+        // Without a wait the fight begins once the team and the boss stand.
+        Assert.True(EngineLoop.RunUntil(() => level.isFighting, 10f));
+        Warrior hero = script.ActiveWarrior;
+        Creature boss = script.boss;
+        Assert.Same(hero, FightMgr.Instance.activeWarrior);
+        Assert.Same(hero, WorldBossWarriorController.warrior);
+        Assert.Same(player.warriorInventory[101], hero.warriorCard);
+        Assert.Equal(254f, hero.maxHp);
+        Assert.Equal(29f, hero.combatData.damage);
+        Assert.True(EngineLoop.RunUntil(() => LuaSystem.Instance().RunScript("return WBResult")[0] != null, 60f));
+        // The hero on auto felled the boss with 14 hits of 29; the boss's hits of 25 took 225 of his 254.
+        Assert.True(boss.isDead && !hero.isDead);
         Assert.Equal(true, LuaSystem.Instance().RunScript("return WBResult")[0]);
+        Assert.Equal(29f, hero.hp);
+        object[] got = LuaSystem.Instance().RunScript("LuaHelp.GetAllDamage(); return AllDamage, LuaHelp.GetMaxHitNum()");
+        JsonData damage = JsonMapper.ToObject((string)got[0]);
+        Assert.Equal(406, (int)damage[hero.pid.ToString()]);
+        Assert.Equal(225, (int)damage[boss.pid.ToString()]);
+        Assert.Equal(14.0, got[1]);
+        Assert.Equal(new object[] { "{}", 0.0 }, LuaSystem.Instance().RunScript("LuaHelp.ClearAllDamage(); LuaHelp.GetAllDamage(); return AllDamage, LuaHelp.GetMaxHitNum()"));
+
         // Leaving the fight for the boss scene re-enters it in place; a plain leave goes to the city.
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.RetWBScene);
         Assert.False(level.isFighting);
@@ -509,6 +541,47 @@ public class HeroStageTests
         Assert.False(Scene.isLoading);
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+        FightMgr.autoObjectiveWorking = false;
+        FightMgr.pause = false;
+        Player.mainPlayer = null;
+    }
+
+    [Fact]
+    public void WorldBossFightBeginsAfterItsWaitAndEndsInALossWhenTheTeamFallsOrTheTimeRunsOut()
+    {
+        foreach (int timeLeft in new[] { 60, 5 })
+        {
+            Host.Launched();
+            WorldBossPlayer(1, timeLeft, 3);
+            List<string> heard = new List<string>();
+            LevelWorldBoss level = LevelWorldBoss.Create(Scene.WBOSS_ID, false, () => heard.Add("finish"), (win, time, l) => heard.Add(win + " " + Mathf.RoundToInt(time)));
+            LevelLoader.Instance.CreateLevel(level);
+            LevelLoader.Instance.StartLevel();
+            LevelWorldBossScript script = WorldBossScene();
+            Assert.True(EngineLoop.RunUntil(() => script.boss != null && script.ActiveWarrior != null, 10f));
+            Warrior hero = script.ActiveWarrior;
+            // During the wait nobody acts.
+            Host.Frames(5);
+            Assert.False(level.isFighting);
+            Assert.Equal(new Vector3(0, 0, 5), script.boss.transform.position);
+            Assert.True(EngineLoop.RunUntil(() => level.isFighting, 5f));
+
+            // Off auto the hero stands; the boss comes and hits him for 25 until he falls after 7 s,
+            // unless the 5 s of the level run out 2 s into the fight, after one hit.
+            Assert.True(EngineLoop.RunUntil(() => heard.Count == 1, 30f));
+            Assert.Equal("finish", heard[0]);
+            Assert.Equal(timeLeft == 60 ? 0f : 79f, hero.hp);
+            Assert.Equal(400f, script.boss.hp);
+            Assert.Equal(false, LuaSystem.Instance().RunScript("return WBResult")[0]);
+            // The delayed report follows 2 s later.
+            Host.Frames(19);
+            Assert.Single(heard);
+            Host.Frames(2);
+            Assert.Equal(new[] { "finish", timeLeft == 60 ? "False 7" : "False 2" }, heard);
+            LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+            Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+        }
+        FightMgr.pause = false;
         Player.mainPlayer = null;
     }
 

@@ -15,3 +15,8 @@ end
 function OnTournamentResult(win)
     WBResult = win
 end
+
+-- The damage each unit dealt since LuaHelp.ClearAllDamage, as JSON of pid -> damage; LuaHelp.GetAllDamage reports it here.
+function OnAllDamage(damages)
+    AllDamage = damages
+end
