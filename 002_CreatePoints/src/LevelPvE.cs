@@ -75,12 +75,13 @@ public class LevelPvE : LevelBase
         leftItemRewards.Clear();
         if (rewardEntries != null)
         {
+            // A reward entry names a reward group; each of its rows is one item reward.
             foreach (int rewardEntry in rewardEntries)
             {
-                RewardTemplate reward = TemplateDict<int, RewardTemplate>.GetTemplate(rewardEntry);
-                if (reward != null)
+                List<RewardTemplate> rewards = RewardTemplateData.GetRewards(rewardEntry, true);
+                if (rewards != null)
                 {
-                    leftItemRewards.Add(new RewardTemplate(reward));
+                    leftItemRewards.AddRange(rewards);
                 }
             }
         }

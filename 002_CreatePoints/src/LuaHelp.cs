@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using LitJson;
@@ -107,10 +108,13 @@ public class LuaHelp
         Player.mainPlayer.EnterStage(stageId, 0, null);
     }
 
-    /// <summary>singleIdList: the team's warrior entries, comma separated.</summary>
+    /// <summary>singleIdList: the team's warrior entries, comma separated. The stage's item rewards are
+    /// those of its row's lootEntry.</summary>
     public static void EnterTreasureStage(int curStageId, string singleIdList, int specialIndex, string source)
     {
-        Player.mainPlayer.EnterTreasureStage(curStageId, ParseIds(singleIdList), 0, null);
+        LuaTable stage = TemplateLuaData.GetStageTemplateData(curStageId);
+        int[] rewards = stage == null ? null : LootTemplateData.GetLootRewards(new[] { (int)(double)stage["lootEntry"] }).ToArray();
+        Player.mainPlayer.EnterTreasureStage(curStageId, ParseIds(singleIdList), 0, rewards);
     }
 
     public static void EnterWorldStage(int stageId, int resultType, string source)

@@ -418,14 +418,16 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void ExpStageWavesSpawnAtTheNumberedPointsEachWithItsLootShareThenTheMissionCompletes()
+    public void ExpStageFromLuaTakesItsLootThenPlaysEachWaveToItsTimeLimitWithItsLootShareAndEnds()
     {
         Host.Launched();
         Player.mainPlayer = new Player();
-        Player.mainPlayer.EnterTreasureStage(1001, new int[0], 0, new[] { 1 });
+        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(1001, '', 0, '')");
         LevelExpStage level = (LevelExpStage)LevelTreasureStage.current;
+        // Stage 1001's loot 10 gives reward groups 100 and 200: six item rewards, the first 500 of item 1.
+        Assert.Equal(6, level.leftItemRewards.Count);
+        Assert.Equal(500, level.leftItemRewards[0].itemCount);
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
-        Warrior hero = Unit<Warrior>("hero", new Vector3(50, 0, 0), 0);
         GameObject obj = new GameObject("LevelExpStageScript");
         obj.SetActive(false);
         LevelExpStageScript script = obj.AddComponent<LevelExpStageScript>();
@@ -436,7 +438,7 @@ public class HeroStageTests
             point.parent = obj.transform;
             point.position = new Vector3(i * 3, 0, 0);
         }
-        // Spawn entry 2 of stage 1001 drops reward 0 of its wave always; 500 items split 1 : 3.
+        // Spawn entry 2 of stage 1001 drops reward 0 of its wave always; its 500 items split 1 : 3.
         script.waveInfos.Add(new LevelExpStageWaveInfo { weight = 1f, spawnIds = new List<int> { 2 } });
         script.waveInfos.Add(new LevelExpStageWaveInfo { weight = 3f, spawnIds = new List<int> { 2 } });
         // Seed 1 swaps the two waves.
@@ -448,30 +450,23 @@ public class HeroStageTests
         {
             Creature creature = null;
             Assert.True(EngineLoop.RunUntil(() => (creature = Object.FindObjectOfType<Creature>()) != null && !creature.isDead, 15f));
+            Host.Frames(1);
             Assert.Equal(3002, creature.creatureEntry);
+            Assert.Equal(400f, creature.maxHp);
+            Assert.Single(creature.normalSpells);
             List<RewardTemplate> loot = script.RequestItemLoot(creature);
             Assert.Equal(script.waveInfos[wave].weight == 3f ? 375 : 125, loot[0].itemCount);
             total += loot[0].itemCount;
+            // Nobody fells it: at the wave's 10 s limit it plays Escape and goes, and the next wave follows.
+            Host.Frames(94);
             Assert.False(level.missionComplete);
-            if (wave == 1)
-            {
-                // Row 3002's creature: its model with its spell, and the stats of its combat prop row.
-                Host.Frames(1);
-                Assert.Equal("monster_3002", creature.name);
-                Assert.Equal(400f, creature.maxHp);
-                Assert.Single(creature.normalSpells);
-                // Alive at the wave's end, it plays Escape and goes.
-                Assert.True(EngineLoop.RunUntil(() => creature.animator.currentState == "Escape", 15f));
-                Assert.True(EngineLoop.RunUntil(() => creature == null, 5f));
-                break;
-            }
-            hero.DamageTarget(creature, creature.hp + 1f);
-            Object.DestroyImmediate(creature.gameObject);
+            Assert.True(EngineLoop.RunUntil(() => creature.animator.currentState == "Escape", 1f));
+            Assert.True(EngineLoop.RunUntil(() => creature == null, 2f));
         }
         Assert.Equal(500, total);
-        Assert.True(EngineLoop.RunUntil(() => level.missionComplete, 5f));
+        Assert.True(EngineLoop.RunUntil(() => level.missionComplete, 1f));
         Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 10f));
-        Assert.Equal(1.0, LuaSystem.Instance().RunScript("return TreasureResult[4]")[0]);
+        Assert.Equal(new object[] { 1.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[4], TreasureResult[2]"));
         LevelLoader.Instance.CreateLevel(null);
         Player.mainPlayer = null;
     }

@@ -16,13 +16,14 @@ UITextureTemplate = {
 }
 
 -- entry -> { title, stageType (3 treasure or gold, 4 exp), timeLimit (seconds, -1 none), rewardGold,
--- sceneEntryList, scoreTimeList }. A star rule is "type,value": 1 always, 2 done in under value
--- seconds, 3 the hero keeps value % of his hp, 4 every hero alive. The club stage reads its scenes.
+-- lootEntry (the LootTemplate rows of its item rewards, 0 none), sceneEntryList, scoreTimeList }.
+-- A star rule is "type,value": 1 always, 2 done in under value seconds, 3 the hero keeps value % of
+-- his hp, 4 every hero alive. The club stage reads its scenes.
 StageTemplate = {
-    [1] = { title = "treasure_1", stageType = 3, timeLimit = 120, rewardGold = 500, sceneEntryList = { "410004" }, scoreTimeList = { "1", "2,60", "3,50", "4" } },
-    [2] = { title = "treasure_2", stageType = 3, timeLimit = 120, rewardGold = 800, sceneEntryList = { "410004" }, scoreTimeList = { "1", "2,60", "3,50", "4" } },
-    [3] = { title = "gold_1", stageType = 3, timeLimit = 90, rewardGold = 1000, sceneEntryList = { "410004" }, scoreTimeList = { "1", "2,45", "4" } },
-    [1001] = { title = "stage_1", stageType = 4, timeLimit = -1, rewardGold = 0, sceneEntryList = { "410004" }, scoreTimeList = { "1", "4" } },
+    [1] = { title = "treasure_1", stageType = 3, timeLimit = 120, rewardGold = 500, lootEntry = 10, sceneEntryList = { "410004" }, scoreTimeList = { "1", "2,60", "3,50", "4" } },
+    [2] = { title = "treasure_2", stageType = 3, timeLimit = 120, rewardGold = 800, lootEntry = 11, sceneEntryList = { "410004" }, scoreTimeList = { "1", "2,60", "3,50", "4" } },
+    [3] = { title = "gold_1", stageType = 3, timeLimit = 90, rewardGold = 1000, lootEntry = 0, sceneEntryList = { "410004" }, scoreTimeList = { "1", "2,45", "4" } },
+    [1001] = { title = "stage_1", stageType = 4, timeLimit = -1, rewardGold = 0, lootEntry = 10, sceneEntryList = { "410004" }, scoreTimeList = { "1", "4" } },
     [900001] = { title = "club_1", sceneEntryList = { "410004" } },
 }
 
