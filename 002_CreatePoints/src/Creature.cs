@@ -50,6 +50,7 @@ public class Creature : GameUnit
 
     /// <summary>
     /// Stats from the combat prop row; stats bound before, or without a row, as the base keeps them.
+    /// Hit points given before (the server's club boss) stay, as the base keeps them.
     /// </summary>
     protected override void ResetCombatProperties()
     {
@@ -71,6 +72,11 @@ public class Creature : GameUnit
         data.StrategyDefence = prop.StrategyDefence;
         data.NaturalDefence = prop.NaturalDefence;
         data.CareerDefDec = prop.CareerDefDec;
+        if (maxHp > 0f)
+        {
+            data.maxHp = maxHp;
+            data.hp = hp > 0f ? hp : maxHp;
+        }
         BindCombatData(data);
     }
 

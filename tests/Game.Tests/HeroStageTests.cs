@@ -196,18 +196,19 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void ClubStageSpawnsTheTeamThenTheServersBossAndTheHerosDeathPauses()
+    public void ClubStageFromLuaSpawnsTheTeamThenTheServersBossWhichFightsBackUntilTheHerosDeathPauses()
     {
         Host.Launched();
-        LevelClubStage level = LevelClubStage.Create(900001);
-        LevelLoader.Instance.CreateLevel(level);
-        LevelLoader.Instance.StartLevel();
+        LuaSystem.Instance().RunScript("LuaHelp.SetFightWarriors('[{\"entry\":101,\"quality\":1},{\"entry\":101,\"quality\":1}]'); LuaHelp.EnterClubStage(900001)");
+        LevelClubStage level = LevelClubStage.current;
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         MainCamera();
-        FightMgr.Create(new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 }, new WarriorCard { entry = 101 } } } }, null);
-        level.SetTmpBossInfo(7001, new Vector3(4, 0, 0), Quaternion.identity, 77, 7001, 6f);
+        // What the server tells of the boss: creature 3002 (25 a hit) at (4,0,0), id 77, 600 of 1000 hp.
+        level.SetTmpBossInfo(3002, new Vector3(4, 0, 0), Quaternion.identity, 77, 3002, 6f);
         level.bossMaxHp = 1000;
         level.bossCurHp = 600;
+        // The companion stands a random half turn round the hero; seed 1 puts him nearer the boss.
+        Random.seed = 1;
         SceneScript<LevelClubStageScript>(Vector3.zero);
 
         Assert.True(EngineLoop.RunUntil(() => LevelClubStageScript.clubBoss != null && FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
@@ -217,16 +218,20 @@ public class HeroStageTests
         Assert.Equal(Vector3.zero, hero.transform.position);
         Creature boss = LevelClubStageScript.clubBoss;
         Assert.Equal(77, boss.pid);
+        Assert.Same(boss, PveFightPanel.bossList[3002].creature);
+        // Past its Start the boss keeps the server's hp over its row's 400, and hits for its row's 25.
+        Host.Frames(1);
         Assert.Equal(1000f, boss.maxHp);
         Assert.Equal(600f, boss.hp);
-        Assert.Same(boss, PveFightPanel.bossList[7001].creature);
-        Host.Frames(30);
-        // The team's auto-fight went for the boss and hit it.
-        Assert.True(boss.hp < 600f);
+        Assert.Equal(25f, boss.combatData.damage);
+        Assert.Single(boss.normalSpells);
 
-        boss.DamageTarget(hero, hero.hp + 1f);
-        Host.Frames(2);
-        Assert.True(FightMgr.pause);
+        // The companion's AI goes for the boss and hits it for 10 until the boss's four hits fell him;
+        // then the boss goes for the hero, who stands off auto, and his death pauses the fight.
+        Warrior companion = FightMgr.Instance.listSelfWarriorTeam[1];
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.pause, 20f));
+        Assert.True(hero.isDead && companion.isDead);
+        Assert.Equal(550f, boss.hp);
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         FightMgr.pause = false;
