@@ -49,8 +49,8 @@ public class Creature : GameUnit
     }
 
     /// <summary>
-    /// Stats from the combat prop row; stats bound before, or without a row, as the base keeps them.
-    /// Hit points given before (the server's club boss) stay, as the base keeps them.
+    /// Stats from the combat prop row; stats bound before, or without a row, and hit points given
+    /// before (the server's club boss) as the base keeps them.
     /// </summary>
     protected override void ResetCombatProperties()
     {

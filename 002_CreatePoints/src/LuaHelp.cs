@@ -420,7 +420,7 @@ public class LuaHelp
         maxHitNum = Mathf.Max(maxHitNum, count);
     }
 
-    /// <summary>Gives Lua the damage of each unit (OnAllDamage(table of pid -> damage)).</summary>
+    /// <summary>Gives Lua the damage of each unit (OnAllDamage(JSON of pid -> damage)).</summary>
     public static void GetAllDamage()
     {
         LuaSystem.Instance().CacheCall("OnAllDamage", JsonMapper.ToJson(damages));
