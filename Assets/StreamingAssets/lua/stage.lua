@@ -16,6 +16,11 @@ function OnTournamentResult(win)
     WBResult = win
 end
 
+-- The damage each unit dealt since LuaHelp.ClearAllDamage, as JSON of pid -> damage; LuaHelp.GetAllDamage reports it here.
+function OnAllDamage(damages)
+    AllDamage = damages
+end
+
 -- The stages entered from here, left from the fight's pause panel (LevelPausedPanel), asked about
 -- by the scene triggers (SceneTriggerBase).
 
