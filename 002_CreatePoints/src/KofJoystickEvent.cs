@@ -215,6 +215,8 @@ public class KofJoystickEvent : MonoBehaviour
             isActionHide = false;
 
             Instance.joyStick.OnSceneLoaded();
+            // The stick shows for the new warrior as far as its rules allow.
+            SetVisible(IsCanShow());
 		}
         else
         {

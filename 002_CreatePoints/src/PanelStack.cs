@@ -3,6 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The stack of open full panels. Pushing a panel hides the one below it and popping shows that
 /// one again; those hides and shows are passive, so the panels' own Push/Pop calls skip them.
+/// The joystick is shown or hidden again by its rules, which count the panels.
 /// </summary>
 public static class PanelStack
 {
@@ -34,6 +35,7 @@ public static class PanelStack
         {
             UIUtility.Hide(below.currentScreen.handle, below.panelName, true);
         }
+        KofJoystickEvent.SetVisible(KofJoystickEvent.IsCanShow());
     }
 
     public static void PopPanel(PanelLogic panel, bool passiveCall, bool keepBelow)
@@ -49,6 +51,7 @@ public static class PanelStack
         {
             UIUtility.Show(below.currentScreen.handle, below.panelName, true);
         }
+        KofJoystickEvent.SetVisible(KofJoystickEvent.IsCanShow());
     }
 
     public static void Clear()

@@ -59,12 +59,6 @@ public class UIUtility : MonoBehaviour
         }
     }
 
-    /// <summary>The stick the root holds (KofJoystickEvent) shows while its own rules allow it.</summary>
-    void Update()
-    {
-        KofJoystickEvent.SetVisible(KofJoystickEvent.IsCanShow());
-    }
-
     void OnDestroy()
     {
         if (instance == this)
