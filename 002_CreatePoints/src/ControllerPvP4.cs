@@ -196,7 +196,7 @@ public class ControllerPvP4 : MonoBehaviour
 
 			warrior.friendlyHpBar = true;
 			// Teams are numbered per slot: self slot n is 11+n and enemy slot n is 21+n, so slot 2
-			// gives 13 and 23; every warrior sits on its own team.
+			// gives 13 and 23; the tens give the side (GameUnit.Side), so slots of one team are friends.
 			if (bSelf) {
 				warrior.team = 11 + nIndex;
 			} else {

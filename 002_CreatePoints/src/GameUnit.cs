@@ -65,7 +65,7 @@ public class GameUnit : MonoBehaviour
 
     protected int _team = -1;
     /// <summary>
-    /// The unit's side; units of different teams are enemies. -1 until a side is given.
+    /// The unit's team; units of different sides (Side) are enemies. -1 until a team is given.
     /// </summary>
     public virtual int team
     {
@@ -565,7 +565,17 @@ public class GameUnit : MonoBehaviour
 
     public static bool IsEnemy(GameUnit a, GameUnit b)
     {
-        return a != null && b != null && a != b && a.team != b.team;
+        return a != null && b != null && a != b && Side(a.team) != Side(b.team);
+    }
+
+    /// <summary>
+    /// The side a team number fights on: the teams below 10 (CombatUnitTeams, 2 for traps and
+    /// machines) are sides of their own; the arena numbers each slot (ControllerPvP4: 11+n self,
+    /// 21+n enemy), one side to each ten.
+    /// </summary>
+    public static int Side(int team)
+    {
+        return team < 10 ? team : team / 10 * 10;
     }
 
     /// <summary>
@@ -602,7 +612,7 @@ public class GameUnit : MonoBehaviour
         List<GameUnit> found = new List<GameUnit>();
         foreach (GameUnit unit in FindObjectsOfType<GameUnit>())
         {
-            if (unit.isDead || (enemies ? !IsEnemy(this, unit) : unit.team != team))
+            if (unit.isDead || (enemies ? !IsEnemy(this, unit) : Side(unit.team) != Side(team)))
             {
                 continue;
             }

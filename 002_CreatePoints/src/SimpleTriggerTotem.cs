@@ -24,7 +24,7 @@ public class SimpleTriggerTotem : MonoBehaviour
         {
             return;
         }
-        if (affectFriends ? unit.team != source.team : !GameUnit.IsEnemy(source, unit))
+        if (affectFriends ? GameUnit.Side(unit.team) != GameUnit.Side(source.team) : !GameUnit.IsEnemy(source, unit))
         {
             return;
         }

@@ -339,23 +339,29 @@ public class HeroStageTests
         Player.mainPlayer = null;
     }
 
-    [Fact]
-    public void ArenaTeamsSpawnTargetTheNearestEnemyAndTheTimeLimitEndsInALossReportedToLuaAndTheLevel()
+    /// <summary>The arena from its level, with the scene's ControllerPvP4: selves cards of 101 against one.</summary>
+    static ControllerPvP4 Arena(int selves, float leftSecs, System.Action<bool> onFinish)
     {
         Host.Launched();
-        bool? won = null;
-        LevelTournament level = LevelTournament.Create(410004, false, null, (win, time, l) => won = win);
+        LevelTournament level = LevelTournament.Create(410004, false, null, (win, time, l) => onFinish(win));
         LevelLoader.Instance.CreateLevel(level);
         LevelLoader.Instance.StartLevel();
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         MainCamera();
-        FightMgr.Create(new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 } } } },
+        WarriorCard[] team = new WarriorCard[selves];
+        for (int i = 0; i < selves; i++) team[i] = new WarriorCard { entry = 101 };
+        FightMgr.Create(new List<FightPlayer> { new FightPlayer { warriors = team } },
             new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 } } } });
         GameObject obj = new GameObject("ControllerPvP4");
         obj.SetActive(false);
         ControllerPvP4 controller = obj.AddComponent<ControllerPvP4>();
         controller.cameraStartPoint = obj.transform;
-        controller.selfSpawnPoints = new[] { new GameObject("self").transform };
+        controller.selfSpawnPoints = new Transform[selves];
+        for (int i = 0; i < selves; i++)
+        {
+            controller.selfSpawnPoints[i] = new GameObject("self" + i).transform;
+            controller.selfSpawnPoints[i].position = new Vector3(3 * i, 0, 0);
+        }
         // The enemy's point stands under a side turned round: its warrior faces back at the self side.
         Transform enemySide = new GameObject("enemySide").transform;
         enemySide.position = new Vector3(0, 0, 100);
@@ -364,10 +370,17 @@ public class HeroStageTests
         controller.enemySpawnPoints[0].parent = enemySide;
         controller.enemySpawnPoints[0].localPosition = Vector3.zero;
         controller.enemySpawnPoints[0].localRotation = Quaternion.identity;
-        controller.leftSecs = 2f;
+        controller.leftSecs = leftSecs;
         obj.SetActive(true);
-
         Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null && FightMgr.Instance.listEnemyWarriorTeam.Count == 1, 10f));
+        return controller;
+    }
+
+    [Fact]
+    public void ArenaTeamsSpawnTargetTheNearestEnemyAndTheTimeLimitEndsInALossReportedToLuaAndTheLevel()
+    {
+        bool? won = null;
+        Arena(1, 2f, win => won = win);
         Warrior self = FightMgr.Instance.activeWarrior, enemy = FightMgr.Instance.listEnemyWarriorTeam[0];
         Assert.Equal(11, self.team);
         Assert.Equal(21, enemy.team);
@@ -378,7 +391,7 @@ public class HeroStageTests
         Host.Frames(25);
         // 2 s gone with both alive: the time-out is a loss.
         Assert.False(won.Value);
-        Assert.False(level.IsStart);
+        Assert.False(LevelTournament.current.IsStart);
         Assert.Equal(false, LuaSystem.Instance().RunScript("return PvPResult.win")[0]);
         Assert.Equal(true, LuaSystem.Instance().RunScript("return PvPResult.timeout")[0]);
         FightMgr.pause = false;
@@ -386,31 +399,65 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void TreasureLevelEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
+    public void ArenaTwoAgainstOneTheTeammatesSpareEachOtherAndBeatTheEnemyByTheirHits()
+    {
+        bool? won = null;
+        Arena(2, 120f, win => won = win);
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
+        List<Warrior> team = FightMgr.Instance.listSelfWarriorTeam;
+        Warrior enemy = FightMgr.Instance.listEnemyWarriorTeam[0];
+        Assert.Equal(new[] { 11, 12 }, team.ConvertAll(w => w.team));
+        Assert.True(EngineLoop.RunUntil(() => won != null, 60f));
+        Assert.True(won.Value);
+        Assert.True(enemy.isDead);
+        Assert.True(team.TrueForAll(w => !w.isDead));
+        // The enemy went for the nearer self (slot 0); slot 1 took no hit, from it or its teammate.
+        Assert.True(team[0].hp < team[0].maxHp);
+        Assert.Equal(team[1].maxHp, team[1].hp);
+        Assert.Equal(true, LuaSystem.Instance().RunScript("return PvPResult.win")[0]);
+        Assert.Equal(false, LuaSystem.Instance().RunScript("return PvPResult.timeout")[0]);
+        FightMgr.pause = false;
+        LevelLoader.Instance.CreateLevel(null);
+    }
+
+    [Fact]
+    public void TreasureLevelSpawnsTheChosenHeroAndEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
     {
         Host.Launched();
-        Player.mainPlayer = new Player();
-        // Lua enters treasure stage 2 (800 gold, 120 s) as the game does.
-        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '', 0, 'city')");
+        Player player = Player.mainPlayer = new Player();
+        WarriorCard card = new WarriorCard { entry = 101, level = 1, quality = 1, stars = 1, player = player };
+        player.warriorInventory[101] = card;
+        player.teams.Add(101);
+        // Lua enters treasure stage 2 (800 gold, 120 s) with hero 101, as the game does.
+        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '101', 0, 'city')");
         LevelTreasureStage level = LevelTreasureStage.current;
         Assert.Equal(800, level.goldLeft);
         Assert.Equal(800, level.sceneGoldLeft);
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
-        new GameObject("script").AddComponent<LevelTreasureStageScript>();
-        Warrior hero = Unit<Warrior>("hero", Vector3.zero, 0);
-        FightMgr.Instance.AddSelfWarrior(hero);
+        // The host puts the scene's script in where the heroes start.
+        GameObject script = new GameObject("script");
+        script.transform.position = new Vector3(2, 0, 0);
+        script.AddComponent<LevelTreasureStageScript>();
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null, 5f));
+        Warrior hero = FightMgr.Instance.activeWarrior;
+        Assert.Same(card, hero.warriorCard);
+        Assert.True(hero.isControlled && hero.GetComponent<LevelPveWarriorAI>() != null);
+        Assert.Equal(new Vector3(2, 0, 0), hero.transform.position);
+        Assert.Equal(card.finalProperty.maxHP, hero.maxHp);
         // The scene's gold goes to the player as it is taken, never more than is left.
         level.KilledGold += level.StealSceneGold(200);
         level.KilledGold += level.StealSceneGold(700);
         Assert.Equal(800, level.KilledGold);
         Assert.Equal(0, level.GetSceneGold());
+        // A hit takes the hero down to 40% of his hp.
+        Unit<Creature>("foe", new Vector3(4, 0, 0), 1).DamageTarget(hero, hero.maxHp * 0.6f);
 
         Assert.True(level.IsStart);
         Assert.InRange(level.missionLeftTime, 1, 120);
-        // Time is up: the level is summarized; of the four star rules, "under 60 s" fails.
+        // Time is up: the level is summarized; of the four star rules, "under 60 s" and "hero keeps 50%" fail.
         Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 30f, 0.5f));
         Assert.Equal(0, level.missionLeftTime);
-        Assert.Equal(new object[] { 120.0, 800.0, 3.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[1], TreasureResult[2], TreasureResult[3], TreasureResult[4]"));
+        Assert.Equal(new object[] { 120.0, 800.0, 2.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[1], TreasureResult[2], TreasureResult[3], TreasureResult[4]"));
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         Player.mainPlayer = null;
