@@ -34,6 +34,16 @@ public class ControllerFriendBoss : MonoBehaviour
         gameCamera.transform.position = cameraStartPos.position;
         gameCamera.transform.rotation = cameraStartPos.rotation;
 
+        // The player's fight team, in its order, is the queue the slots draw from.
+        foreach (WarriorCard card in Player.mainPlayer.GetFightTeamCard())
+        {
+            if (card != null)
+            {
+                selfWarriorsInQueue.Add(card);
+                selfWarriorsAll.Add(card);
+            }
+        }
+
         InitWarriorSlots();
         TrySpawnWarriors();
 

@@ -186,8 +186,8 @@ public class ControllerGuideStage : MonoBehaviour
             CmpStartTrigger.OnLevelStart();
             GameMode.isActionPlay = true;
 
-            // The wait lasts until the trigger's delay is over and isActionPlay has been cleared,
-            // which this method never does itself.
+            // The wait lasts until the trigger's delay is over and its actions have ended, which
+            // clears isActionPlay.
             yield return new WaitForSeconds(CmpStartTrigger.delayDoAction);
 
             while (GameMode.isActionPlay)

@@ -22,9 +22,10 @@ public class LevelGuideStage : LevelBase
     public Action onEndEvent;
 
     /// <summary>
-    /// The tutorial's scenes, in order; the teleporter goes on to the next one.
+    /// The tutorial's scenes, in order; the teleporter goes on to the next one. A new account (pid 0)
+    /// plays it in the register scene.
     /// </summary>
-    public int[] sceneEntries = new int[0];
+    public int[] sceneEntries = { Scene.REGIST_ID };
     public int sceneIndex = 0;
 
     protected override void OnStart()

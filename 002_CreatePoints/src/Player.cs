@@ -760,29 +760,12 @@ public class Player : PlayerBase
         // Captain id is captured before the team is replaced so a captain change can be detected
         // afterwards.
         int oldCaptainID = warriorCaptain;
-        var oldSecondTeamCards = GetSecondTeamCard();
         this.teams.Clear();
         this.teams.AddRange(teams);
 
         // 站位发生变化, 须重新计算受影响英雄的属性加成
-        var newSecondTeamCards = GetSecondTeamCard();
         BuildFullTeam();
-
-        foreach (var card in oldSecondTeamCards)
-        {
-            if (card != null)
-            {
-                card.BuildProperty();
-            }
-        }
-
-        foreach (var card in newSecondTeamCards)
-        {
-            if (card != null)
-            {
-                card.BuildProperty();
-            }
-        }
+        BuildAllProperty();
 
         // Property observers fire before team observers, so listeners on reposition see updated
         // stats.

@@ -72,7 +72,7 @@ public class SceneTriggerBase : Doodad
     {
         yield return new WaitForSeconds(this.delayDoAction);
         // isActionMove stays set for the whole sequence; actions run one at a time, each waiting
-        // until isBusy clears, and null entries are skipped.
+        // until isBusy clears, and null entries are skipped. Their end ends the action play.
         GameMode.isActionMove = true;
         for (int i = 0; i < this.actions.Count; i++)
         {
@@ -86,6 +86,7 @@ public class SceneTriggerBase : Doodad
             }
         }
         GameMode.isActionMove = false;
+        GameMode.isActionPlay = false;
         yield break;
     }
 

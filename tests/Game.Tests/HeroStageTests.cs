@@ -231,13 +231,24 @@ public class HeroStageTests
         FightMgr.pause = false;
     }
 
+    /// <summary>A main player whose team is card 101 (level, quality and stars 1).</summary>
+    static WarriorCard PlayerWith101()
+    {
+        Player player = Player.mainPlayer = new Player();
+        WarriorCard card = new WarriorCard { entry = 101, level = 1, quality = 1, stars = 1, player = player };
+        player.warriorInventory[101] = card;
+        player.teams.Add(101);
+        return card;
+    }
+
     [Fact]
-    public void FriendBossSlotsRefillFromTheQueueAndFightTheBossUntilAllAreSpent()
+    public void FriendBossSlotsTakeThePlayersTeamAndTheirHitsKillTheBoss()
     {
         Host.Launched();
+        WarriorCard card = PlayerWith101();
         LevelLoader.Instance.CreateLevel(new LevelPvE(1, 0, null));
         MainCamera();
-        FriendBossCreature boss = Unit<FriendBossCreature>("boss", new Vector3(0, 0, 5), 1, 10000f);
+        FriendBossCreature boss = Unit<FriendBossCreature>("boss", new Vector3(0, 0, 5), 1, 300f);
         GameObject obj = new GameObject("ControllerFriendBoss");
         obj.SetActive(false);
         ControllerFriendBoss controller = obj.AddComponent<ControllerFriendBoss>();
@@ -249,52 +260,47 @@ public class HeroStageTests
             controller.selfSpawnPoints[i] = new GameObject("spawn" + i).transform;
             controller.selfSpawnPoints[i].position = new Vector3(i - 1, 0, 0);
         }
-        for (int i = 0; i < 4; i++) controller.selfWarriorsInQueue.Add(new WarriorCard { entry = 101 });
         obj.SetActive(true);
         Host.Frames(1);
 
-        Assert.True(EngineLoop.RunUntil(() => System.Array.TrueForAll(controller.GetSelfWarriors(), w => w != null), 10f));
-        Assert.Single(controller.selfWarriorsInQueue);
-        Assert.Equal(10000f, controller.bossOriginHp);
-        Host.Frames(40);
-        Assert.True(boss.hp < 10000f);
-        // The fight's panel is up and counts the damage dealt.
-        Assert.True(UIUtility.IsPanelShowing("FriendBossFightPanel"));
-        Assert.Equal(10000f - boss.hp, FriendBossFightPanel.damageDealt);
-        // A fallen warrior's slot takes the last card of the queue.
-        Warrior first = controller.GetSelfWarriors()[0];
-        boss.DamageTarget(first, first.hp + 1f);
-        Assert.True(EngineLoop.RunUntil(() => controller.GetSelfWarriors()[0] != first && controller.GetSelfWarriors()[0] != null, 10f));
+        // The player's one card takes slot 0; the other slots have none to take.
+        Warrior hero = null;
+        Assert.True(EngineLoop.RunUntil(() => (hero = controller.GetSelfWarriors()[0]) != null, 10f));
+        Assert.Same(card, hero.warriorCard);
+        Assert.Equal(new[] { card }, controller.selfWarriorsAll);
         Assert.Empty(controller.selfWarriorsInQueue);
-        foreach (Warrior w in controller.GetSelfWarriors()) boss.DamageTarget(w, w.hp + 1f);
-        Host.Frames(1);
-        // Every slot is spent: the fight is lost, and the controller stops 3 s later.
-        Assert.True(controller.finished);
-        Assert.False(boss.isDead);
+        Assert.Equal(300f, controller.bossOriginHp);
+        Assert.False(controller.finished);
+        Assert.True(UIUtility.IsPanelShowing("FriendBossFightPanel"));
+        // The hero's own hits bring the boss down: the fight is won, the hero stops, the controller 3 s later.
+        Assert.True(EngineLoop.RunUntil(() => controller.finished, 20f));
+        Assert.True(boss.isDead);
+        Assert.False(hero.isDead);
+        Assert.Equal(300f, FriendBossFightPanel.damageDealt);
         Host.Frames(31);
         Assert.False(controller.enabled);
         LevelLoader.Instance.CreateLevel(null);
+        Player.mainPlayer = null;
     }
 
     [Fact]
-    public void TutorialParksTheHeroesGivesHeroZeroControlFindsTheBossAndTeleportsOn()
+    public void TutorialLoadsTheRegisterSceneParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn()
     {
         Host.Launched();
-        GameObject scene = new GameObject("guide");
-        scene.SetActive(false);
-        scene.AddComponent<GuidePlayerLoader>().guidePlayerJsonText = new TextAsset("{\"nickname\":\"guide\"}");
-        scene.AddComponent<GuideFightPlayerLoader>().guidePlayerJsonText = new TextAsset("{\"FightPlayers\":[{\"warriors\":[{\"entry\":101},{\"entry\":101}]}]}");
-        scene.SetActive(true);
+        // The login scene's guide player: a new account (pid 0) enters the tutorial with it.
+        new GameObject("guide").AddComponent<GuidePlayerLoader>().guidePlayerJsonText = new TextAsset("{\"nickname\":\"guide\"}");
         Player guide = GuidePlayerLoader.LoadGuidePlayerAsMainPlayer();
         Assert.Same(guide, Player.mainPlayer);
         guide.EnterGuideStage();
         bool ended = false;
         LevelGuideStage.current.onEndEvent = () => ended = true;
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading, 10f));
         MainCamera();
-        Host.Frames(1);
 
+        // The host puts the tutorial scene's objects in: its fight players, its controller and start trigger.
         GameObject obj = new GameObject("ControllerGuideStage");
         obj.SetActive(false);
+        obj.AddComponent<GuideFightPlayerLoader>().guidePlayerJsonText = new TextAsset("{\"FightPlayers\":[{\"warriors\":[{\"entry\":101},{\"entry\":101}]}]}");
         ControllerGuideStage controller = obj.AddComponent<ControllerGuideStage>();
         controller.warriorSpawnPoint = new GameObject("spawn").transform;
         controller.warriorNextSpawnPoint = new GameObject("next").transform;
@@ -315,7 +321,8 @@ public class HeroStageTests
         // During the intro both heroes are parked far away and none is in control.
         Assert.Null(FightMgr.Instance.activeWarrior);
         Assert.True(FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w.transform.position.magnitude > 100f));
-        GameMode.isActionPlay = false;
+        // The intro's trigger ends after its 0.5 s, and with it the action play: hero 0 takes control.
+        Assert.True(EngineLoop.RunUntil(() => !GameMode.isActionPlay, 2f));
         Assert.True(EngineLoop.RunUntil(() => controller.boss != null && controller.firstCreature != null, 10f));
         List<Warrior> team = FightMgr.Instance.listSelfWarriorTeam;
         Assert.Same(team[0], FightMgr.Instance.activeWarrior);
@@ -424,10 +431,7 @@ public class HeroStageTests
     public void TreasureLevelSpawnsTheChosenHeroAndEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
     {
         Host.Launched();
-        Player player = Player.mainPlayer = new Player();
-        WarriorCard card = new WarriorCard { entry = 101, level = 1, quality = 1, stars = 1, player = player };
-        player.warriorInventory[101] = card;
-        player.teams.Add(101);
+        WarriorCard card = PlayerWith101();
         // Lua enters treasure stage 2 (800 gold, 120 s) with hero 101, as the game does.
         LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '101', 0, 'city')");
         LevelTreasureStage level = LevelTreasureStage.current;

@@ -113,6 +113,16 @@ public class PlayerTests
         Assert.Equal(110f, p.GetWarriorCard(101).finalProperty.maxHP);
         Assert.Equal(p.GetWarriorCard(102).fightPower + p.GetWarriorCard(103).fightPower + p.GetWarriorCard(104).fightPower, p.calculateFightPowerTotal());
         Assert.Equal(1, p.GetTeamSlotCountLimit());
+
+        // Lua puts 101 back in the lead: every card holds the stats a full rebuild gives it.
+        foreach (string team in new[] { "{ 102, 103, 104, 101 }", "{ 101, 102, 103 }" })
+        {
+            Lua("LuaHelp.RepositionWarriorTeam(" + team + ")");
+            float[] hps = p.GetWarriorCards().Select(c => c.finalProperty.maxHP).ToArray();
+            p.BuildAllProperty();
+            Assert.Equal(p.GetWarriorCards().Select(c => c.finalProperty.maxHP), hps);
+        }
+        Assert.Equal(101, p.warriorCaptain);
         Object.Destroy(observer.gameObject);
     }
 
