@@ -231,21 +231,24 @@ public class HeroStageTests
         FightMgr.pause = false;
     }
 
-    /// <summary>A main player whose team is card 101 (level, quality and stars 1).</summary>
-    static WarriorCard PlayerWith101()
+    /// <summary>A main player whose team is the cards of these heroes (level, quality and stars 1).</summary>
+    static WarriorCard[] PlayerWithTeam(params int[] entries)
     {
         Player player = Player.mainPlayer = new Player();
-        WarriorCard card = new WarriorCard { entry = 101, level = 1, quality = 1, stars = 1, player = player };
-        player.warriorInventory[101] = card;
-        player.teams.Add(101);
-        return card;
+        foreach (int entry in entries)
+        {
+            player.NewWarriorCard(new WarriorCard { entry = entry, level = 1, quality = 1, stars = 1 });
+            player.teams.Add(entry);
+        }
+        player.BuildFullTeam();
+        return player.GetFightTeamCard();
     }
 
     [Fact]
     public void FriendBossSlotsTakeThePlayersTeamAndTheirHitsKillTheBoss()
     {
         Host.Launched();
-        WarriorCard card = PlayerWith101();
+        WarriorCard[] cards = PlayerWithTeam(101, 102, 103);
         LevelLoader.Instance.CreateLevel(new LevelPvE(1, 0, null));
         MainCamera();
         FriendBossCreature boss = Unit<FriendBossCreature>("boss", new Vector3(0, 0, 5), 1, 300f);
@@ -263,19 +266,19 @@ public class HeroStageTests
         obj.SetActive(true);
         Host.Frames(1);
 
-        // The player's one card takes slot 0; the other slots have none to take.
-        Warrior hero = null;
-        Assert.True(EngineLoop.RunUntil(() => (hero = controller.GetSelfWarriors()[0]) != null, 10f));
-        Assert.Same(card, hero.warriorCard);
-        Assert.Equal(new[] { card }, controller.selfWarriorsAll);
+        // The player's three cards take the three slots in team order.
+        Assert.True(EngineLoop.RunUntil(() => System.Array.TrueForAll(controller.GetSelfWarriors(), w => w != null), 10f));
+        Warrior[] heroes = controller.GetSelfWarriors();
+        Assert.Equal(cards, System.Array.ConvertAll(heroes, w => w.warriorCard));
+        Assert.Equal(cards, controller.selfWarriorsAll);
         Assert.Empty(controller.selfWarriorsInQueue);
         Assert.Equal(300f, controller.bossOriginHp);
         Assert.False(controller.finished);
         Assert.True(UIUtility.IsPanelShowing("FriendBossFightPanel"));
-        // The hero's own hits bring the boss down: the fight is won, the hero stops, the controller 3 s later.
+        // The heroes' own hits bring the boss down: the fight is won, the controller stops 3 s later.
         Assert.True(EngineLoop.RunUntil(() => controller.finished, 20f));
         Assert.True(boss.isDead);
-        Assert.False(hero.isDead);
+        Assert.True(System.Array.TrueForAll(heroes, w => !w.isDead));
         Assert.Equal(300f, FriendBossFightPanel.damageDealt);
         Host.Frames(31);
         Assert.False(controller.enabled);
@@ -346,7 +349,7 @@ public class HeroStageTests
         Player.mainPlayer = null;
     }
 
-    /// <summary>The arena from its level, with the scene's ControllerPvP4: selves cards of 101 against one.</summary>
+    /// <summary>The arena from its level, with the scene's ControllerPvP4: the first selves of heroes 101, 102 against 103.</summary>
     static ControllerPvP4 Arena(int selves, float leftSecs, System.Action<bool> onFinish)
     {
         Host.Launched();
@@ -355,10 +358,10 @@ public class HeroStageTests
         LevelLoader.Instance.StartLevel();
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         MainCamera();
-        WarriorCard[] team = new WarriorCard[selves];
-        for (int i = 0; i < selves; i++) team[i] = new WarriorCard { entry = 101 };
-        FightMgr.Create(new List<FightPlayer> { new FightPlayer { warriors = team } },
-            new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 } } } });
+        // Lua hands the fight its players, as the arena's server answer gives them.
+        string Card(int entry) => "{\"entry\":" + entry + ",\"level\":1,\"quality\":1,\"stars\":1}";
+        string team = selves == 1 ? Card(101) : Card(101) + "," + Card(102);
+        LuaSystem.Instance().RunScript("LuaHelp.SetFightPlayers('{\"FightPlayers\":[{\"warriors\":[" + team + "]}],\"EnemyFightPlayers\":[{\"warriors\":[" + Card(103) + "]}]}')");
         GameObject obj = new GameObject("ControllerPvP4");
         obj.SetActive(false);
         ControllerPvP4 controller = obj.AddComponent<ControllerPvP4>();
@@ -431,7 +434,7 @@ public class HeroStageTests
     public void TreasureLevelSpawnsTheChosenHeroAndEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
     {
         Host.Launched();
-        WarriorCard card = PlayerWith101();
+        WarriorCard card = PlayerWithTeam(101)[0];
         // Lua enters treasure stage 2 (800 gold, 120 s) with hero 101, as the game does.
         LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '101', 0, 'city')");
         LevelTreasureStage level = LevelTreasureStage.current;
