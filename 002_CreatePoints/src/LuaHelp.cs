@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using LitJson;
@@ -107,10 +108,13 @@ public class LuaHelp
         Player.mainPlayer.EnterStage(stageId, 0, null);
     }
 
-    /// <summary>singleIdList: the team's warrior entries, comma separated.</summary>
+    /// <summary>singleIdList: the team's warrior entries, comma separated. The stage's item rewards are
+    /// those of its row's lootEntry.</summary>
     public static void EnterTreasureStage(int curStageId, string singleIdList, int specialIndex, string source)
     {
-        Player.mainPlayer.EnterTreasureStage(curStageId, ParseIds(singleIdList), 0, null);
+        LuaTable stage = TemplateLuaData.GetStageTemplateData(curStageId);
+        int[] rewards = stage == null ? null : LootTemplateData.GetLootRewards(new[] { (int)(double)stage["lootEntry"] }).ToArray();
+        Player.mainPlayer.EnterTreasureStage(curStageId, ParseIds(singleIdList), 0, rewards);
     }
 
     public static void EnterWorldStage(int stageId, int resultType, string source)
@@ -395,18 +399,34 @@ public class LuaHelp
     }
 
     private static Dictionary<int, int> damages = new Dictionary<int, int>();
+    private static Dictionary<int, int> hits = new Dictionary<int, int>();
 
+    /// <summary>Forgets the damage and the hits recorded so far.</summary>
     public static void ClearAllDamage()
     {
         damages.Clear();
+        hits.Clear();
+        maxHitNum = 0;
     }
 
-    /// <summary>Gives Lua the damage of each unit (OnAllDamage(table of pid -> damage)).</summary>
+    /// <summary>A hit that took amount: the attacker's damage and hit count grow by it.</summary>
+    public static void RecordDamage(GameUnit attacker, float amount)
+    {
+        int dealt, count;
+        damages.TryGetValue(attacker.pid, out dealt);
+        hits.TryGetValue(attacker.pid, out count);
+        damages[attacker.pid] = dealt + Mathf.RoundToInt(amount);
+        hits[attacker.pid] = ++count;
+        maxHitNum = Mathf.Max(maxHitNum, count);
+    }
+
+    /// <summary>Gives Lua the damage of each unit (OnAllDamage(JSON of pid -> damage)).</summary>
     public static void GetAllDamage()
     {
         LuaSystem.Instance().CacheCall("OnAllDamage", JsonMapper.ToJson(damages));
     }
 
+    /// <summary>The most hits one unit has landed since the last ClearAllDamage.</summary>
     public static int GetMaxHitNum()
     {
         return maxHitNum;

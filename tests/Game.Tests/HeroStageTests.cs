@@ -1,3 +1,4 @@
+using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -195,18 +196,19 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void ClubStageSpawnsTheTeamThenTheServersBossAndTheHerosDeathPauses()
+    public void ClubStageFromLuaSpawnsTheTeamThenTheServersBossWhichFightsBackUntilTheHerosDeathPauses()
     {
         Host.Launched();
-        LevelClubStage level = LevelClubStage.Create(900001);
-        LevelLoader.Instance.CreateLevel(level);
-        LevelLoader.Instance.StartLevel();
+        LuaSystem.Instance().RunScript("LuaHelp.SetFightWarriors('[{\"entry\":101,\"quality\":1},{\"entry\":101,\"quality\":1}]'); LuaHelp.EnterClubStage(900001)");
+        LevelClubStage level = LevelClubStage.current;
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         MainCamera();
-        FightMgr.Create(new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 }, new WarriorCard { entry = 101 } } } }, null);
-        level.SetTmpBossInfo(7001, new Vector3(4, 0, 0), Quaternion.identity, 77, 7001, 6f);
+        // What the server tells of the boss: creature 3002 (25 a hit) at (4,0,0), id 77, 600 of 1000 hp.
+        level.SetTmpBossInfo(3002, new Vector3(4, 0, 0), Quaternion.identity, 77, 3002, 6f);
         level.bossMaxHp = 1000;
         level.bossCurHp = 600;
+        // The companion stands a random half turn round the hero; seed 1 puts him nearer the boss.
+        Random.seed = 1;
         SceneScript<LevelClubStageScript>(Vector3.zero);
 
         Assert.True(EngineLoop.RunUntil(() => LevelClubStageScript.clubBoss != null && FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
@@ -216,16 +218,20 @@ public class HeroStageTests
         Assert.Equal(Vector3.zero, hero.transform.position);
         Creature boss = LevelClubStageScript.clubBoss;
         Assert.Equal(77, boss.pid);
+        Assert.Same(boss, PveFightPanel.bossList[3002].creature);
+        // Past its Start the boss keeps the server's hp over its row's 400, and hits for its row's 25.
+        Host.Frames(1);
         Assert.Equal(1000f, boss.maxHp);
         Assert.Equal(600f, boss.hp);
-        Assert.Same(boss, PveFightPanel.bossList[7001].creature);
-        Host.Frames(30);
-        // The team's auto-fight went for the boss and hit it.
-        Assert.True(boss.hp < 600f);
+        Assert.Equal(25f, boss.combatData.damage);
+        Assert.Single(boss.normalSpells);
 
-        boss.DamageTarget(hero, hero.hp + 1f);
-        Host.Frames(2);
-        Assert.True(FightMgr.pause);
+        // The companion's AI goes for the boss and hits it for 10 until the boss's four hits fell him;
+        // then the boss goes for the hero, who stands off auto, and his death pauses the fight.
+        Warrior companion = FightMgr.Instance.listSelfWarriorTeam[1];
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.pause, 20f));
+        Assert.True(hero.isDead && companion.isDead);
+        Assert.Equal(550f, boss.hp);
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         FightMgr.pause = false;
@@ -471,14 +477,16 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void ExpStageWavesSpawnAtTheNumberedPointsEachWithItsLootShareThenTheMissionCompletes()
+    public void ExpStageFromLuaTakesItsLootThenPlaysEachWaveToItsTimeLimitWithItsLootShareAndEnds()
     {
         Host.Launched();
         Player.mainPlayer = new Player();
-        Player.mainPlayer.EnterTreasureStage(1001, new int[0], 0, new[] { 1 });
+        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(1001, '', 0, '')");
         LevelExpStage level = (LevelExpStage)LevelTreasureStage.current;
+        // Stage 1001's loot 10 gives reward groups 100 and 200: six item rewards, the first 500 of item 1.
+        Assert.Equal(6, level.leftItemRewards.Count);
+        Assert.Equal(500, level.leftItemRewards[0].itemCount);
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
-        Warrior hero = Unit<Warrior>("hero", new Vector3(50, 0, 0), 0);
         GameObject obj = new GameObject("LevelExpStageScript");
         obj.SetActive(false);
         LevelExpStageScript script = obj.AddComponent<LevelExpStageScript>();
@@ -489,7 +497,7 @@ public class HeroStageTests
             point.parent = obj.transform;
             point.position = new Vector3(i * 3, 0, 0);
         }
-        // Spawn entry 2 of stage 1001 drops reward 0 of its wave always; 500 items split 1 : 3.
+        // Spawn entry 2 of stage 1001 drops reward 0 of its wave always; its 500 items split 1 : 3.
         script.waveInfos.Add(new LevelExpStageWaveInfo { weight = 1f, spawnIds = new List<int> { 2 } });
         script.waveInfos.Add(new LevelExpStageWaveInfo { weight = 3f, spawnIds = new List<int> { 2 } });
         // Seed 1 swaps the two waves.
@@ -501,61 +509,85 @@ public class HeroStageTests
         {
             Creature creature = null;
             Assert.True(EngineLoop.RunUntil(() => (creature = Object.FindObjectOfType<Creature>()) != null && !creature.isDead, 15f));
+            Host.Frames(1);
             Assert.Equal(3002, creature.creatureEntry);
+            Assert.Equal(400f, creature.maxHp);
+            Assert.Single(creature.normalSpells);
             List<RewardTemplate> loot = script.RequestItemLoot(creature);
             Assert.Equal(script.waveInfos[wave].weight == 3f ? 375 : 125, loot[0].itemCount);
             total += loot[0].itemCount;
+            // Nobody fells it: at the wave's 10 s limit it plays Escape and goes, and the next wave follows.
+            Host.Frames(94);
             Assert.False(level.missionComplete);
-            if (wave == 1)
-            {
-                // Row 3002's creature: its model with its spell, and the stats of its combat prop row.
-                Host.Frames(1);
-                Assert.Equal("monster_3002", creature.name);
-                Assert.Equal(400f, creature.maxHp);
-                Assert.Single(creature.normalSpells);
-                // Alive at the wave's end, it plays Escape and goes.
-                Assert.True(EngineLoop.RunUntil(() => creature.animator.currentState == "Escape", 15f));
-                Assert.True(EngineLoop.RunUntil(() => creature == null, 5f));
-                break;
-            }
-            hero.DamageTarget(creature, creature.hp + 1f);
-            Object.DestroyImmediate(creature.gameObject);
+            Assert.True(EngineLoop.RunUntil(() => creature.animator.currentState == "Escape", 1f));
+            Assert.True(EngineLoop.RunUntil(() => creature == null, 2f));
         }
         Assert.Equal(500, total);
-        Assert.True(EngineLoop.RunUntil(() => level.missionComplete, 5f));
+        Assert.True(EngineLoop.RunUntil(() => level.missionComplete, 1f));
         Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 10f));
-        Assert.Equal(1.0, LuaSystem.Instance().RunScript("return TreasureResult[4]")[0]);
+        Assert.Equal(new object[] { 1.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[4], TreasureResult[2]"));
         LevelLoader.Instance.CreateLevel(null);
         Player.mainPlayer = null;
     }
 
+    /// <summary>A player of level 5 whose team is hero 101 of the quality given, with the world boss times given.</summary>
+    static Player WorldBossPlayer(int quality, int timeLeft, int waitLeft)
+    {
+        Player player = new Player { pid = 777, level = 5, WBtimeLeft = timeLeft, WBrepaireTimeLeft = waitLeft };
+        player.warriorInventory[101] = new WarriorCard { entry = 101, level = 5, quality = quality, player = player };
+        player.teams.Add(101);
+        player.BuildFullTeam();
+        return Player.mainPlayer = player;
+    }
+
+    /// <summary>The world boss scene's objects: the script with the team's spawner, and the spawn point of boss 3002 (400 hp, 25 a hit).</summary>
+    static LevelWorldBossScript WorldBossScene()
+    {
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.WBOSS_ID && !Scene.isLoading, 10f));
+        MainCamera();
+        GameObject obj = new GameObject("LevelWorldBossScript");
+        obj.SetActive(false);
+        LevelWorldBossScript script = obj.AddComponent<LevelWorldBossScript>();
+        script.spawner = new GameObject("spawner").transform;
+        script.bossLoader = new GameObject("boss").AddComponent<CreatureLoader>();
+        script.bossLoader.transform.position = new Vector3(0, 0, 5);
+        script.bossLoader.creatureEntry = 3002;
+        script.bossLoader.createDelay = -1f;
+        obj.SetActive(true);
+        return script;
+    }
+
     [Fact]
-    public void WorldBossLevelLoadsItsSceneCountsDownFromThePlayersTimesReportsTheFinishAndReEntersOrGoesToTheCity()
+    public void WorldBossFromLuaPlacesTheTeamFightsTheBossToItsFallAndReportsTheWinTheDamageAndTheHitsThenReEntersOrGoesToTheCity()
     {
         Host.Launched();
-        Player.mainPlayer = new Player { level = 5, WBtimeLeft = 60, WBrepaireTimeLeft = -1 };
-        int finished = 0;
-        Assert.Null(LevelWorldBoss.Create(0, false, null, null));
-        LevelWorldBoss level = LevelWorldBoss.Create(Scene.WBOSS_ID, true, () => finished++, null);
-        LevelLoader.Instance.CreateLevel(level);
-        LevelLoader.Instance.StartLevel();
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.WBOSS_ID && !Scene.isLoading, 10f));
-        Assert.Same(level, LevelWorldBoss.current);
+        Player player = WorldBossPlayer(6, 60, -1);
+        LuaSystem.Instance().RunScript("LuaHelp.ClearAllDamage(); LuaHelp.SetAutoFight(true); LuaHelp.EnterWorldBoss()");
+        LevelWorldBoss level = LevelWorldBoss.current;
+        LevelWorldBossScript script = WorldBossScene();
         Assert.InRange(level.missionLeftTime, 59, 60);
-        Assert.Equal(-1, level.realFightLeftTime);
-        // The host puts the scene's script and the steered hero in.
-        new GameObject("LevelWorldBossScript").AddComponent<LevelWorldBossScript>();
-        Warrior hero = Unit<Warrior>("hero", new Vector3(3, 0, 0), 0);
-        WorldBossWarriorController wbc = hero.gameObject.AddComponent<WorldBossWarriorController>();
-        wbc.gameCamera = MainCamera();
-        Host.Frames(2);
-        Assert.Same(hero, WorldBossWarriorController.warrior);
-        Assert.Equal(hero.transform.position, WorldBossWarriorController.warriorPosition);
 
-        level.isFighting = true;
-        level.OnFinishCombat(true, 12f);
-        Assert.Equal(1, finished);
+        // Without a wait the fight begins once the team and the boss stand.
+        Assert.True(EngineLoop.RunUntil(() => level.isFighting, 10f));
+        Warrior hero = script.ActiveWarrior;
+        Creature boss = script.boss;
+        Assert.Same(hero, FightMgr.Instance.activeWarrior);
+        Assert.Same(hero, WorldBossWarriorController.warrior);
+        Assert.Same(player.warriorInventory[101], hero.warriorCard);
+        Assert.Equal(254f, hero.maxHp);
+        Assert.Equal(29f, hero.combatData.damage);
+        Assert.True(EngineLoop.RunUntil(() => LuaSystem.Instance().RunScript("return WBResult")[0] != null, 60f));
+        // The hero on auto felled the boss with 14 hits of 29; the boss's hits of 25 took 225 of his 254.
+        Assert.True(boss.isDead && !hero.isDead);
         Assert.Equal(true, LuaSystem.Instance().RunScript("return WBResult")[0]);
+        Assert.Equal(29f, hero.hp);
+        object[] got = LuaSystem.Instance().RunScript("LuaHelp.GetAllDamage(); return AllDamage, LuaHelp.GetMaxHitNum()");
+        JsonData damage = JsonMapper.ToObject((string)got[0]);
+        Assert.Equal(406, (int)damage[hero.pid.ToString()]);
+        Assert.Equal(225, (int)damage[boss.pid.ToString()]);
+        Assert.Equal(14.0, got[1]);
+        Assert.Equal(new object[] { "{}", 0.0 }, LuaSystem.Instance().RunScript("LuaHelp.ClearAllDamage(); LuaHelp.GetAllDamage(); return AllDamage, LuaHelp.GetMaxHitNum()"));
+
         // Leaving the fight for the boss scene re-enters it in place; a plain leave goes to the city.
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.RetWBScene);
         Assert.False(level.isFighting);
@@ -563,6 +595,47 @@ public class HeroStageTests
         Assert.False(Scene.isLoading);
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+        FightMgr.autoObjectiveWorking = false;
+        FightMgr.pause = false;
+        Player.mainPlayer = null;
+    }
+
+    [Fact]
+    public void WorldBossFightBeginsAfterItsWaitAndEndsInALossWhenTheTeamFallsOrTheTimeRunsOut()
+    {
+        foreach (int timeLeft in new[] { 60, 5 })
+        {
+            Host.Launched();
+            WorldBossPlayer(1, timeLeft, 3);
+            List<string> heard = new List<string>();
+            LevelWorldBoss level = LevelWorldBoss.Create(Scene.WBOSS_ID, false, () => heard.Add("finish"), (win, time, l) => heard.Add(win + " " + Mathf.RoundToInt(time)));
+            LevelLoader.Instance.CreateLevel(level);
+            LevelLoader.Instance.StartLevel();
+            LevelWorldBossScript script = WorldBossScene();
+            Assert.True(EngineLoop.RunUntil(() => script.boss != null && script.ActiveWarrior != null, 10f));
+            Warrior hero = script.ActiveWarrior;
+            // During the wait nobody acts.
+            Host.Frames(5);
+            Assert.False(level.isFighting);
+            Assert.Equal(new Vector3(0, 0, 5), script.boss.transform.position);
+            Assert.True(EngineLoop.RunUntil(() => level.isFighting, 5f));
+
+            // Off auto the hero stands; the boss comes and hits him for 25 until he falls after 7 s,
+            // unless the 5 s of the level run out 2 s into the fight, after one hit.
+            Assert.True(EngineLoop.RunUntil(() => heard.Count == 1, 30f));
+            Assert.Equal("finish", heard[0]);
+            Assert.Equal(timeLeft == 60 ? 0f : 79f, hero.hp);
+            Assert.Equal(400f, script.boss.hp);
+            Assert.Equal(false, LuaSystem.Instance().RunScript("return WBResult")[0]);
+            // The delayed report follows 2 s later.
+            Host.Frames(19);
+            Assert.Single(heard);
+            Host.Frames(2);
+            Assert.Equal(new[] { "finish", timeLeft == 60 ? "False 7" : "False 2" }, heard);
+            LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+            Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+        }
+        FightMgr.pause = false;
         Player.mainPlayer = null;
     }
 
