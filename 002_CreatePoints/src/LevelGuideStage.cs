@@ -23,9 +23,9 @@ public class LevelGuideStage : LevelBase
 
     /// <summary>
     /// The tutorial's scenes, in order; the teleporter goes on to the next one. A new account (pid 0)
-    /// plays it in the register scene.
+    /// plays it in the training ground, before it makes its role in the register scene.
     /// </summary>
-    public int[] sceneEntries = { Scene.REGIST_ID };
+    public int[] sceneEntries = { Scene.TEST_ID };
     public int sceneIndex = 0;
 
     protected override void OnStart()

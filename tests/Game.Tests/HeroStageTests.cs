@@ -293,7 +293,7 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void TutorialLoadsTheRegisterSceneParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn()
+    public void TutorialLoadsTheTrainingGroundParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn()
     {
         Host.Launched();
         // The login scene's guide player: a new account (pid 0) enters the tutorial with it.
@@ -303,7 +303,7 @@ public class HeroStageTests
         guide.EnterGuideStage();
         bool ended = false;
         LevelGuideStage.current.onEndEvent = () => ended = true;
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading, 10f));
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.TEST_ID && !Scene.isLoading, 10f));
         MainCamera();
 
         // The host puts the tutorial scene's objects in: its fight players, its controller and start trigger.
