@@ -237,13 +237,27 @@ public class HeroStageTests
         FightMgr.pause = false;
     }
 
+    /// <summary>A main player whose team is the cards of these heroes (level, quality and stars 1).</summary>
+    static WarriorCard[] PlayerWithTeam(params int[] entries)
+    {
+        Player player = Player.mainPlayer = new Player();
+        foreach (int entry in entries)
+        {
+            player.NewWarriorCard(new WarriorCard { entry = entry, level = 1, quality = 1, stars = 1 });
+            player.teams.Add(entry);
+        }
+        player.BuildFullTeam();
+        return player.GetFightTeamCard();
+    }
+
     [Fact]
-    public void FriendBossSlotsRefillFromTheQueueAndFightTheBossUntilAllAreSpent()
+    public void FriendBossSlotsTakeThePlayersTeamAndTheirHitsKillTheBoss()
     {
         Host.Launched();
+        WarriorCard[] cards = PlayerWithTeam(101, 102, 103);
         LevelLoader.Instance.CreateLevel(new LevelPvE(1, 0, null));
         MainCamera();
-        FriendBossCreature boss = Unit<FriendBossCreature>("boss", new Vector3(0, 0, 5), 1, 10000f);
+        FriendBossCreature boss = Unit<FriendBossCreature>("boss", new Vector3(0, 0, 5), 1, 300f);
         GameObject obj = new GameObject("ControllerFriendBoss");
         obj.SetActive(false);
         ControllerFriendBoss controller = obj.AddComponent<ControllerFriendBoss>();
@@ -255,52 +269,47 @@ public class HeroStageTests
             controller.selfSpawnPoints[i] = new GameObject("spawn" + i).transform;
             controller.selfSpawnPoints[i].position = new Vector3(i - 1, 0, 0);
         }
-        for (int i = 0; i < 4; i++) controller.selfWarriorsInQueue.Add(new WarriorCard { entry = 101 });
         obj.SetActive(true);
         Host.Frames(1);
 
+        // The player's three cards take the three slots in team order.
         Assert.True(EngineLoop.RunUntil(() => System.Array.TrueForAll(controller.GetSelfWarriors(), w => w != null), 10f));
-        Assert.Single(controller.selfWarriorsInQueue);
-        Assert.Equal(10000f, controller.bossOriginHp);
-        Host.Frames(40);
-        Assert.True(boss.hp < 10000f);
-        // The fight's panel is up and counts the damage dealt.
-        Assert.True(UIUtility.IsPanelShowing("FriendBossFightPanel"));
-        Assert.Equal(10000f - boss.hp, FriendBossFightPanel.damageDealt);
-        // A fallen warrior's slot takes the last card of the queue.
-        Warrior first = controller.GetSelfWarriors()[0];
-        boss.DamageTarget(first, first.hp + 1f);
-        Assert.True(EngineLoop.RunUntil(() => controller.GetSelfWarriors()[0] != first && controller.GetSelfWarriors()[0] != null, 10f));
+        Warrior[] heroes = controller.GetSelfWarriors();
+        Assert.Equal(cards, System.Array.ConvertAll(heroes, w => w.warriorCard));
+        Assert.Equal(cards, controller.selfWarriorsAll);
         Assert.Empty(controller.selfWarriorsInQueue);
-        foreach (Warrior w in controller.GetSelfWarriors()) boss.DamageTarget(w, w.hp + 1f);
-        Host.Frames(1);
-        // Every slot is spent: the fight is lost, and the controller stops 3 s later.
-        Assert.True(controller.finished);
-        Assert.False(boss.isDead);
+        Assert.Equal(300f, controller.bossOriginHp);
+        Assert.False(controller.finished);
+        Assert.True(UIUtility.IsPanelShowing("FriendBossFightPanel"));
+        // The heroes' own hits bring the boss down: the fight is won, the controller stops 3 s later.
+        Assert.True(EngineLoop.RunUntil(() => controller.finished, 20f));
+        Assert.True(boss.isDead);
+        Assert.True(System.Array.TrueForAll(heroes, w => !w.isDead));
+        Assert.Equal(300f, FriendBossFightPanel.damageDealt);
         Host.Frames(31);
         Assert.False(controller.enabled);
         LevelLoader.Instance.CreateLevel(null);
+        Player.mainPlayer = null;
     }
 
     [Fact]
-    public void TutorialParksTheHeroesGivesHeroZeroControlFindsTheBossAndTeleportsOn()
+    public void TutorialLoadsTheTrainingGroundParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn()
     {
         Host.Launched();
-        GameObject scene = new GameObject("guide");
-        scene.SetActive(false);
-        scene.AddComponent<GuidePlayerLoader>().guidePlayerJsonText = new TextAsset("{\"nickname\":\"guide\"}");
-        scene.AddComponent<GuideFightPlayerLoader>().guidePlayerJsonText = new TextAsset("{\"FightPlayers\":[{\"warriors\":[{\"entry\":101},{\"entry\":101}]}]}");
-        scene.SetActive(true);
+        // The login scene's guide player: a new account (pid 0) enters the tutorial with it.
+        new GameObject("guide").AddComponent<GuidePlayerLoader>().guidePlayerJsonText = new TextAsset("{\"nickname\":\"guide\"}");
         Player guide = GuidePlayerLoader.LoadGuidePlayerAsMainPlayer();
         Assert.Same(guide, Player.mainPlayer);
         guide.EnterGuideStage();
         bool ended = false;
         LevelGuideStage.current.onEndEvent = () => ended = true;
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.TEST_ID && !Scene.isLoading, 10f));
         MainCamera();
-        Host.Frames(1);
 
+        // The host puts the tutorial scene's objects in: its fight players, its controller and start trigger.
         GameObject obj = new GameObject("ControllerGuideStage");
         obj.SetActive(false);
+        obj.AddComponent<GuideFightPlayerLoader>().guidePlayerJsonText = new TextAsset("{\"FightPlayers\":[{\"warriors\":[{\"entry\":101},{\"entry\":101}]}]}");
         ControllerGuideStage controller = obj.AddComponent<ControllerGuideStage>();
         controller.warriorSpawnPoint = new GameObject("spawn").transform;
         controller.warriorNextSpawnPoint = new GameObject("next").transform;
@@ -321,7 +330,8 @@ public class HeroStageTests
         // During the intro both heroes are parked far away and none is in control.
         Assert.Null(FightMgr.Instance.activeWarrior);
         Assert.True(FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w.transform.position.magnitude > 100f));
-        GameMode.isActionPlay = false;
+        // The intro's trigger ends after its 0.5 s, and with it the action play: hero 0 takes control.
+        Assert.True(EngineLoop.RunUntil(() => !GameMode.isActionPlay, 2f));
         Assert.True(EngineLoop.RunUntil(() => controller.boss != null && controller.firstCreature != null, 10f));
         List<Warrior> team = FightMgr.Instance.listSelfWarriorTeam;
         Assert.Same(team[0], FightMgr.Instance.activeWarrior);
@@ -345,23 +355,29 @@ public class HeroStageTests
         Player.mainPlayer = null;
     }
 
-    [Fact]
-    public void ArenaTeamsSpawnTargetTheNearestEnemyAndTheTimeLimitEndsInALossReportedToLuaAndTheLevel()
+    /// <summary>The arena from its level, with the scene's ControllerPvP4: the first selves of heroes 101, 102 against 103.</summary>
+    static ControllerPvP4 Arena(int selves, float leftSecs, System.Action<bool> onFinish)
     {
         Host.Launched();
-        bool? won = null;
-        LevelTournament level = LevelTournament.Create(410004, false, null, (win, time, l) => won = win);
+        LevelTournament level = LevelTournament.Create(410004, false, null, (win, time, l) => onFinish(win));
         LevelLoader.Instance.CreateLevel(level);
         LevelLoader.Instance.StartLevel();
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
         MainCamera();
-        FightMgr.Create(new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 } } } },
-            new List<FightPlayer> { new FightPlayer { warriors = new[] { new WarriorCard { entry = 101 } } } });
+        // Lua hands the fight its players, as the arena's server answer gives them.
+        string Card(int entry) => "{\"entry\":" + entry + ",\"level\":1,\"quality\":1,\"stars\":1}";
+        string team = selves == 1 ? Card(101) : Card(101) + "," + Card(102);
+        LuaSystem.Instance().RunScript("LuaHelp.SetFightPlayers('{\"FightPlayers\":[{\"warriors\":[" + team + "]}],\"EnemyFightPlayers\":[{\"warriors\":[" + Card(103) + "]}]}')");
         GameObject obj = new GameObject("ControllerPvP4");
         obj.SetActive(false);
         ControllerPvP4 controller = obj.AddComponent<ControllerPvP4>();
         controller.cameraStartPoint = obj.transform;
-        controller.selfSpawnPoints = new[] { new GameObject("self").transform };
+        controller.selfSpawnPoints = new Transform[selves];
+        for (int i = 0; i < selves; i++)
+        {
+            controller.selfSpawnPoints[i] = new GameObject("self" + i).transform;
+            controller.selfSpawnPoints[i].position = new Vector3(3 * i, 0, 0);
+        }
         // The enemy's point stands under a side turned round: its warrior faces back at the self side.
         Transform enemySide = new GameObject("enemySide").transform;
         enemySide.position = new Vector3(0, 0, 100);
@@ -370,10 +386,17 @@ public class HeroStageTests
         controller.enemySpawnPoints[0].parent = enemySide;
         controller.enemySpawnPoints[0].localPosition = Vector3.zero;
         controller.enemySpawnPoints[0].localRotation = Quaternion.identity;
-        controller.leftSecs = 2f;
+        controller.leftSecs = leftSecs;
         obj.SetActive(true);
-
         Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null && FightMgr.Instance.listEnemyWarriorTeam.Count == 1, 10f));
+        return controller;
+    }
+
+    [Fact]
+    public void ArenaTeamsSpawnTargetTheNearestEnemyAndTheTimeLimitEndsInALossReportedToLuaAndTheLevel()
+    {
+        bool? won = null;
+        Arena(1, 2f, win => won = win);
         Warrior self = FightMgr.Instance.activeWarrior, enemy = FightMgr.Instance.listEnemyWarriorTeam[0];
         Assert.Equal(11, self.team);
         Assert.Equal(21, enemy.team);
@@ -384,7 +407,7 @@ public class HeroStageTests
         Host.Frames(25);
         // 2 s gone with both alive: the time-out is a loss.
         Assert.False(won.Value);
-        Assert.False(level.IsStart);
+        Assert.False(LevelTournament.current.IsStart);
         Assert.Equal(false, LuaSystem.Instance().RunScript("return PvPResult.win")[0]);
         Assert.Equal(true, LuaSystem.Instance().RunScript("return PvPResult.timeout")[0]);
         FightMgr.pause = false;
@@ -392,31 +415,62 @@ public class HeroStageTests
     }
 
     [Fact]
-    public void TreasureLevelEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
+    public void ArenaTwoAgainstOneTheTeammatesSpareEachOtherAndBeatTheEnemyByTheirHits()
+    {
+        bool? won = null;
+        Arena(2, 120f, win => won = win);
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
+        List<Warrior> team = FightMgr.Instance.listSelfWarriorTeam;
+        Warrior enemy = FightMgr.Instance.listEnemyWarriorTeam[0];
+        Assert.Equal(new[] { 11, 12 }, team.ConvertAll(w => w.team));
+        Assert.True(EngineLoop.RunUntil(() => won != null, 60f));
+        Assert.True(won.Value);
+        Assert.True(enemy.isDead);
+        Assert.True(team.TrueForAll(w => !w.isDead));
+        // The enemy went for the nearer self (slot 0); slot 1 took no hit, from it or its teammate.
+        Assert.True(team[0].hp < team[0].maxHp);
+        Assert.Equal(team[1].maxHp, team[1].hp);
+        Assert.Equal(true, LuaSystem.Instance().RunScript("return PvPResult.win")[0]);
+        Assert.Equal(false, LuaSystem.Instance().RunScript("return PvPResult.timeout")[0]);
+        FightMgr.pause = false;
+        LevelLoader.Instance.CreateLevel(null);
+    }
+
+    [Fact]
+    public void TreasureLevelSpawnsTheChosenHeroAndEndsOnItsTimeLimitWithStarsAndGoldToLuaThenGoesToTheCity()
     {
         Host.Launched();
-        Player.mainPlayer = new Player();
-        // Lua enters treasure stage 2 (800 gold, 120 s) as the game does.
-        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '', 0, 'city')");
+        WarriorCard card = PlayerWithTeam(101)[0];
+        // Lua enters treasure stage 2 (800 gold, 120 s) with hero 101, as the game does.
+        LuaSystem.Instance().RunScript("LuaHelp.EnterTreasureStage(2, '101', 0, 'city')");
         LevelTreasureStage level = LevelTreasureStage.current;
         Assert.Equal(800, level.goldLeft);
         Assert.Equal(800, level.sceneGoldLeft);
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
-        new GameObject("script").AddComponent<LevelTreasureStageScript>();
-        Warrior hero = Unit<Warrior>("hero", Vector3.zero, 0);
-        FightMgr.Instance.AddSelfWarrior(hero);
+        // The host puts the scene's script in where the heroes start.
+        GameObject script = new GameObject("script");
+        script.transform.position = new Vector3(2, 0, 0);
+        script.AddComponent<LevelTreasureStageScript>();
+        Assert.True(EngineLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null, 5f));
+        Warrior hero = FightMgr.Instance.activeWarrior;
+        Assert.Same(card, hero.warriorCard);
+        Assert.True(hero.isControlled && hero.GetComponent<LevelPveWarriorAI>() != null);
+        Assert.Equal(new Vector3(2, 0, 0), hero.transform.position);
+        Assert.Equal(card.finalProperty.maxHP, hero.maxHp);
         // The scene's gold goes to the player as it is taken, never more than is left.
         level.KilledGold += level.StealSceneGold(200);
         level.KilledGold += level.StealSceneGold(700);
         Assert.Equal(800, level.KilledGold);
         Assert.Equal(0, level.GetSceneGold());
+        // A hit takes the hero down to 40% of his hp.
+        Unit<Creature>("foe", new Vector3(4, 0, 0), 1).DamageTarget(hero, hero.maxHp * 0.6f);
 
         Assert.True(level.IsStart);
         Assert.InRange(level.missionLeftTime, 1, 120);
-        // Time is up: the level is summarized; of the four star rules, "under 60 s" fails.
+        // Time is up: the level is summarized; of the four star rules, "under 60 s" and "hero keeps 50%" fail.
         Assert.True(EngineLoop.RunUntil(() => !level.IsStart, 30f, 0.5f));
         Assert.Equal(0, level.missionLeftTime);
-        Assert.Equal(new object[] { 120.0, 800.0, 3.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[1], TreasureResult[2], TreasureResult[3], TreasureResult[4]"));
+        Assert.Equal(new object[] { 120.0, 800.0, 2.0, 0.0 }, LuaSystem.Instance().RunScript("return TreasureResult[1], TreasureResult[2], TreasureResult[3], TreasureResult[4]"));
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         Player.mainPlayer = null;
