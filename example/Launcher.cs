@@ -34,11 +34,28 @@ public static class Launcher
         return launch;
     }
 
-    /// <summary>The login scene's logic: once the scene is in, it opens the login panel.</summary>
+    /// <summary>The login scene's logic: once the scene is in, it opens the login panel. The role scene's objects.</summary>
     static void OnSceneLoading(string level)
     {
         if (level == "Login")
             new GameObject("LoginScene").AddComponent<LoginSceneLogic>();
+        else if (level == "Register")
+            PlaceRoleScene();
+    }
+
+    /// <summary>The role scene: the carousel of heroes a swipe turns, and the hero shown in its scene box.</summary>
+    static void PlaceRoleScene()
+    {
+        var carousel = new GameObject("RoleCarousel");
+        carousel.SetActive(false);
+        TweenRotation tween = carousel.AddComponent<TweenRotation>();
+        tween.enabled = false;
+        carousel.AddComponent<RoleCreate>().tweener = tween;
+        carousel.SetActive(true);
+        var show = new GameObject("CreateWarrior");
+        show.SetActive(false);
+        show.AddComponent<ShowCreateWarrior>().uisceneBox = new GameObject("SceneBox", typeof(UISceneBox));
+        show.SetActive(true);
     }
 
     public static bool IsLoginPanelOpen()

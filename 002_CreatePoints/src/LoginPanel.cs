@@ -336,6 +336,8 @@ public class LoginPanel : PanelLogic
         if (LuaHelp.CheckQuickClickTime())
             return;
 
+        // The typed account gets a token of its own.
+        this.serverToken = string.Empty;
         StartCoroutine(StartWebAuthWithPass(name, password));
 
     }
@@ -739,6 +741,9 @@ public class LoginPanel : PanelLogic
                     if (temp != null && temp.token.Length > 0)
                     {
                         this.serverToken = temp.token;
+                        GameClient.account = temp.account;
+                        GameClient.pid = GameClient.account.pid;
+                        GameClient.token = temp.token;
                         break;
                     }
                     else

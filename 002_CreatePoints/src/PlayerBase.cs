@@ -620,7 +620,8 @@ public class PlayerUtility
 					return;
 				},
 				"accountId", GameClient.account.id,
-				"job", job);
+				"job", job,
+				"nickname", nickname);
 		}
 
 		/// <summary>

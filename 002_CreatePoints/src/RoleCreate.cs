@@ -12,7 +12,7 @@ public class RoleCreate : UnityEngine.MonoBehaviour
     private int clickMask;
 
     public TweenRotation tweener;
-    public static string luaFunction;
+    public static string luaFunction = "OnCreateHeroSelected";
 
     private int curIndex;
     private bool bPlaying;

@@ -41,6 +41,7 @@ namespace GameServer
 
         static JsonData Ok(JsonData data) { var d = Server.Obj(); d["code"] = 0; d["data"] = data; return d; }
         static long Pid(JsonData player) => (long)(int)player["uid"];
+        static string Str(JsonData body, string key) => body.ContainsKey(key) && body[key] != null && body[key].IsString && ((string)body[key]).Length > 0 ? (string)body[key] : null;
         static int Int(JsonData body, string key) => body.ContainsKey(key) && body[key].IsInt ? (int)body[key] : body.ContainsKey(key) && body[key].IsBoolean ? ((bool)body[key] ? 1 : 0) : 0;
 
         /// <summary>Runs handler with the caller's player; a JsonData with a "code" from it is an error answer.</summary>
@@ -52,7 +53,7 @@ namespace GameServer
             return answer != null && answer.IsObject && answer.ContainsKey("code") ? answer : Ok(answer);
         }
 
-        /// <summary>The account's player, with the first hero of the chosen job (entry 100 + job).</summary>
+        /// <summary>The account's player, named by the nickname (else the account), with the first hero of the chosen job (entry 100 + job).</summary>
         JsonData Create(Server.Request r)
         {
             if (r.Account == null) return Server.Error(NotSignedIn, "not signed in");
@@ -60,7 +61,7 @@ namespace GameServer
             int job = Math.Max(1, Int(r.Body, "job"));
             long pid = nextPid++;
             var p = Server.Obj();
-            p["uid"] = (int)pid; p["name"] = r.Account.uid; p["icon"] = job; p["level"] = 1; p["exp"] = 0; p["viplv"] = 0;
+            p["uid"] = (int)pid; p["name"] = Str(r.Body, "nickname") ?? r.Account.uid; p["icon"] = job; p["level"] = 1; p["exp"] = 0; p["viplv"] = 0;
             p["clubname"] = ""; p["createTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             var points = Server.Obj(); points["0"] = 100; points["1"] = 1000; points["2"] = 0; points["3"] = 0;
             p["points"] = points;

@@ -32,9 +32,8 @@ public class LoginTests
         }
         Panel.ShowCurServerData(GameConfig.Instance.serverListConfigData.serverList["1"]);
         MessageBoxPanel.Hide();
-        // Signed out as the SDK's logout does: the panel forgets the last login's token.
+        // Signed out as the SDK's logout does: the panel forgets the last login's token, Lua the account.
         Scene.OnSDKLogOut();
-        Lua("LoginInfo = nil");
         return Panel;
     }
 
@@ -118,6 +117,82 @@ public class LoginTests
             LoginPanel.ShowWithStyle(LoginPanel.PanelStyle.Normal);
             Host.Frames(2);
         }
+    }
+
+    /// <summary>Types the account into the panel as it stands and presses Login; true once Lua has the login.</summary>
+    static bool TypeAndLogin(string name)
+    {
+        Host.Frames(31);
+        Panel.AccountInput.value = name;
+        Panel.PasswordInput.value = "secret";
+        Click("BtnLogin");
+        return EngineLoop.RunUntil(() => (Lua("return LoginInfo and LoginInfo.name") as string) == name, 10f);
+    }
+
+    static bool InCity() => EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.warrior != null, 20f);
+
+    [Fact]
+    public void ANewAccountPlaysTheGuideMakesItsRoleAndEntersTheCityAsTheChosenHero()
+    {
+        Assert.True(Login("rookie"));
+        Assert.Equal(0, GameClient.pid);
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null, 10f));
+        string name = Player.mainPlayer.nickname;
+        Assert.Contains(name, (string)Lua("return table.concat(RandomNames, ',')"));
+
+        // The tutorial's teleporter ends the guide stage: the role scene.
+        LevelGuideStage.current.TeleportNextLevel();
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading && Object.FindObjectOfType<RoleCreate>() != null, 10f));
+        // A swipe to the left turns the carousel to the third hero; the create button makes him.
+        Input.mousePosition = new Vector3(500, 300, 0);
+        Input.SetMouseButton(0, true);
+        Host.Frames(1);
+        Input.mousePosition = new Vector3(300, 300, 0);
+        Host.Frames(1);
+        Input.SetMouseButton(0, false);
+        Host.Frames(12);
+        Lua("CreateRole()");
+        Assert.True(InCity());
+        Assert.Equal(103, CityWarriorController.warrior.warriorCard.entry);
+        Assert.Equal(name, Player.mainPlayer.nickname);
+        LitJson.JsonData held = Host.Server.Game.Players[GameClient.pid];
+        Assert.Equal(name, (string)held["name"]);
+        Assert.Equal(103, (int)held["teams"][0]);
+
+        // A logout: the login panel, the account forgotten.
+        Scene.OnSDKLogOut();
+        Assert.True(EngineLoop.RunUntil(() => Launcher.IsLoginPanelOpen() && Scene.entry == Scene.LOGIN_ID, 20f));
+        Assert.Null(Player.mainPlayer);
+        Assert.Null(Lua("return LoginInfo"));
+    }
+
+    /// <summary>An account whose player was made on another device: its login and player/create, sent to the servers' stand-in.</summary>
+    static int PlayerMadeElsewhere(string account, int job)
+    {
+        using var http = new System.Net.Http.HttpClient();
+        string token = (string)LitJson.JsonMapper.ToObject(http.GetStringAsync(Host.Server.BaseUrl + "/login?uid=" + account).Result)["token"];
+        var body = new System.Net.Http.StringContent("{\"token\":\"" + token + "\",\"job\":" + job + "}");
+        return (int)LitJson.JsonMapper.ToObject(http.PostAsync(Host.Server.BaseUrl + "/game/player/create", body).Result.Content.ReadAsStringAsync().Result)["data"]["pid"];
+    }
+
+    [Fact]
+    public void AnAccountWithAPlayerTypedIntoTheStillOpenPanelGetsItsOwnTokenAndEntersTheCity()
+    {
+        int pid = PlayerMadeElsewhere("kay", 1);
+        // A new account first: its guide stage starts and the panel is still open.
+        Assert.True(Login("lee"));
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null, 10f));
+        string leeToken = GameClient.token;
+        Assert.True(Launcher.IsLoginPanelOpen());
+
+        Assert.True(TypeAndLogin("kay"));
+        Assert.NotEqual(leeToken, GameClient.token);
+        Assert.Equal(GameClient.token, Lua("return LoginInfo.serverToken"));
+        Assert.Equal(pid, GameClient.pid);
+        Assert.True(InCity());
+        Assert.Equal(pid, Player.mainPlayer.pid);
+        Assert.Equal("kay", Player.mainPlayer.nickname);
+        Assert.Equal(101, CityWarriorController.warrior.warriorCard.entry);
     }
 
     [Fact]

@@ -51,8 +51,10 @@ public class LuaTests
     [Fact]
     public void PlayerUtilityLoginCallsAnswerALuaCallback()
     {
+        // The login goes on in Lua: the new account's guide player (PlayerUtility.CreatePlayer) and guide stage.
         Assert.True(Login("lua-fay"));
-        Lua("PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = 1, wbid = 0, title = 1 })");
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null, 10f));
+        LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Lua("Created = nil; PlayerUtility.CreateMainPlayer(1, LoginInfo.name, function(p) Created = p end)");
         Assert.True(EngineLoop.RunUntil(() => Lua("return Created") != null, 10f));
         Lua("Again = nil; PlayerUtility.RequestMainPlayer(function(p) Again = p end)");

@@ -8,14 +8,15 @@ using static LoginTests;
 public class PlayerTests
 {
     /// <summary>
-    /// Signs in through the login panel, then does what the Lua login goes on with: the player from
-    /// the login's hero data (a new account has uid 0), then CreateMainPlayer.
+    /// Signs in a new account through the login panel; once its guide stage has started (with the
+    /// guide player from the login's hero data), the player is made with CreateMainPlayer.
     /// </summary>
     static Player NewMainPlayer(string name, int job = 1)
     {
         Assert.True(Login(name));
-        Lua("CreatedPlayer = nil; PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = 1, wbid = 0, title = 1 })");
-        Lua("PlayerUtility.CreateMainPlayer(" + job + ", LoginInfo.name, function(p) CreatedPlayer = p end)");
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null, 10f));
+        LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+        Lua("CreatedPlayer = nil; PlayerUtility.CreateMainPlayer(" + job + ", LoginInfo.name, function(p) CreatedPlayer = p end)");
         Assert.True(EngineLoop.RunUntil(() => Lua("return CreatedPlayer") != null, 10f));
         return Player.mainPlayer;
     }

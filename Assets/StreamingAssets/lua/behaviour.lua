@@ -29,9 +29,18 @@ function BehaviourManager.CheckUnitMessage(id, name, param)
     if handler then handler(b, param) end
 end
 
--- The answer to LuaHelp.Request: the last one of each path.
+-- The answer to LuaHelp.Request: the last one of each path, handed to whoever waits for it.
 RequestResults = {}
+RequestHandlers = {}
+
+-- handler(code, data) gets the next answer to path.
+function OnRequest(path, handler)
+    RequestHandlers[path] = handler
+end
 
 function OnRequestResult(path, code, data)
     RequestResults[path] = { code = code, data = data }
+    local handler = RequestHandlers[path]
+    RequestHandlers[path] = nil
+    if handler then handler(code, data) end
 end
