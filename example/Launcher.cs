@@ -1,4 +1,4 @@
-// The host's part, shared by the start and the tests: the first scene and the login scene's logic.
+// The host's part, shared by the start and the tests: the first scene, the login scene's logic and the role scene's objects.
 using System;
 using System.IO;
 using UnityEngine;
@@ -34,7 +34,7 @@ public static class Launcher
         return launch;
     }
 
-    /// <summary>The login scene's logic: once the scene is in, it opens the login panel. The role scene's objects.</summary>
+    /// <summary>A scene's objects: the login scene's logic (once the scene is in, it opens the login panel), the role scene's.</summary>
     static void OnSceneLoading(string level)
     {
         if (level == "Login")

@@ -140,10 +140,17 @@ public class LoginTests
         string name = Player.mainPlayer.nickname;
         Assert.Contains(name, (string)Lua("return table.concat(RandomNames, ',')"));
 
-        // The tutorial's teleporter ends the guide stage: the role scene.
+        // The tutorial's teleporter ends the guide stage: the role scene, its box showing the facing hero.
         LevelGuideStage.current.TeleportNextLevel();
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading && Object.FindObjectOfType<RoleCreate>() != null, 10f));
-        // A swipe to the left turns the carousel to the third hero; the create button makes him.
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading && Object.FindObjectOfType<UISceneBox>()?.transform.childCount == 1, 10f));
+        Transform model = Object.FindObjectOfType<UISceneBox>().transform.GetChild(0);
+        Assert.Equal("hero_1001(Clone)", model.name);
+        Assert.Equal("Create", model.GetComponent<Animator>().currentState);
+        Assert.Equal(2.2f, model.localScale.x, 3);
+        Host.Frames(30);
+        Assert.True(model.localPosition.x < -0.4f);
+
+        // A drag of 200 pixels to the left turns the carousel by +120 degrees to the third hero; the create button makes him.
         Input.mousePosition = new Vector3(500, 300, 0);
         Input.SetMouseButton(0, true);
         Host.Frames(1);
@@ -151,6 +158,8 @@ public class LoginTests
         Host.Frames(1);
         Input.SetMouseButton(0, false);
         Host.Frames(12);
+        Assert.Equal(3.0, Lua("return CreateHeroIndex"));
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0, 120, 0), Object.FindObjectOfType<RoleCreate>().transform.localRotation) < 0.1f);
         Lua("CreateRole()");
         Assert.True(InCity());
         Assert.Equal(103, CityWarriorController.warrior.warriorCard.entry);
@@ -193,46 +202,5 @@ public class LoginTests
         Assert.Equal(pid, Player.mainPlayer.pid);
         Assert.Equal("kay", Player.mainPlayer.nickname);
         Assert.Equal(101, CityWarriorController.warrior.warriorCard.entry);
-    }
-
-    [Fact]
-    public void SwipingTurnsTheCarouselAndTheChosenHeroIsShown()
-    {
-        Host.Launched();
-        RoleCreate.luaFunction = "OnCreateHeroSelected";
-        var carousel = new GameObject("RoleCarousel");
-        carousel.SetActive(false);
-        TweenRotation tween = carousel.AddComponent<TweenRotation>();
-        tween.duration = 0.3f;
-        tween.enabled = false;
-        carousel.AddComponent<RoleCreate>().tweener = tween;
-        carousel.SetActive(true);
-
-        // A drag of 200 pixels to the left turns by +120 degrees to the last slot.
-        Input.mousePosition = new Vector3(500, 300, 0);
-        Input.SetMouseButton(0, true);
-        Host.Frames(1);
-        Input.mousePosition = new Vector3(300, 300, 0);
-        Host.Frames(1);
-        Input.SetMouseButton(0, false);
-        Host.Frames(6);
-        Assert.Equal(3.0, Lua("return CreateHeroIndex"));
-        Assert.True(Quaternion.Angle(Quaternion.Euler(0, 120, 0), carousel.transform.localRotation) < 0.1f);
-
-        var box = new GameObject("SceneBox").AddComponent<UISceneBox>();
-        var show = new GameObject("CreateWarrior");
-        show.SetActive(false);
-        show.AddComponent<ShowCreateWarrior>().uisceneBox = box.gameObject;
-        show.SetActive(true);
-        Assert.True(EngineLoop.RunUntil(() => box.transform.childCount == 1, 10f));
-        Transform model = box.transform.GetChild(0);
-        Assert.Equal("hero_1003(Clone)", model.name);
-        Assert.Equal("Create", model.GetComponent<Animator>().currentState);
-        Assert.Equal(2.2f, model.localScale.x, 3);
-        Host.Frames(30);
-        Assert.True(model.localPosition.x < -0.4f);
-        Object.Destroy(carousel);
-        Object.Destroy(show);
-        Object.Destroy(box.gameObject);
     }
 }
