@@ -20,7 +20,6 @@ public class CityTests
         player.teams.Add(101);
         GameClient.pid = 777;
         Player.mainPlayer = player;
-        LuaSystem.Instance().RunScript("UITextureTemplate['Npc'] = { assetPath = 'UI/npc', description = 'Old Man' }");
         Scene.LoadScene(Scene.CITY_ID);
         Assert.True(EngineLoop.RunUntil(() => !Scene.isLoading && CityWarriorController.instance != null
             && CityWarriorController.instance.firstCameraLookAt && Lua("LoadedScene") != null, 20f));
@@ -49,10 +48,14 @@ public class CityTests
         Assert.Equal("-", plate.playerVipLevel.text);
         Assert.False(plate.playerVipBg.isEnabled);
 
-        // A captain change in the city rebuilds the hero.
-        player.RepositionWarriorTeamReturn(new[] { 101 }, true);
+        // A captain change in the city rebuilds the hero, from the new captain's own prefab.
+        var second = new WarriorCard { entry = 102, level = 5, player = player };
+        player.warriorInventory[102] = second;
+        player.RepositionWarriorTeamReturn(new[] { 102 }, true);
         Assert.True(EngineLoop.RunUntil(() => CityWarriorController.warrior != null && CityWarriorController.warrior != hero
             && CityScript.Instance.GetMainWarroir() == CityWarriorController.warrior, 10f));
+        Assert.Same(second, CityWarriorController.warrior.warriorCard);
+        Assert.Equal("w102(Clone)", CityWarriorController.warrior.name);
         Assert.True(hero == null);
     }
 
@@ -217,7 +220,7 @@ public class CityTests
     public void WorldMapMarkerShowsChapterProgressAndPortMarkerClicksToLua()
     {
         EnterCity();
-        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 30, [1] = 15 }; CampaignTemplate[1] = { starTotal = 30, lvlimit = 10 }");
+        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 9, [1] = 6 }");
         var go = new GameObject("Chapter1");
         HudTarget target = go.AddComponent<HudTarget>();
         WorldMapBuilding building = go.AddComponent<WorldMapBuilding>();
@@ -231,8 +234,9 @@ public class CityTests
         Host.Frames(3);
         var hud = (WorldMapBuildingHudPanel)target.hudPanel;
         Assert.Equal("Harbour", hud.nameLabel.text);
-        Assert.Equal(0.5f, hud.slider.value);
-        Assert.Equal("50%", hud.lblprogress.text);
+        // 6 of chapter 1's 9 stars.
+        Assert.Equal(6f / 9f, hud.slider.value);
+        Assert.Equal("66%", hud.lblprogress.text);
         Assert.False(hud.objlock.activeSelf);
         // Chapter 1 is the newest with stars, so chapter 2 is the newly opened one: no arrow on 1.
         Assert.False(hud.goArrow.activeSelf);
