@@ -49,7 +49,8 @@ public class Creature : GameUnit
     }
 
     /// <summary>
-    /// Stats from the combat prop row; stats bound before, or without a row, as the base keeps them.
+    /// Stats from the combat prop row; stats bound before, or without a row, and hit points given
+    /// before (the server's club boss) as the base keeps them.
     /// </summary>
     protected override void ResetCombatProperties()
     {
@@ -71,6 +72,11 @@ public class Creature : GameUnit
         data.StrategyDefence = prop.StrategyDefence;
         data.NaturalDefence = prop.NaturalDefence;
         data.CareerDefDec = prop.CareerDefDec;
+        if (maxHp > 0f)
+        {
+            data.maxHp = maxHp;
+            data.hp = hp > 0f ? hp : maxHp;
+        }
         BindCombatData(data);
     }
 
