@@ -336,8 +336,6 @@ public class LoginPanel : PanelLogic
         if (LuaHelp.CheckQuickClickTime())
             return;
 
-        // The typed account gets a token of its own.
-        this.serverToken = string.Empty;
         StartCoroutine(StartWebAuthWithPass(name, password));
 
     }

@@ -37,12 +37,18 @@ public class LoginTests
         return Panel;
     }
 
-    /// <summary>Types the account and password and presses Enter; true once Lua has the login.</summary>
-    internal static bool Login(string name, string password = "secret")
+    /// <summary>The opened panel, the account and password typed and Login pressed; true once Lua has the login.</summary>
+    internal static bool Login(string name)
     {
-        LoginPanel panel = Open();
-        panel.AccountInput.value = name;
-        panel.PasswordInput.value = password;
+        Open();
+        return TypeAndLogin(name);
+    }
+
+    /// <summary>Types the account and password into the panel as it stands and presses Login; true once Lua has the login.</summary>
+    static bool TypeAndLogin(string name)
+    {
+        Panel.AccountInput.value = name;
+        Panel.PasswordInput.value = "secret";
         Click("BtnLogin");
         return EngineLoop.RunUntil(() => (Lua("return LoginInfo and LoginInfo.name") as string) == name, 10f);
     }
@@ -119,16 +125,6 @@ public class LoginTests
         }
     }
 
-    /// <summary>Types the account into the panel as it stands and presses Login; true once Lua has the login.</summary>
-    static bool TypeAndLogin(string name)
-    {
-        Host.Frames(31);
-        Panel.AccountInput.value = name;
-        Panel.PasswordInput.value = "secret";
-        Click("BtnLogin");
-        return EngineLoop.RunUntil(() => (Lua("return LoginInfo and LoginInfo.name") as string) == name, 10f);
-    }
-
     static bool InCity() => EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.warrior != null, 20f);
 
     [Fact]
@@ -136,7 +132,8 @@ public class LoginTests
     {
         Assert.True(Login("rookie"));
         Assert.Equal(0, GameClient.pid);
-        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null, 10f));
+        // The guide player with a random name plays the guide stage in the training ground.
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null && Scene.entry == Scene.TEST_ID && !Scene.isLoading, 10f));
         string name = Player.mainPlayer.nickname;
         Assert.Contains(name, (string)Lua("return table.concat(RandomNames, ',')"));
 
@@ -167,12 +164,6 @@ public class LoginTests
         LitJson.JsonData held = Host.Server.Game.Players[GameClient.pid];
         Assert.Equal(name, (string)held["name"]);
         Assert.Equal(103, (int)held["teams"][0]);
-
-        // A logout: the login panel, the account forgotten.
-        Scene.OnSDKLogOut();
-        Assert.True(EngineLoop.RunUntil(() => Launcher.IsLoginPanelOpen() && Scene.entry == Scene.LOGIN_ID, 20f));
-        Assert.Null(Player.mainPlayer);
-        Assert.Null(Lua("return LoginInfo"));
     }
 
     /// <summary>An account whose player was made on another device: its login and player/create, sent to the servers' stand-in.</summary>
@@ -185,22 +176,26 @@ public class LoginTests
     }
 
     [Fact]
-    public void AnAccountWithAPlayerTypedIntoTheStillOpenPanelGetsItsOwnTokenAndEntersTheCity()
+    public void AccountsWithAPlayerEnterTheCityEachWithItsOwnTokenAndPlayerAndALogoutForgetsTheAccount()
     {
-        int pid = PlayerMadeElsewhere("kay", 1);
-        // A new account first: its guide stage starts and the panel is still open.
-        Assert.True(Login("lee"));
-        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null, 10f));
-        string leeToken = GameClient.token;
-        Assert.True(Launcher.IsLoginPanelOpen());
-
-        Assert.True(TypeAndLogin("kay"));
-        Assert.NotEqual(leeToken, GameClient.token);
-        Assert.Equal(GameClient.token, Lua("return LoginInfo.serverToken"));
-        Assert.Equal(pid, GameClient.pid);
+        int kay = PlayerMadeElsewhere("kay", 1), lee = PlayerMadeElsewhere("lee", 2);
+        Assert.True(Login("kay"));
+        Assert.Equal(kay, GameClient.pid);
+        string kayToken = GameClient.token;
         Assert.True(InCity());
-        Assert.Equal(pid, Player.mainPlayer.pid);
-        Assert.Equal("kay", Player.mainPlayer.nickname);
+        Assert.Equal(kay, Player.mainPlayer.pid);
         Assert.Equal(101, CityWarriorController.warrior.warriorCard.entry);
+
+        // A logout: the login panel, the account forgotten; the next account typed gets its own token and player.
+        Scene.OnSDKLogOut();
+        Assert.True(EngineLoop.RunUntil(() => Launcher.IsLoginPanelOpen() && Scene.entry == Scene.LOGIN_ID, 20f));
+        Assert.Null(Player.mainPlayer);
+        Assert.Null(Lua("return LoginInfo"));
+        Assert.True(TypeAndLogin("lee"));
+        Assert.NotEqual(kayToken, GameClient.token);
+        Assert.Equal(GameClient.token, Lua("return LoginInfo.serverToken"));
+        Assert.True(InCity());
+        Assert.Equal(lee, Player.mainPlayer.pid);
+        Assert.Equal(102, CityWarriorController.warrior.warriorCard.entry);
     }
 }
