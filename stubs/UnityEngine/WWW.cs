@@ -22,10 +22,12 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task task;
+        // As in the engine, a request is never done in the frame that sent it.
+        readonly int sentFrame = Time.frameCount;
         byte[] bytes_ = new byte[0];
         public string url { get; }
         public string error { get; private set; }
-        public bool isDone => task == null || task.IsCompleted;
+        public bool isDone => task == null || (task.IsCompleted && Time.frameCount != sentFrame);
         public float progress => isDone ? 1f : 0f;
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public byte[] bytes => bytes_;
