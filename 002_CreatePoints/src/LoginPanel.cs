@@ -739,6 +739,9 @@ public class LoginPanel : PanelLogic
                     if (temp != null && temp.token.Length > 0)
                     {
                         this.serverToken = temp.token;
+                        GameClient.account = temp.account;
+                        GameClient.pid = GameClient.account.pid;
+                        GameClient.token = temp.token;
                         break;
                     }
                     else

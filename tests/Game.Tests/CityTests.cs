@@ -10,17 +10,16 @@ public class CityTests
     static int accounts;
 
     /// <summary>
-    /// The launched game signed in with a new account, whose player Lua creates on the server and
-    /// sends into the city; back once the camera looks at the captain.
+    /// The launched game signed in with a new account: the guide stage, the role made in the role
+    /// scene, then the city; back once the camera looks at the captain.
     /// </summary>
     internal static Player EnterCity()
     {
-        string account = "citizen" + ++accounts;
-        Assert.True(LoginTests.Login(account));
-        LuaSystem.Instance().RunScript("LoadedScene = nil");
-        // The signed-in account hands its token to C#, gets a player of job 1 and goes to the city.
-        LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = 1, wbid = 0, title = 1 }); "
-            + "PlayerUtility.CreateMainPlayer(1, '" + account + "', function(player) LuaHelp.ChooseLevel('400001') end)");
+        Assert.True(LoginTests.Login("citizen" + ++accounts));
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null && !Scene.isLoading, 10f));
+        LevelGuideStage.current.TeleportNextLevel();
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading, 10f));
+        LuaSystem.Instance().RunScript("LoadedScene = nil; CreateRole()");
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.instance != null
             && CityWarriorController.instance.firstCameraLookAt && Lua("LoadedScene") != null, 20f));
         Assert.True(Player.mainPlayer.pid > 0 && Host.Server.Game.Players.ContainsKey(Player.mainPlayer.pid));
@@ -423,8 +422,9 @@ public class CityTests
     [Fact]
     public void TheCityWithoutAMainPlayerShowsTheErrorBoxAfterThirtySecondsAndGoesNoFurther()
     {
-        Assert.True(LoginTests.Login("nobody" + ++accounts));
-        LuaSystem.Instance().RunScript("PlayerUtility.LogoutMainPlayer(); LuaHelp.ChooseLevel('400001')");
+        // The main player is gone (logged out) when the city is entered again.
+        EnterCity();
+        LuaSystem.Instance().RunScript("PlayerUtility.LogoutMainPlayer(); LuaHelp.ChooseLevel(CitySceneId)");
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         int logged = Host.Log.Count;
         Host.Frames(290);

@@ -32,18 +32,23 @@ public class LoginTests
         }
         Panel.ShowCurServerData(GameConfig.Instance.serverListConfigData.serverList["1"]);
         MessageBoxPanel.Hide();
-        // Signed out as the SDK's logout does: the panel forgets the last login's token.
+        // Signed out as the SDK's logout does: the panel forgets the last login's token, Lua the account.
         Scene.OnSDKLogOut();
-        Lua("LoginInfo = nil");
         return Panel;
     }
 
-    /// <summary>Types the account and password and presses Enter; true once Lua has the login.</summary>
-    internal static bool Login(string name, string password = "secret")
+    /// <summary>The opened panel, the account and password typed and Login pressed; true once Lua has the login.</summary>
+    internal static bool Login(string name)
     {
-        LoginPanel panel = Open();
-        panel.AccountInput.value = name;
-        panel.PasswordInput.value = password;
+        Open();
+        return TypeAndLogin(name);
+    }
+
+    /// <summary>Types the account and password into the panel as it stands and presses Login; true once Lua has the login.</summary>
+    static bool TypeAndLogin(string name)
+    {
+        Panel.AccountInput.value = name;
+        Panel.PasswordInput.value = "secret";
         Click("BtnLogin");
         return EngineLoop.RunUntil(() => (Lua("return LoginInfo and LoginInfo.name") as string) == name, 10f);
     }
@@ -120,44 +125,77 @@ public class LoginTests
         }
     }
 
-    [Fact]
-    public void SwipingTurnsTheCarouselAndTheChosenHeroIsShown()
-    {
-        Host.Launched();
-        RoleCreate.luaFunction = "OnCreateHeroSelected";
-        var carousel = new GameObject("RoleCarousel");
-        carousel.SetActive(false);
-        TweenRotation tween = carousel.AddComponent<TweenRotation>();
-        tween.duration = 0.3f;
-        tween.enabled = false;
-        carousel.AddComponent<RoleCreate>().tweener = tween;
-        carousel.SetActive(true);
+    static bool InCity() => EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.warrior != null, 20f);
 
-        // A drag of 200 pixels to the left turns by +120 degrees to the last slot.
+    [Fact]
+    public void ANewAccountPlaysTheGuideMakesItsRoleAndEntersTheCityAsTheChosenHero()
+    {
+        Assert.True(Login("rookie"));
+        Assert.Equal(0, GameClient.pid);
+        // The guide player with a random name plays the guide stage in the training ground.
+        Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null && Scene.entry == Scene.TEST_ID && !Scene.isLoading, 10f));
+        string name = Player.mainPlayer.nickname;
+        Assert.Contains(name, (string)Lua("return table.concat(RandomNames, ',')"));
+
+        // The tutorial's teleporter ends the guide stage: the role scene, its box showing the facing hero.
+        LevelGuideStage.current.TeleportNextLevel();
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading && Object.FindObjectOfType<UISceneBox>()?.transform.childCount == 1, 10f));
+        Transform model = Object.FindObjectOfType<UISceneBox>().transform.GetChild(0);
+        Assert.Equal("hero_1001(Clone)", model.name);
+        Assert.Equal("Create", model.GetComponent<Animator>().currentState);
+        Assert.Equal(2.2f, model.localScale.x, 3);
+        Host.Frames(30);
+        Assert.True(model.localPosition.x < -0.4f);
+
+        // A drag of 200 pixels to the left turns the carousel by +120 degrees to the third hero; the create button makes him.
         Input.mousePosition = new Vector3(500, 300, 0);
         Input.SetMouseButton(0, true);
         Host.Frames(1);
         Input.mousePosition = new Vector3(300, 300, 0);
         Host.Frames(1);
         Input.SetMouseButton(0, false);
-        Host.Frames(6);
+        Host.Frames(12);
         Assert.Equal(3.0, Lua("return CreateHeroIndex"));
-        Assert.True(Quaternion.Angle(Quaternion.Euler(0, 120, 0), carousel.transform.localRotation) < 0.1f);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0, 120, 0), Object.FindObjectOfType<RoleCreate>().transform.localRotation) < 0.1f);
+        Lua("CreateRole()");
+        Assert.True(InCity());
+        Assert.Equal(103, CityWarriorController.warrior.warriorCard.entry);
+        Assert.Equal(name, Player.mainPlayer.nickname);
+        LitJson.JsonData held = Host.Server.Game.Players[GameClient.pid];
+        Assert.Equal(name, (string)held["name"]);
+        Assert.Equal(103, (int)held["teams"][0]);
+    }
 
-        var box = new GameObject("SceneBox").AddComponent<UISceneBox>();
-        var show = new GameObject("CreateWarrior");
-        show.SetActive(false);
-        show.AddComponent<ShowCreateWarrior>().uisceneBox = box.gameObject;
-        show.SetActive(true);
-        Assert.True(EngineLoop.RunUntil(() => box.transform.childCount == 1, 10f));
-        Transform model = box.transform.GetChild(0);
-        Assert.Equal("hero_1003(Clone)", model.name);
-        Assert.Equal("Create", model.GetComponent<Animator>().currentState);
-        Assert.Equal(2.2f, model.localScale.x, 3);
-        Host.Frames(30);
-        Assert.True(model.localPosition.x < -0.4f);
-        Object.Destroy(carousel);
-        Object.Destroy(show);
-        Object.Destroy(box.gameObject);
+    /// <summary>An account whose player was made on another device: its login and player/create, sent to the servers' stand-in.</summary>
+    static int PlayerMadeElsewhere(string account, int job)
+    {
+        using var http = new System.Net.Http.HttpClient();
+        string token = (string)LitJson.JsonMapper.ToObject(http.GetStringAsync(Host.Server.BaseUrl + "/login?uid=" + account).Result)["token"];
+        var body = new System.Net.Http.StringContent("{\"token\":\"" + token + "\",\"job\":" + job + "}");
+        return (int)LitJson.JsonMapper.ToObject(http.PostAsync(Host.Server.BaseUrl + "/game/player/create", body).Result.Content.ReadAsStringAsync().Result)["data"]["pid"];
+    }
+
+    [Fact]
+    public void AccountsWithAPlayerEnterTheCityEachWithItsOwnTokenAndPlayerAndALogoutForgetsTheAccount()
+    {
+        int kay = PlayerMadeElsewhere("kay", 1), lee = PlayerMadeElsewhere("lee", 2);
+        Assert.True(Login("kay"));
+        Assert.Equal(kay, GameClient.pid);
+        string kayToken = GameClient.token;
+        Assert.True(InCity());
+        Assert.Equal(kay, Player.mainPlayer.pid);
+        Assert.Equal(101, CityWarriorController.warrior.warriorCard.entry);
+
+        // A logout: the login panel, the account forgotten; the next account typed gets its own token and player.
+        Scene.OnSDKLogOut();
+        Assert.True(EngineLoop.RunUntil(() => Launcher.IsLoginPanelOpen() && Scene.entry == Scene.LOGIN_ID, 20f));
+        Assert.Null(Player.mainPlayer);
+        Assert.Null(Lua("return LoginInfo"));
+        Assert.True(TypeAndLogin("lee"));
+        Assert.NotEqual(kayToken, GameClient.token);
+        Assert.Equal(GameClient.token, Lua("return LoginInfo.serverToken"));
+        Assert.True(InCity());
+        Assert.Equal(lee, Player.mainPlayer.pid);
+        Assert.Equal(102, CityWarriorController.warrior.warriorCard.entry);
     }
 }
