@@ -148,8 +148,8 @@ public class ControllerSeaPvE : MonoBehaviour
 		//战舰开始播装大炮动画
 		for(int i = 0; i < shipList.Count; i++)
 		{
-			// The ship's PvE AI, which onBattleBegin switches on.
-			shipList[i].gameObject.AddComponent<LevelPveShipAI>();
+			// The ship's PvE AI, which onBattleBegin switches on and a melee fight group switches off.
+			shipList[i].ai = shipList[i].gameObject.AddComponent<LevelPveShipAI>();
 			if(shipList[i].onBattleBegin !=null)
 			{
 				shipList[i].onBattleBegin();

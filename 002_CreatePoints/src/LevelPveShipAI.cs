@@ -5,28 +5,10 @@ using System.Collections;
 /// Drives a PVE ship through idle, move, turn and spell states, each one a coroutine that starts
 /// the next.
 /// </summary>
-public class LevelPveShipAI : MonoBehaviour
+public class LevelPveShipAI : StateMachineShipAI
 {
-    private bool _isEnableAI;
-
-    public Ship gameunit;
-    private SpellCastRuleBase spellCastRule;
     private GameUnit target;
     private int spellIndex = -1;
-
-    private CTimer timerAttack = new CTimer();
-
-    public bool isEnableAI
-    {
-        get
-        {
-            return _isEnableAI;
-        }
-        set
-        {
-            _isEnableAI = value;
-        }
-    }
 
     void Awake()
     {

@@ -272,19 +272,25 @@ public class ShipTests
         Player.mainPlayer = null;
     }
 
+    /// <summary>The sea PvE stage entered with a melee and a ranged ship of 240 hp and the given damage.</summary>
+    static ShipWarrior[] SeaPvEFleet(float damage)
+    {
+        BattleMgr.Instance.listSelfShipCards.Add(Card(11, 1));
+        BattleMgr.Instance.listSelfShipCards.Add(Card(12, 2, 102));
+        foreach (ShipCard card in BattleMgr.Instance.listSelfShipCards) card.finalProperty = new Property { maxHP = 240, curHP = 240, damage = damage };
+        ControllerSeaPvE stage = new GameObject("SeaPvE").AddComponent<ControllerSeaPvE>();
+        stage.selfStarTransform = new[] { Point("s0", Vector3.zero), Point("s1", new Vector3(10, 0, 0)) };
+        stage.selfEndPosition = new[] { Point("e0", new Vector3(0, 0, 40), null, Vector3.right), Point("e1", new Vector3(10, 0, 40), null, Vector3.right) };
+        Assert.True(EngineLoop.RunUntil(() => stage.shipList.Count == 2 && stage.shipList.All(s => s != null), 10f));
+        return stage.shipList.ToArray();
+    }
+
     [Fact]
     public void TheSeaPvEFleetFormsUpSailsIntoRangeStopsAndFiresOneShellPerCastUntilItIsSunk()
     {
         Sea();
         ShipCreature pirate = Pirate(12, new Vector3(5, 0, 150));
-        BattleMgr.Instance.listSelfShipCards.Add(Card(11, 1));
-        BattleMgr.Instance.listSelfShipCards.Add(Card(12, 2, 102));
-        foreach (ShipCard card in BattleMgr.Instance.listSelfShipCards) card.finalProperty = new Property { maxHP = 240, curHP = 240, damage = 50 };
-        ControllerSeaPvE stage = new GameObject("SeaPvE").AddComponent<ControllerSeaPvE>();
-        stage.selfStarTransform = new[] { Point("s0", Vector3.zero), Point("s1", new Vector3(10, 0, 0)) };
-        stage.selfEndPosition = new[] { Point("e0", new Vector3(0, 0, 40), null, Vector3.right), Point("e1", new Vector3(10, 0, 40), null, Vector3.right) };
-        Assert.True(EngineLoop.RunUntil(() => stage.shipList.Count == 2 && stage.shipList.All(s => s != null), 10f));
-        ShipWarrior[] fleet = stage.shipList.ToArray();
+        ShipWarrior[] fleet = SeaPvEFleet(50);
         Assert.All(fleet, s => Assert.Equal(240f, s.hp));
         int begun = 0;
         Vector3[] atBegin = new Vector3[2];
@@ -313,8 +319,9 @@ public class ShipTests
                     castFrom[k].Add(fleet[k].IsStop() ? (pirate.transform.position - fleet[k].transform.position).magnitude : -1f);
                 cooling[k] = fleet[k].normalSpells[0].cdRemain;
             }
-            return "lose".Equals(Lua("SeaBattle.result"));
+            return FightMgr.IsGameOver;
         }, 60f));
+        Assert.Equal("lose", Lua("SeaBattle.result"));
         Assert.InRange(castFrom[1][0], 25f, 35f);
         Assert.InRange(castFrom[0][0], 10f, 20f);
         Assert.All(castFrom[0], d => Assert.InRange(d, 0f, 20f));
@@ -328,6 +335,41 @@ public class ShipTests
         Assert.Equal(1200f - 50f * pirateHits.Count, pirate.hp);
         Assert.Equal(false, Lua("SeaBattle.canRevive"));
         Assert.True(FightMgr.IsGameOver);
+    }
+
+    [Fact]
+    public void AMeleePirateBoardsTheSeaPvEShipsOneByOneAndEachFightGroupFightsAtTheShipsOwnDamage()
+    {
+        Sea();
+        ShipCreature pirate = Pirate(11, new Vector3(5, 0, 150));
+        ShipWarrior[] fleet = SeaPvEFleet(40);
+        List<float> pirateHits = new List<float>(), fleetHits = new List<float>();
+        pirate.onGetDamage += p => pirateHits.Add(p.dmgAmount);
+        foreach (ShipWarrior ship in fleet) ship.onGetDamage += p => fleetHits.Add(p.dmgAmount);
+
+        // Each green-ring hand-off switches off the pirate's AI and the boarded ship's PvE AI.
+        List<Ship> boarded = new List<Ship>();
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            SimpleMeleeFightGroup group = Object.FindObjectOfType<SimpleMeleeFightGroup>();
+            if (group != null && !boarded.Contains(group.dest))
+            {
+                boarded.Add(group.dest);
+                Assert.Same(pirate, group.source);
+                Assert.IsType<LevelPveShipAI>(group.dest.ai);
+                Assert.False(group.dest.ai.isEnableAI || pirate.ai.isEnableAI);
+            }
+            return FightMgr.IsGameOver;
+        }, 90f));
+        Assert.Equal("lose", Lua("SeaBattle.result"));
+
+        // The pirate's 50 sinks each 240 hp ship in 5 hits; the fleet's hits are its cards' 40.
+        Assert.Equal(fleet.OrderBy(s => s.pid), boarded.OrderBy(s => s.pid));
+        Assert.All(fleet, s => Assert.True(s.isDead));
+        Assert.Equal(Enumerable.Repeat(50f, 10), fleetHits);
+        Assert.Equal(Enumerable.Repeat(40f, pirateHits.Count), pirateHits);
+        Assert.Equal(1000f - 40f * pirateHits.Count, pirate.hp);
+        Assert.Equal(false, Lua("SeaBattle.canRevive"));
     }
 
     [Fact]
