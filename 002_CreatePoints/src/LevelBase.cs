@@ -74,11 +74,12 @@ public abstract class LevelBase
     public static bool IsNormalCreatureAIOn = true;
 
     /// <summary>
-    /// A fight with other players over the network: the GvE fight, whose scene holds ControllerGvE.
+    /// A fight with other players over the network: the GvE fight, whose scene holds ControllerGvE,
+    /// or the world battle, whose scene holds ControllerPKBattle.
     /// </summary>
     public static bool IsMultiPlayerLevel()
     {
-        return ControllerGvE.Instance != null;
+        return ControllerGvE.Instance != null || ControllerPKBattle.Instance != null;
     }
 
     /// <summary>

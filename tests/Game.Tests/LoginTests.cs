@@ -125,7 +125,7 @@ public class LoginTests
         }
     }
 
-    static bool InCity() => EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.warrior != null, 20f);
+    internal static bool InCity() => EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.warrior != null, 20f);
 
     [Fact]
     public void ANewAccountPlaysTheGuideMakesItsRoleAndEntersTheCityAsTheChosenHero()
@@ -167,7 +167,7 @@ public class LoginTests
     }
 
     /// <summary>An account whose player was made on another device: its login and player/create, sent to the servers' stand-in.</summary>
-    static int PlayerMadeElsewhere(string account, int job)
+    internal static int PlayerMadeElsewhere(string account, int job)
     {
         using var http = new System.Net.Http.HttpClient();
         string token = (string)LitJson.JsonMapper.ToObject(http.GetStringAsync(Host.Server.BaseUrl + "/login?uid=" + account).Result)["token"];

@@ -102,6 +102,32 @@ public class PanelAndWidgetTests
     }
 
     [Fact]
+    public void InTheWorldBattleThePausedPanelShowsTheExpLeftAndGoWalksTheHeroToTheNearestBattlePoint()
+    {
+        // An account with a player enters the city, where the world battle is fought, with no level.
+        LoginTests.PlayerMadeElsewhere("fighter", 1);
+        Assert.True(LoginTests.Login("fighter") && LoginTests.InCity());
+        var pk = new GameObject("PK").AddComponent<ControllerPKBattle>();
+        Warrior hero = CityWarriorController.warrior;
+        new FightMgr().activeWarrior = hero;
+        hero.transform.position = new Vector3(70f, 0f, 55f);
+        int logged = Host.Log.Count;
+        GameObject panel = Pause();
+        Assert.False(panel.transform.Find("Normal").gameObject.activeSelf);
+        Assert.True(panel.transform.Find("PkBattle/HideInMime").gameObject.activeInHierarchy);
+        Assert.Equal("今日剩余经验：0", Child<UILabel>(panel, "PkBattle/ExpRemain").text);
+
+        // Go closes the panel and the hero walks to the nearer battle point, (80, 0, 50).
+        Click(panel, "PkBattle/HideInMime/Go");
+        Assert.False(UIUtility.IsPanelShowing("LevelPausedPanel"));
+        Assert.True(EngineLoop.RunUntil(() => hero.IsStop() && (hero.transform.position - new Vector3(80f, 0f, 50f)).magnitude < 1f, 10f));
+        Assert.DoesNotContain(Host.Log.Skip(logged), line => line.Contains("Exception"));
+        FightMgr.Instance.activeWarrior = null;
+        Object.Destroy(pk.gameObject);
+        Host.Frames(1);
+    }
+
+    [Fact]
     public void TheRewardPanelShowsTheRewardsGivenAndCallsBackOnClose()
     {
         Host.Launched();

@@ -339,7 +339,7 @@ public class TrapAndTriggerTests
     [Fact]
     public void AOneTimeTriggerStartsInAStageNotWonYetAndStaysOffOnceItIsWon()
     {
-        CityTests.EnterCity();
+        int pid = CityTests.EnterCity().pid;
         LuaSystem.Instance().RunScript("StartStage(1003)");
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 200001 && !Scene.isLoading, 10f));
         List<string> log = new List<string>();
@@ -350,10 +350,12 @@ public class TrapAndTriggerTests
             once.isPassNoTrigger = true;
             once.actions.Add(Step(log, name));
             Host.Frames(2);
-            LuaSystem.Instance().RunScript("StageScores[1003] = 3");
+            // The server's record has the stage passed, and the main player is asked for again.
+            Host.Server.Game.Players[pid]["stages"] = LitJson.JsonMapper.ToObject("{\"1003\": {\"entry\": 1003, \"score\": 3, \"isPassed\": true}}");
+            PlayerUtility.RequestMainPlayer();
+            Assert.True(EngineLoop.RunUntil(() => Player.mainPlayer != null, 10f));
         }
         Assert.Equal(new[] { "first" }, log);
-        LuaSystem.Instance().RunScript("StageScores[1003] = nil");
         LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
         Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
     }

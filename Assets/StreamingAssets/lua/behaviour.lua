@@ -44,3 +44,10 @@ function OnRequestResult(path, code, data)
     RequestHandlers[path] = nil
     if handler then handler(code, data) end
 end
+
+-- The JSON lines the long connection brings (LuaHelp.AddTcpJsonClient), kept in order.
+TcpJsonMessages = {}
+
+function OnTcpJsonMsg(line)
+    table.insert(TcpJsonMessages, line)
+end

@@ -14,6 +14,13 @@ function GetUIClass(name)
     return UIClasses[name]
 end
 
+-- LuaHelp.RefreshUI: each UI class that can redraw itself does.
+function RefreshUI()
+    for _, ui in pairs(UIClasses) do
+        if ui.Refresh then ui:Refresh() end
+    end
+end
+
 -- The toolbar: its PVE button opens the world map.
 CToolBarPanel = {
     OnClickPve = function(self) WorldMapOpened = true end,
@@ -83,8 +90,23 @@ function Template.GetWbCrystalIconPathById(id)
     return "UI/WorldBattle/crystal" .. id
 end
 
+-- The world battle, fought in the city: the crystal the hero carries and the exp he may still earn
+-- there (as the server tells), and the battle points {x, y, z}.
 CWorldBattleMgr = {
     crystal = 0,
+    expRemain = 0,
+    points = { { 50, 0, 80 }, { 80, 0, 50 } },
     GetWBCrystal = function() return CWorldBattleMgr.crystal end,
     OnClickMime = function(id) CWorldBattleMgr.openedMime = id end,
+    GetExpReaminText = function() return string.format(GetMessageFromLua("WB_ExpRemain"), CWorldBattleMgr.expRemain) end,
 }
+
+-- The pause panel's Go: the hero, at (x, y, z), walks to the battle point nearest him.
+function CWorldBattleMgr.WalkToNearPos(x, y, z)
+    local near, nearest
+    for _, p in ipairs(CWorldBattleMgr.points) do
+        local d = (p[1] - x) ^ 2 + (p[2] - y) ^ 2 + (p[3] - z) ^ 2
+        if not nearest or d < nearest then near, nearest = p, d end
+    end
+    LuaHelp.WalkToPos(near[1], near[2], near[3])
+end

@@ -24,8 +24,7 @@ end
 -- The stages entered from here, left from the fight's pause panel (LevelPausedPanel), asked about
 -- by the scene triggers (SceneTriggerBase).
 
--- stage entry -> stars won; the stage entered last.
-StageScores = {}
+-- The stage entered last.
 CurrentStage = nil
 
 function StartStage(entry)
@@ -33,9 +32,20 @@ function StartStage(entry)
     LuaHelp.EnterStage(entry, 0, "")
 end
 
--- True when the stage being played was won before: its one-time triggers stay off.
+-- True when the main player's stage records (the server's answer) have the stage being played as
+-- passed: its one-time triggers stay off.
 function IsThisStageOpen()
-    return (StageScores[CurrentStage] or 0) > 0
+    return Player.mainPlayer:IsStagePassed(CurrentStage)
+end
+
+-- A stage was won (LevelWorldBoss.FinishStage): its entry, then the seconds the fight took and 1 for
+-- a normal end.
+function OnFinishStage(entry)
+    FinishedStage = entry
+end
+
+function OnBattleWin(elapsed, normalEnd)
+    BattleWinResult = { elapsed, normalEnd }
 end
 
 -- The fight goes on: the game and the level's clock run again.

@@ -8,6 +8,8 @@ MessageTemplate = {
     errorAgreeCheck = "请先阅读并同意用户协议",
     loading_info = "加载中...",
     LeaveSafeZone = "你已离开安全区",
+    WB_ExpRemain = "今日剩余经验：%d",
+    WB_IsHangUp = "挂机中，不能前往",
 }
 
 -- name -> { assetPath, description }: the city's building markers.
