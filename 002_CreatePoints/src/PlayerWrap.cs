@@ -2,8 +2,8 @@ using System;
 using LuaInterface;
 
 /// <summary>
-/// Binds the Player members the Lua scripts call: the main player, and whether he has passed a
-/// stage (stage.lua's IsThisStageOpen).
+/// Binds the Player members the Lua scripts call: the main player, whether he has passed a stage
+/// (stage.lua's IsThisStageOpen) and his record of a stage (city.lua's GetChapterScore).
 /// </summary>
 public class PlayerWrap
 {
@@ -12,6 +12,7 @@ public class PlayerWrap
 		LuaMethod[] regs =
 		{
 			new LuaMethod("IsStagePassed", IsStagePassed),
+			new LuaMethod("GetStage", GetStage),
 		};
 		LuaField[] fields =
 		{
@@ -34,6 +35,16 @@ public class PlayerWrap
 		Player obj = (Player)LuaScriptMgr.GetNetObject(L, 1, typeof(Player));
 		int stageEntry = (int)LuaScriptMgr.GetNumber(L, 2);
 		LuaScriptMgr.Push(L, obj.IsStagePassed(stageEntry));
+		return 1;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int GetStage(IntPtr L)
+	{
+		LuaScriptMgr.CheckArgsCount(L, 2);
+		Player obj = (Player)LuaScriptMgr.GetNetObject(L, 1, typeof(Player));
+		int stageEntry = (int)LuaScriptMgr.GetNumber(L, 2);
+		LuaScriptMgr.PushObject(L, obj.GetStage(stageEntry));
 		return 1;
 	}
 }

@@ -249,8 +249,13 @@ public class CityTests
     [Fact]
     public void WorldMapMarkerShowsChapterProgressAndPortMarkerClicksToLua()
     {
-        EnterCity();
-        LuaSystem.Instance().RunScript("ChapterScores = { [0] = 9, [1] = 6 }");
+        int pid = EnterCity().pid;
+        // The server's record: the first chapter's three stages won with 3 stars each, stage 2001 of chapter 1 with 2.
+        Host.Server.Game.Players[pid]["stages"] = LitJson.JsonMapper.ToObject("{\"1001\": {\"entry\": 1001, \"score\": 3, \"isPassed\": true}, "
+            + "\"1002\": {\"entry\": 1002, \"score\": 3, \"isPassed\": true}, \"1003\": {\"entry\": 1003, \"score\": 3, \"isPassed\": true}, "
+            + "\"2001\": {\"entry\": 2001, \"score\": 2, \"isPassed\": true}}");
+        PlayerUtility.RequestMainPlayer();
+        Assert.True(EngineLoop.RunUntil(() => Player.mainPlayer != null && Player.mainPlayer.IsStagePassed(2001), 10f));
         var go = new GameObject("Chapter1");
         HudTarget target = go.AddComponent<HudTarget>();
         WorldMapBuilding building = go.AddComponent<WorldMapBuilding>();
@@ -264,8 +269,8 @@ public class CityTests
         Host.Frames(3);
         var hud = (WorldMapBuildingHudPanel)target.hudPanel;
         Assert.Equal("Harbour", hud.nameLabel.text);
-        // 6 of chapter 1's 9 stars.
-        Assert.Equal(6f / 9f, hud.slider.value);
+        // 2 of chapter 1's 3 stars.
+        Assert.Equal(2f / 3f, hud.slider.value);
         Assert.Equal("66%", hud.lblprogress.text);
         Assert.False(hud.objlock.activeSelf);
         // Chapter 1 is the newest with stars, so chapter 2 is the newly opened one: no arrow on 1.

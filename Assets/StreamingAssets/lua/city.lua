@@ -54,27 +54,32 @@ function GetTitleFromLua(level)
     return TitleTemplate[level]
 end
 
--- chapter -> { starTotal, lvlimit }: the stars of its stages (three each) and the level it opens at.
+-- world-map chapter (0 is the first) -> { starTotal, lvlimit, stages }: the stars of its stages
+-- (three each), the level it opens at and its stages.
 CampaignTemplate = {
-    [1] = { starTotal = 9, lvlimit = 1 },
+    [0] = { starTotal = 9, lvlimit = 1, stages = { 1001, 1002, 1003 } },
+    [1] = { starTotal = 3, lvlimit = 1, stages = { 2001 } },
 }
 
 function GetCampaignTemplateData(chapter)
     return CampaignTemplate[chapter]
 end
 
--- chapter -> stars won; chapter 0 is the first chapter.
-ChapterScores = {}
-
+-- The stars the main player has won in the chapter's passed stages.
 function GetChapterScore(chapter)
-    return ChapterScores[chapter] or 0
+    local campaign, score = CampaignTemplate[chapter], 0
+    for _, entry in ipairs(campaign and campaign.stages or {}) do
+        local stage = Player.mainPlayer and Player.mainPlayer:GetStage(entry)
+        if stage and stage.isPassed then score = score + stage.score end
+    end
+    return score
 end
 
 -- The chapter opened last: the one after the last with stars.
 function IsNewlyChapter(chapter)
     local last = -1
-    for c, score in pairs(ChapterScores) do
-        if score > 0 and c > last then last = c end
+    for c in pairs(CampaignTemplate) do
+        if c > last and GetChapterScore(c) > 0 then last = c end
     end
     return chapter == last + 1
 end
