@@ -11,6 +11,10 @@ static class Host
 {
     static bool dataLoaded;
 
+    /// <summary>Runs before any test, so the game's paths are taken from the run's own persistent folder.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void BeforeAnyTest() { }
+
     static Host()
     {
         string dir = Path.Combine(Path.GetTempPath(), "Game-Tests-" + Environment.ProcessId);
