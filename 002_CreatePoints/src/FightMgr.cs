@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FightMgr
 {
-    public static FightMgr Instance { get; private set; }
+    public static FightMgr Instance { get; set; }
 
     /// <summary>
     /// The fight is paused: units stop acting and input is ignored.

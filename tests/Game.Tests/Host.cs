@@ -71,8 +71,9 @@ static class Host
     public static bool Launch(string serverUrl = null)
     {
         EngineLoop.Reset();
-        // What a new run of the player starts without: a level, a paused or ended fight, a changed speed, a sea battle's ships.
+        // What a new run of the player starts without: a level, a fight, a paused or ended one, a changed speed, a sea battle's ships.
         LevelLoader.Instance.CreateLevel(null);
+        FightMgr.Instance = null;
         BattleMgr.Instance.Clear();
         BattleMgr.Instance.creatureNum = 0;
         FightMgr.pause = false;
