@@ -47,6 +47,10 @@ public class ControllerSeaPvE : MonoBehaviour
 	public virtual void Start()
 	{
 		GameMode.fightMode = Fight_Mode.SEAPVE;
+		// The fleet is the main player's ships, in place of any earlier sea battle's.
+		BattleMgr.Instance.Clear();
+		if (Player.mainPlayer.ships != null)
+			BattleMgr.Instance.listSelfShipCards.AddRange(Player.mainPlayer.ships);
 		StartCoroutine(PlaySpawnShip());
 	}
 	

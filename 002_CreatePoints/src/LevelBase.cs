@@ -69,7 +69,8 @@ public abstract class LevelBase
     private System.Collections.Generic.Dictionary<WarriorCard, WarriorCombatData> combatDataCache = new System.Collections.Generic.Dictionary<WarriorCard, WarriorCombatData>();
 
     /// <summary>
-    /// Whether the ordinary creature AI runs in a level several players share.
+    /// Whether the ordinary creature AI runs in a level several players share: Lua stops the world
+    /// and club bosses' AI; each level starts with it on.
     /// </summary>
     public static bool IsNormalCreatureAIOn = true;
 
@@ -145,6 +146,7 @@ public abstract class LevelBase
         fstartTime = Time.time;
         IsPaused = false;
         IsStart = true;
+        IsNormalCreatureAIOn = true;
         OnStart();
     }
 

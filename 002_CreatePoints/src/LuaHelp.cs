@@ -147,9 +147,17 @@ public class LuaHelp
         EnterLevel(LevelWorldBoss.Create(Scene.WBOSS_ID, false, null, null));
     }
 
+    /// <summary>The stage starts once the game server has told of its boss.</summary>
     public static void EnterClubStage(int id)
     {
-        EnterLevel(LevelClubStage.Create(id));
+        LevelClubStage level = LevelClubStage.Create(id);
+        if (level == null)
+        {
+            return;
+        }
+        msg.MsgClubStage message = new msg.MsgClubStage();
+        message.CreateClubStageEnter(Player.mainPlayer.pid, id, level);
+        message.SendMsg();
     }
 
     public static bool IsInClubStage()

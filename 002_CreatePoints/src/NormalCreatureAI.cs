@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A creature's fight: it goes for the nearest enemy within agroRadius and casts at it in range.
+/// While the level's creature AI is off (LevelBase.IsNormalCreatureAIOn) it stands still.
 /// </summary>
 public class NormalCreatureAI : MonoBehaviour
 {
@@ -18,6 +19,11 @@ public class NormalCreatureAI : MonoBehaviour
     {
         if (unit == null || unit.isDead || FightMgr.pause || unit.isSpellProcessing)
         {
+            return;
+        }
+        if (!LevelBase.IsNormalCreatureAIOn)
+        {
+            unit.Stop();
             return;
         }
         if (!GameUnit.IsValidEnemy(unit, target))

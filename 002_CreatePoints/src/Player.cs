@@ -681,7 +681,7 @@ public class Player : PlayerBase
     }
 
     /// <summary>
-    /// initialize ship cards.
+    /// initialize ship cards: each is bound to this player and gets its stats.
     /// </summary>
     public void InitShipCards()
     {
@@ -691,6 +691,7 @@ public class Player : PlayerBase
         for (int i = 0; i < ships.Count; i++)
         {
             ships[i].player = this;
+            ships[i].BuildProperty();
         }
     }
 

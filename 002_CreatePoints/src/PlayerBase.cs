@@ -651,6 +651,7 @@ public class PlayerUtility
 					{
 						Player.mainPlayer = player;
 						player.InitWarriorCards();
+						player.InitShipCards();
 						player.BuildFullTeam();
 						player.BuildAllProperty();
 						if (onResponsed != null)

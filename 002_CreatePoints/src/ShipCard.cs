@@ -83,6 +83,26 @@ public class ShipCard
     /// 角色等级
     /// </summary>
     public int level { get; set; }
+
+    /// <summary>
+    /// The card's stats from its ship's row of ShipAttTemplate, set as ControllerDemoBattle sets
+    /// its cards': full hp, damage, hit and crit, with dodge and crit damage. No row leaves them unset.
+    /// </summary>
+    public void BuildProperty()
+    {
+        ShipAttTemplate att = TemplateDict<int, ShipAttTemplate>.GetTemplate(this.entry);
+        if (att == null)
+            return;
+
+        finalProperty = new Property();
+        finalProperty.maxHP = att.Durable;
+        finalProperty.curHP = att.Durable;
+        finalProperty.damage = att.Atk;
+        finalProperty.hit = att.Hit;
+        finalProperty.crit = att.Cri;
+        finalProperty.dodge = att.Dod;
+        finalProperty.critDmgRatio = att.CriHurd;
+    }
     #endregion
 
 }

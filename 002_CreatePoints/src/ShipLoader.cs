@@ -137,7 +137,13 @@ public class ShipLoader : UnityEngine.MonoBehaviour
 
     public static void LoadShipCreatureAsyn(int entry, Vector3 position, Quaternion rotation, Action<ShipCreature> onLoaded)
     {
-        // Invalid entries or a missing loader return without calling onLoaded.
+        if (Instance == null)
+        {
+            // AddComponent runs Awake at once, so Instance is set before the check below.
+            LevelLoader.Instance.gameObject.AddComponent<ShipLoader>();
+        }
+
+        // Invalid entries return without calling onLoaded.
         if (Instance == null || entry <= 0)
             return;
 

@@ -1,5 +1,6 @@
-// Stand-in for the game server's player endpoints: player/*, wing/*, tournament/*, clubstage/quit,
-// gve/quit. The players live in memory; a request's account is the one whose login token it carries.
+// Stand-in for the game server's player endpoints: player/*, wing/*, tournament/*, clubstage/enter,
+// clubstage/quit, gve/quit. The players and the club stages' bosses live in memory; a request's
+// account is the one whose login token it carries.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +11,7 @@ namespace GameServer
     public class GameRoutes
     {
         public const int NotSignedIn = 10003, PlayerExists = 10004, NoSuchPlayer = 10005, NotEnoughDiamond = 11001,
-            WingMaxLevel = 15003, WingMaxRank = 15004, WingFusing = 15010, NoFreeEntry = 17001, NoFight = 17002;
+            WingMaxLevel = 15003, WingMaxRank = 15004, WingFusing = 15010, NoFreeEntry = 17001, NoFight = 17002, NoClubStage = 18001;
         public const int PayedEnterCost = 20, FreeEntries = 5, WingMaxLevelValue = 5, WingMaxRankValue = 3, FuseSeconds = 3600;
 
         class Fuse { public DateTime until; }
@@ -24,6 +25,11 @@ namespace GameServer
         /// <summary>Where each player walks to in the city, by pid.</summary>
         public readonly Dictionary<long, JsonData> Walks = new Dictionary<long, JsonData>();
         long nextPid = 10001;
+        /// <summary>The boss each club stage holds, by stage entry: its creature, where it stands, its id, its stats' entry, its agro radius and its hp.</summary>
+        public readonly Dictionary<int, JsonData> ClubBosses = new Dictionary<int, JsonData>
+        {
+            [900001] = JsonMapper.ToObject("{\"creatureEntry\":3002,\"x\":4,\"y\":0,\"z\":0,\"angle\":0,\"id\":77,\"combatPropId\":3002,\"agroRadius\":6,\"maxHp\":1000,\"curHp\":1000}"),
+        };
 
         public static GameRoutes Register(Server server)
         {
@@ -41,6 +47,7 @@ namespace GameServer
             server.Route("tournament/finish", r => g.Signed(r, p => g.Finish(p, r.Body)));
             server.Route("player/walk", r => g.Signed(r, p => g.Walk(Pid(p), r.Body)));
             server.Route("player/queryPassers", r => g.Signed(r, p => g.Passers(Pid(p), r.Body)));
+            server.Route("clubstage/enter", r => g.Signed(r, p => g.ClubStageBoss(p, r.Body)));
             server.Route("clubstage/quit", r => g.Signed(r, p => Quit(p, r.Body)));
             server.Route("gve/quit", r => g.Signed(r, p => Quit(p, r.Body)));
             return g;
@@ -61,7 +68,7 @@ namespace GameServer
             return answer != null && answer.IsObject && answer.ContainsKey("code") ? answer : Ok(answer);
         }
 
-        /// <summary>The account's player, named by the nickname (else the account), with the first hero of the chosen job (entry 100 + job).</summary>
+        /// <summary>The account's player, named by the nickname (else the account), with the first hero of the chosen job (entry 100 + job) and a fleet of two ships.</summary>
         JsonData Create(Server.Request r)
         {
             if (r.Account == null) return Server.Error(NotSignedIn, "not signed in");
@@ -78,6 +85,8 @@ namespace GameServer
             var hero = Server.Obj(); hero["entry"] = 100 + job; hero["level"] = 1; hero["quality"] = 1; hero["stars"] = 1;
             var warriors = new JsonData(); warriors.Add(hero);
             p["warriors"] = warriors;
+            // The fleet: a melee ship (11) under captain 101 and a ranged one (12) under captain 102.
+            p["ships"] = JsonMapper.ToObject("[{\"entry\":11,\"pid\":1,\"level\":1,\"captainCard\":{\"entry\":101}},{\"entry\":12,\"pid\":2,\"level\":1,\"captainCard\":{\"entry\":102}}]");
             var title = Server.Obj(); title["level"] = 1; title["exp"] = 0;
             p["title"] = title;
             var wing = Server.Obj(); wing["rank"] = 1; wing["level"] = 1; var bless = Server.Obj(); bless["value"] = 0; wing["blessPoint"] = bless;
@@ -202,6 +211,13 @@ namespace GameServer
             foreach (long other in Players.Keys.OrderByDescending(k => k))
                 if (other != pid && Array.IndexOf(filter, other.ToString()) < 0 && d.Count < Int(body, "amount")) d.Add((int)other);
             return d;
+        }
+
+        /// <summary>The player enters a club stage: only its own pid may; the answer is the stage's boss.</summary>
+        JsonData ClubStageBoss(JsonData p, JsonData body)
+        {
+            if (Int(body, "pid") != Pid(p)) return Server.Error(NoSuchPlayer, "not this player");
+            return ClubBosses.TryGetValue(Int(body, "stage"), out JsonData boss) ? boss : Server.Error(NoClubStage, "no such club stage");
         }
 
         /// <summary>The player leaves the club stage or the GvE fight: only its own pid may.</summary>

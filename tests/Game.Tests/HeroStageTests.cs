@@ -198,15 +198,14 @@ public class HeroStageTests
     [Fact]
     public void ClubStageFromLuaSpawnsTheTeamThenTheServersBossWhichFightsBackUntilTheHerosDeathPauses()
     {
-        Host.Launched();
+        LoginTests.PlayerMadeElsewhere("clubber", 1);
+        Assert.True(LoginTests.Login("clubber") && LoginTests.InCity());
+        // The server's boss of stage 900001: creature 3002 (25 a hit) at (4,0,0), id 77, which the club has brought to 600 of 1000 hp.
+        Host.Server.Game.ClubBosses[900001]["curHp"] = 600;
         LuaSystem.Instance().RunScript("LuaHelp.SetFightWarriors('[{\"entry\":101,\"quality\":1},{\"entry\":101,\"quality\":1}]'); LuaHelp.EnterClubStage(900001)");
-        LevelClubStage level = LevelClubStage.current;
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 410004 && !Scene.isLoading, 10f));
+        Assert.Null(LevelClubStage.current);
+        Assert.True(EngineLoop.RunUntil(() => LevelClubStage.current != null && Scene.entry == 410004 && !Scene.isLoading, 10f));
         MainCamera();
-        // What the server tells of the boss: creature 3002 (25 a hit) at (4,0,0), id 77, 600 of 1000 hp.
-        level.SetTmpBossInfo(3002, new Vector3(4, 0, 0), Quaternion.identity, 77, 3002, 6f);
-        level.bossMaxHp = 1000;
-        level.bossCurHp = 600;
         // The companion stands a random half turn round the hero; seed 1 puts him nearer the boss.
         Random.seed = 1;
         SceneScript<LevelClubStageScript>(Vector3.zero);
@@ -218,7 +217,8 @@ public class HeroStageTests
         Assert.Equal(Vector3.zero, hero.transform.position);
         Creature boss = LevelClubStageScript.clubBoss;
         Assert.Equal(77, boss.pid);
-        Assert.Same(boss, PveFightPanel.bossList[3002].creature);
+        Assert.Equal(new Vector3(4, 0, 0), boss.transform.position);
+        Assert.Same(boss, PveFightPanel.instance.bossInfo.creature);
         // Past its Start the boss keeps the server's hp over its row's 400, and hits for its row's 25.
         Host.Frames(1);
         Assert.Equal(1000f, boss.maxHp);
@@ -632,6 +632,31 @@ public class HeroStageTests
             Assert.Single(heard);
             Host.Frames(2);
             Assert.Equal(new[] { "finish", timeLeft == 60 ? "False 7" : "False 2" }, heard);
+            LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
+            Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
+        }
+        FightMgr.pause = false;
+        Player.mainPlayer = null;
+    }
+
+    [Fact]
+    public void AfterLuaStopsTheWorldBossAITheBossStandsStillAndTheNextFightStartsWithItOn()
+    {
+        Host.Launched();
+        WorldBossPlayer(1, 60, -1);
+        foreach (bool stopped in new[] { true, false })
+        {
+            LuaSystem.Instance().RunScript("LuaHelp.EnterWorldBoss()");
+            LevelWorldBoss level = LevelWorldBoss.current;
+            LevelWorldBossScript script = WorldBossScene();
+            Assert.True(EngineLoop.RunUntil(() => level.isFighting, 10f));
+            if (stopped) LuaSystem.Instance().RunScript("LuaHelp.StopWorldBossAI()");
+            Host.Frames(1);
+            Vector3 at = script.boss.transform.position;
+            // Off auto the hero stands; the boss comes and hits him unless Lua has stopped it.
+            Host.Frames(50);
+            Assert.Equal(stopped, script.boss.transform.position == at);
+            Assert.Equal(stopped, script.ActiveWarrior.hp == script.ActiveWarrior.maxHp);
             LevelLoader.Instance.DestroyLevel(LevelBase.LeaveTypes.Leave);
             Assert.True(EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading, 10f));
         }

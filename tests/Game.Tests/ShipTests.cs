@@ -39,11 +39,19 @@ public class ShipTests
         return ship;
     }
 
-    /// <summary>A launched game with the sea scene's ship loader.</summary>
+    /// <summary>A launched game, with no ship loaded yet.</summary>
     static void Sea()
     {
         Assert.True(Host.Launch());
-        new GameObject("ShipLoader").AddComponent<ShipLoader>();
+    }
+
+    /// <summary>A player of the server signed in, gone from the city to the sea scene.</summary>
+    static void SeaPvE(string account)
+    {
+        LoginTests.PlayerMadeElsewhere(account, 1);
+        Assert.True(LoginTests.Login(account) && LoginTests.InCity());
+        Scene.LoadScene(900003);
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 900003 && !Scene.isLoading, 10f));
     }
 
     [Fact]
@@ -77,6 +85,7 @@ public class ShipTests
     public void AShipSailsAtItsSpeedTakesHitsAndSinksAfterDeath()
     {
         Sea();
+        // No warship has loaded: the pirate's own load makes the ship loader.
         ShipCreature pirate = Pirate(11, new Vector3(0, 0, 100));
         Assert.True(pirate.pid <= -101);
         Assert.Equal(pirate.pid, pirate.creatureID);
@@ -272,25 +281,24 @@ public class ShipTests
         Player.mainPlayer = null;
     }
 
-    /// <summary>The sea PvE stage entered with a melee and a ranged ship of 240 hp and the given damage.</summary>
-    static ShipWarrior[] SeaPvEFleet(float damage)
+    /// <summary>The sea PvE stage's controller as the scene holds it: the fleet is the main player's melee and ranged ship.</summary>
+    static ShipWarrior[] SeaPvEFleet()
     {
-        BattleMgr.Instance.listSelfShipCards.Add(Card(11, 1));
-        BattleMgr.Instance.listSelfShipCards.Add(Card(12, 2, 102));
-        foreach (ShipCard card in BattleMgr.Instance.listSelfShipCards) card.finalProperty = new Property { maxHP = 240, curHP = 240, damage = damage };
         ControllerSeaPvE stage = new GameObject("SeaPvE").AddComponent<ControllerSeaPvE>();
         stage.selfStarTransform = new[] { Point("s0", Vector3.zero), Point("s1", new Vector3(10, 0, 0)) };
         stage.selfEndPosition = new[] { Point("e0", new Vector3(0, 0, 40), null, Vector3.right), Point("e1", new Vector3(10, 0, 40), null, Vector3.right) };
         Assert.True(EngineLoop.RunUntil(() => stage.shipList.Count == 2 && stage.shipList.All(s => s != null), 10f));
+        Assert.Equal(Player.mainPlayer.ships, stage.shipList.Select(s => s.shipCard));
         return stage.shipList.ToArray();
     }
 
     [Fact]
     public void TheSeaPvEFleetFormsUpSailsIntoRangeStopsAndFiresOneShellPerCastUntilItIsSunk()
     {
-        Sea();
+        SeaPvE("sailor");
         ShipCreature pirate = Pirate(12, new Vector3(5, 0, 150));
-        ShipWarrior[] fleet = SeaPvEFleet(50);
+        ShipWarrior[] fleet = SeaPvEFleet();
+        // Ships 11 and 12 fight with their ShipAttTemplate rows: 240 hp, 50 a hit.
         Assert.All(fleet, s => Assert.Equal(240f, s.hp));
         int begun = 0;
         Vector3[] atBegin = new Vector3[2];
@@ -340,9 +348,9 @@ public class ShipTests
     [Fact]
     public void AMeleePirateBoardsTheSeaPvEShipsOneByOneAndEachFightGroupFightsAtTheShipsOwnDamage()
     {
-        Sea();
+        SeaPvE("boarded");
         ShipCreature pirate = Pirate(11, new Vector3(5, 0, 150));
-        ShipWarrior[] fleet = SeaPvEFleet(40);
+        ShipWarrior[] fleet = SeaPvEFleet();
         List<float> pirateHits = new List<float>(), fleetHits = new List<float>();
         pirate.onGetDamage += p => pirateHits.Add(p.dmgAmount);
         foreach (ShipWarrior ship in fleet) ship.onGetDamage += p => fleetHits.Add(p.dmgAmount);
@@ -363,12 +371,12 @@ public class ShipTests
         }, 90f));
         Assert.Equal("lose", Lua("SeaBattle.result"));
 
-        // The pirate's 50 sinks each 240 hp ship in 5 hits; the fleet's hits are its cards' 40.
+        // The pirate's 50 sinks each 240 hp ship in 5 hits; the fleet's hits are its rows' 50.
         Assert.Equal(fleet.OrderBy(s => s.pid), boarded.OrderBy(s => s.pid));
         Assert.All(fleet, s => Assert.True(s.isDead));
         Assert.Equal(Enumerable.Repeat(50f, 10), fleetHits);
-        Assert.Equal(Enumerable.Repeat(40f, pirateHits.Count), pirateHits);
-        Assert.Equal(1000f - 40f * pirateHits.Count, pirate.hp);
+        Assert.Equal(Enumerable.Repeat(50f, pirateHits.Count), pirateHits);
+        Assert.Equal(1000f - 50f * pirateHits.Count, pirate.hp);
         Assert.Equal(false, Lua("SeaBattle.canRevive"));
     }
 
