@@ -197,5 +197,16 @@ public class LoginTests
         Assert.True(InCity());
         Assert.Equal(lee, Player.mainPlayer.pid);
         Assert.Equal(102, CityWarriorController.warrior.warriorCard.entry);
+
+        // An account with a pid whose player is gone from the server asks for its player, refused, and keeps its pid: no guide stage.
+        int gone = PlayerMadeElsewhere("gone", 1);
+        Host.Server.Game.Players.Remove(gone);
+        Scene.OnSDKLogOut();
+        Assert.True(EngineLoop.RunUntil(() => Launcher.IsLoginPanelOpen() && Scene.entry == Scene.LOGIN_ID, 20f));
+        int logged = Host.Log.Count;
+        Assert.True(TypeAndLogin("gone"));
+        Assert.True(EngineLoop.RunUntil(() => Host.Log.Skip(logged).Contains("process player error."), 10f));
+        Assert.Null(LevelGuideStage.current);
+        Assert.Equal(gone, GameClient.pid);
     }
 }

@@ -18,16 +18,13 @@ function RandomName()
     return RandomNames[LuaHelp.RangeInt(1, #RandomNames + 1)]
 end
 
--- The account signed in on the chosen server; GameClient holds its pid and token. The game server
--- tells whether the account has a player: one that has goes to the city, a new one plays the guide
--- stage and then makes its role.
+-- The account signed in on the chosen server; GameClient holds its pid and token. An account with
+-- a pid has a player and goes to the city; a new one (pid 0) plays the guide stage and then makes
+-- its role.
 function OnLoginBegin(name, serverToken, sdkToken)
     LoginInfo = { name = name, serverToken = serverToken, sdkToken = sdkToken }
     LuaHelp.isLogin = true
-    OnRequest("player/query", function(code)
-        if code == 0 then EnterCity() else EnterGuideStage() end
-    end)
-    LuaHelp.Request("player/query", "", true)
+    if GameClient.pid == 0 then EnterGuideStage() else EnterCity() end
 end
 
 -- The main player is requested; the city loads once he is here.
