@@ -132,10 +132,10 @@ public class LoginTests
     {
         Assert.True(Login("rookie"));
         Assert.Equal(0, GameClient.pid);
-        // The guide player with a random name plays the guide stage in the training ground.
+        // The guide player with a random second name plays the guide stage in the training ground.
         Assert.True(EngineLoop.RunUntil(() => LevelGuideStage.current != null && Scene.entry == Scene.TEST_ID && !Scene.isLoading, 10f));
         string name = Player.mainPlayer.nickname;
-        Assert.Contains(name, (string)Lua("return table.concat(RandomNames, ',')"));
+        Assert.Contains(name, SecondNameTemplateData.GetAll().Select(t => t.secondName));
 
         // The tutorial's teleporter ends the guide stage: the role scene, its box showing the facing hero.
         LevelGuideStage.current.TeleportNextLevel();

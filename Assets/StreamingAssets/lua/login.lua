@@ -11,13 +11,6 @@ end
 RegistSceneId = 200001
 CitySceneId = 400001
 
--- The names a new account's player gets at random until the role is made.
-RandomNames = { "Arden", "Brennan", "Corwin", "Darian", "Emeric", "Fenton" }
-
-function RandomName()
-    return RandomNames[LuaHelp.RangeInt(1, #RandomNames + 1)]
-end
-
 -- The account signed in on the chosen server; GameClient holds its pid and token. An account with
 -- a pid has a player and goes to the city; a new one (pid 0) plays the guide stage and then makes
 -- its role.
@@ -34,10 +27,10 @@ function EnterCity()
     end)
 end
 
--- The guide player, with a random name, is the main player while the guide stage is played; at
--- its end the role scene loads.
+-- The guide player, with a random name from the second-name table, is the main player while the
+-- guide stage is played; at its end the role scene loads.
 function EnterGuideStage()
-    LoginInfo.nickname = RandomName()
+    LoginInfo.nickname = RandomNameScript.RandomMaleName()
     CreateHeroIndex = 1
     PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = tonumber(LuaHelp.ServerID) or 0,
         wbid = 0, title = 1, name = LoginInfo.nickname, level = 1 })
