@@ -337,11 +337,18 @@ public class TrapAndTriggerTests
     }
 
     [Fact]
-    public void AOneTimeTriggerStartsInAStageNotWonYetAndStaysOffOnceItIsWon()
+    public void AOneTimeTriggerStartsInAWorldStageNotWonYetAndStaysOffOnceItIsWon()
     {
         int pid = CityTests.EnterCity().pid;
-        LuaSystem.Instance().RunScript("StartStage(1003)");
-        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 200001 && !Scene.isLoading, 10f));
+        // Out of any stage, no stage being played is won.
+        Assert.Equal(false, LuaSystem.Instance().RunScript("return IsThisStageOpen()")[0]);
+        // The server's record has stage 1002 won, and the main player is asked for again; world stage 2001 is not won yet.
+        string won = "\"1002\": {\"entry\": 1002, \"score\": 3, \"isPassed\": true}";
+        Host.Server.Game.Players[pid]["stages"] = LitJson.JsonMapper.ToObject("{" + won + "}");
+        PlayerUtility.RequestMainPlayer();
+        Assert.True(EngineLoop.RunUntil(() => Player.mainPlayer != null, 10f));
+        LuaSystem.Instance().RunScript("LuaHelp.EnterWorldStage(2001, 0, '')");
+        Assert.True(EngineLoop.RunUntil(() => Scene.entry == 200002 && !Scene.isLoading, 10f));
         List<string> log = new List<string>();
         foreach (string name in new[] { "first", "won" })
         {
@@ -350,8 +357,8 @@ public class TrapAndTriggerTests
             once.isPassNoTrigger = true;
             once.actions.Add(Step(log, name));
             Host.Frames(2);
-            // The server's record has the stage passed, and the main player is asked for again.
-            Host.Server.Game.Players[pid]["stages"] = LitJson.JsonMapper.ToObject("{\"1003\": {\"entry\": 1003, \"score\": 3, \"isPassed\": true}}");
+            // The server's record has the world stage won too, and the main player is asked for again.
+            Host.Server.Game.Players[pid]["stages"] = LitJson.JsonMapper.ToObject("{" + won + ", \"2001\": {\"entry\": 2001, \"score\": 3, \"isPassed\": true}}");
             PlayerUtility.RequestMainPlayer();
             Assert.True(EngineLoop.RunUntil(() => Player.mainPlayer != null, 10f));
         }

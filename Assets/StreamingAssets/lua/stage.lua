@@ -24,18 +24,15 @@ end
 -- The stages entered from here, left from the fight's pause panel (LevelPausedPanel), asked about
 -- by the scene triggers (SceneTriggerBase).
 
--- The stage entered last.
-CurrentStage = nil
-
 function StartStage(entry)
-    CurrentStage = entry
     LuaHelp.EnterStage(entry, 0, "")
 end
 
--- True when the main player's stage records (the server's answer) have the stage being played as
--- passed: its one-time triggers stay off.
+-- True when a campaign stage is being played (LevelStage.current, however it was entered) and the
+-- main player's stage records (the server's answer) have it as passed: its one-time triggers stay off.
 function IsThisStageOpen()
-    return Player.mainPlayer:IsStagePassed(CurrentStage)
+    local stage = LevelStage.current
+    return stage ~= nil and Player.mainPlayer:IsStagePassed(stage.entry)
 end
 
 -- A stage was won (LevelWorldBoss.FinishStage): its entry, then the seconds the fight took and 1 for
