@@ -53,7 +53,9 @@ public class PanelAndWidgetTests
     {
         CityTests.EnterCity();
         int logged = Host.Log.Count;
-        LevelBase stage = EnterStage("StartStage(1003)", 200001);
+        // A campaign stage plays in its own scene, without the role scene's carousel.
+        LevelBase stage = EnterStage("StartStage(1002)", 300001);
+        Assert.Null(Object.FindObjectOfType<RoleCreate>());
         GameObject panel = Pause();
         Assert.True(stage.IsPaused);
         Assert.True(panel.transform.Find("Normal").gameObject.activeSelf);
@@ -69,7 +71,7 @@ public class PanelAndWidgetTests
         // Each quit, from a stage entered from Lua: the normal one and the world map's ask first.
         foreach (string enter in new[] { "StartStage(1003)", "LuaHelp.EnterWorldStage(1003, 0, '')" })
         {
-            stage = EnterStage(enter, 200001);
+            stage = EnterStage(enter, 300001);
             panel = Pause();
             FightMgr.pause = true;
             Click(panel, "Normal/Abort");
@@ -80,7 +82,7 @@ public class PanelAndWidgetTests
         Assert.DoesNotContain(Host.Log.Skip(logged), line => line.Contains("Exception"));
 
         // A GvE fight, whose scene holds its script and controller, is not paused; its quit is posted.
-        stage = EnterStage("LuaHelp.EnterGveStage(1003, 0, '')", 200001);
+        stage = EnterStage("LuaHelp.EnterGveStage(1003, 0, '')", 300001);
         var gve = new GameObject("GvE");
         gve.AddComponent<LevelScript>();
         gve.AddComponent<ControllerGvE>();
