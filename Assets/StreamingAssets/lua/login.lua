@@ -11,23 +11,13 @@ end
 RegistSceneId = 200001
 CitySceneId = 400001
 
--- The names a new account's player gets at random until the role is made.
-RandomNames = { "Arden", "Brennan", "Corwin", "Darian", "Emeric", "Fenton" }
-
-function RandomName()
-    return RandomNames[LuaHelp.RangeInt(1, #RandomNames + 1)]
-end
-
--- The account signed in on the chosen server; GameClient holds its pid and token. The game server
--- tells whether the account has a player: one that has goes to the city, a new one plays the guide
--- stage and then makes its role.
+-- The account signed in on the chosen server; GameClient holds its pid and token. An account with
+-- a pid has a player and goes to the city; a new one (pid 0) plays the guide stage and then makes
+-- its role.
 function OnLoginBegin(name, serverToken, sdkToken)
     LoginInfo = { name = name, serverToken = serverToken, sdkToken = sdkToken }
     LuaHelp.isLogin = true
-    OnRequest("player/query", function(code)
-        if code == 0 then EnterCity() else EnterGuideStage() end
-    end)
-    LuaHelp.Request("player/query", "", true)
+    if GameClient.pid == 0 then EnterGuideStage() else EnterCity() end
 end
 
 -- The main player is requested; the city loads once he is here.
@@ -37,10 +27,10 @@ function EnterCity()
     end)
 end
 
--- The guide player, with a random name, is the main player while the guide stage is played; at
--- its end the role scene loads.
+-- The guide player, with a random name from the second-name table, is the main player while the
+-- guide stage is played; at its end the role scene loads.
 function EnterGuideStage()
-    LoginInfo.nickname = RandomName()
+    LoginInfo.nickname = RandomNameScript.RandomMaleName()
     CreateHeroIndex = 1
     PlayerUtility.CreatePlayer({ uid = 0, token = LoginInfo.serverToken, idservice = tonumber(LuaHelp.ServerID) or 0,
         wbid = 0, title = 1, name = LoginInfo.nickname, level = 1 })
