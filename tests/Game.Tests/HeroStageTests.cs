@@ -198,8 +198,7 @@ public class HeroStageTests
     [Fact]
     public void ClubStageFromLuaSpawnsTheTeamThenTheServersBossWhichFightsBackUntilTheHerosDeathPauses()
     {
-        LoginTests.PlayerMadeElsewhere("clubber", 1);
-        Assert.True(LoginTests.Login("clubber") && LoginTests.InCity());
+        LoginTests.InCityAs("clubber");
         // The server's boss of stage 900001: creature 3002 (25 a hit) at (4,0,0), id 77, which the club has brought to 600 of 1000 hp.
         Host.Server.Game.ClubBosses[900001]["curHp"] = 600;
         LuaSystem.Instance().RunScript("LuaHelp.SetFightWarriors('[{\"entry\":101,\"quality\":1},{\"entry\":101,\"quality\":1}]'); LuaHelp.EnterClubStage(900001)");

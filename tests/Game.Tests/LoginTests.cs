@@ -175,6 +175,13 @@ public class LoginTests
         return (int)LitJson.JsonMapper.ToObject(http.PostAsync(Host.Server.BaseUrl + "/game/player/create", body).Result.Content.ReadAsStringAsync().Result)["data"]["pid"];
     }
 
+    /// <summary>An account whose player was made elsewhere, signed in on the login panel and in its city.</summary>
+    internal static void InCityAs(string account)
+    {
+        PlayerMadeElsewhere(account, 1);
+        Assert.True(Login(account) && InCity());
+    }
+
     [Fact]
     public void AccountsWithAPlayerEnterTheCityEachWithItsOwnTokenAndPlayerAndALogoutForgetsTheAccount()
     {

@@ -107,8 +107,7 @@ public class PanelAndWidgetTests
     public void InTheWorldBattleThePausedPanelShowsTheExpLeftAndGoWalksTheHeroToTheNearestBattlePoint()
     {
         // An account with a player enters the city, where the world battle is fought, with no level.
-        LoginTests.PlayerMadeElsewhere("fighter", 1);
-        Assert.True(LoginTests.Login("fighter") && LoginTests.InCity());
+        LoginTests.InCityAs("fighter");
         var pk = new GameObject("PK").AddComponent<ControllerPKBattle>();
         Warrior hero = CityWarriorController.warrior;
         new FightMgr().activeWarrior = hero;

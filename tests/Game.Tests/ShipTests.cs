@@ -48,8 +48,7 @@ public class ShipTests
     /// <summary>A player of the server signed in, gone from the city to the sea scene.</summary>
     static void SeaPvE(string account)
     {
-        LoginTests.PlayerMadeElsewhere(account, 1);
-        Assert.True(LoginTests.Login(account) && LoginTests.InCity());
+        LoginTests.InCityAs(account);
         Scene.LoadScene(900003);
         Assert.True(EngineLoop.RunUntil(() => Scene.entry == 900003 && !Scene.isLoading, 10f));
     }
