@@ -173,11 +173,19 @@ public class CityTests
         Assert.True(EngineLoop.RunUntil(() => Host.Server.Game.Walks.ContainsKey(player.pid), 5f));
         Assert.Equal(58.0, (double)Host.Server.Game.Walks[player.pid]["x"]);
 
-        // A walk to the mailbox stopped on the way; then the hero walks back up to the Npc.
+        // A walk to the mailbox stopped on the way, a tap on it from close by; then the hero walks back up to the Npc.
         LuaSystem.Instance().RunScript("TalkingNpc = nil");
-        CityBuilding.FindWithBuildingName("Mailbox").OnClick();
+        CityBuilding mailbox = CityBuilding.FindWithBuildingName("Mailbox");
+        mailbox.OnClick();
         Host.Frames(2);
         LuaSystem.Instance().RunScript("LuaHelp.StopAutoWalk()");
+        Assert.False(UIUtility.IsPanelShowing("MailboxPanel"));
+        // From 2.5 away the tap opens the mailbox's panel, and its view loads.
+        hero.transform.position = mailbox.transform.position + new Vector3(2.5f, 0f, 0f);
+        Host.Frames(1);
+        mailbox.OnClick();
+        Assert.True(EngineLoop.RunUntil(() => UIUtility.GetPanelGameObject("MailboxPanel") != null, 5f));
+        UIUtility.HidePanel("MailboxPanel");
         hero.RunTo(npc.transform.position, 0.5f);
         Assert.True(EngineLoop.RunUntil(() => hero.IsStop(), 10f));
         // A disabled building ignores the hero coming in; enabled, it clicks itself within 1.2.
