@@ -98,8 +98,8 @@ public class TitleTemplateData : TemplateDict<int, TitleTemplate>
     }
     /// <summary>
     /// Walks rows in GetAll order, which is assumed to be ascending by level, and stops at the
-    /// first row whose requirement is not met. The level returned is that failing row's level, not
-    /// the last one passed; if every row passes, it is the final row's level.
+    /// first row whose requirement is not met. The level returned is the last row passed; if every
+    /// row passes, it is the final row's level.
     /// </summary>
     public static TitleTemplate GetTitle(int exp, int[] starCount, int[] qualCount, int mountRank, int wingRank)
     {
@@ -109,7 +109,6 @@ public class TitleTemplateData : TemplateDict<int, TitleTemplate>
         int levelRet = 0;
         foreach (TitleTemplate item in templates)
         {
-            levelRet = item.level;
             if (exp < item.exp)
                 break;
             // starCount[needStar - 1] is the player's count at the needed star tier; an index past
@@ -122,6 +121,7 @@ public class TitleTemplateData : TemplateDict<int, TitleTemplate>
                 break;
             if (item.wing > wingRank)
                 break;
+            levelRet = item.level;
         }
         // Clamped to maxLevel, though levelRet already comes from a loaded row.
         return GetTitleByLevel(Mathf.Min(levelRet, maxLevel));

@@ -86,7 +86,8 @@ public class TableTests
     [Fact]
     public void TitlesTeamStagesSystemsItemsAndNames()
     {
-        Assert.Equal(3, TitleTemplateData.GetTitle(600, new[] { 3, 2, 0 }, new[] { 2, 1, 0 }, 0, 0).level);
+        // Title 3 asks for a mount the player lacks: the title is the last one earned, 2.
+        Assert.Equal(2, TitleTemplateData.GetTitle(600, new[] { 3, 2, 0 }, new[] { 2, 1, 0 }, 0, 0).level);
         Assert.Equal(4, TitleTemplateData.GetTitle(5000, new[] { 3, 3, 3 }, new[] { 3, 3, 3 }, 5, 5).level);
         Assert.Null(TitleTemplateData.GetTitle(5000, null, new int[3], 0, 0));
         Assert.Equal("title_2", TitleTemplateData.GetTitleByLevel(2).name);
