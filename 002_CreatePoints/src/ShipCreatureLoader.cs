@@ -113,9 +113,10 @@ public class ShipCreatureLoader : UnityEngine.MonoBehaviour
             cre.ai = ai;
         }
 
-        if (desTransform != null)
+        if (desTransform != null && ai != null)
         {
-            // Deferred, so the move starts after the ship has finished setting up.
+            // Deferred, so the move starts after the ship has finished setting up. A ship without
+            // an AI is not sent.
             cre.YieldExcute(delegate()
             {
                 ai.RuntoDest(desTransform.position);

@@ -28,7 +28,11 @@ public class ShipLoader : UnityEngine.MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        // A duplicate destroyed in Awake leaves the loader in use in place.
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     /// <summary>
@@ -143,7 +147,7 @@ public class ShipLoader : UnityEngine.MonoBehaviour
             LevelLoader.Instance.gameObject.AddComponent<ShipLoader>();
         }
 
-        // Invalid entries return without calling onLoaded.
+        // Invalid entries, and entries whose ship is missing, return without calling onLoaded.
         if (Instance == null || entry <= 0)
             return;
 
@@ -153,6 +157,10 @@ public class ShipLoader : UnityEngine.MonoBehaviour
             return;
 
         ShipBaseTemplate shipTemplate = TemplateDict<int, ShipBaseTemplate>.GetTemplate(sTemplate.ShipId);
+
+        if (shipTemplate == null)
+            return;
+
         AvatarTemplate avatarTemplate = TemplateDict<int, AvatarTemplate>.GetTemplate(shipTemplate.Avatar);
 
         CaptainBaseTemplate captainTemplate = TemplateDict<int, CaptainBaseTemplate>.GetTemplate(sTemplate.CaptainId);

@@ -78,6 +78,16 @@ public class ShipTests
         ShipLoader.LoadShipWarriorAsyn(Card(13, 8), Vector3.zero, Quaternion.identity, s => { called = true; failed = s; });
         Assert.True(called);
         Assert.Null(failed);
+
+        // A creature whose ship has no row loads nothing.
+        called = false;
+        ShipLoader.LoadShipCreatureAsyn(13, Vector3.zero, Quaternion.identity, s => called = true);
+        Assert.False(called);
+
+        // A second loader that wakes goes, and the first stays the one in use.
+        new GameObject("loader").AddComponent<ShipLoader>();
+        Warship(12, 9, Vector3.zero);
+        Assert.Single(Object.FindObjectsOfType<ShipLoader>());
     }
 
     [Fact]
