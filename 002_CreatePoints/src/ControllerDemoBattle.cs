@@ -109,12 +109,14 @@ public class ControllerDemoBattle : MonoBehaviour
 	{
 		if (null == card) {
 			Debug.LogWarning("card is null");
+			OnWarriorSkipped();
 			return;
 		}
 
 		// The first spawn always uses stage 0. A slot beyond its start transforms is not loaded.
 		if (nIndex > stages[0].startTransforms.Length-1) {
 			Debug.LogError("startTransforms.Length is least then Index: " + nIndex);
+			OnWarriorSkipped();
 			return;
 		}
 
@@ -122,6 +124,10 @@ public class ControllerDemoBattle : MonoBehaviour
 		Quaternion quaternion = stages[0].startTransforms[nIndex].rotation;
 		Debug.LogWarning("ShipLoader.LoadShipWarriorAsyn" + nIndex);
 		ShipLoader.LoadShipWarriorAsyn(card, position, quaternion, (ShipWarrior ship) => {
+			if (ship == null) {
+				OnWarriorSkipped();
+				return;
+			}
 			Debug.LogWarning("ShipLoader.LoadShipWarriorAsyn return" + ship.name);
 			// Guards against the list having shrunk while the load was in flight. The loaded ship
 			// is destroyed.
@@ -170,8 +176,20 @@ public class ControllerDemoBattle : MonoBehaviour
 			ship.ai = shipAI;
 			ship.onEnableAI = shipAI.OnEnableAi;
 		}
-		// SpawnWarriorNum counts completed load callbacks. The pre-battle move starts once it
-		// equals the card count.
+		// SpawnWarriorNum counts the slots done, with or without a ship. The pre-battle move starts
+		// once it equals the card count.
+		if(SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count) {
+			StartCoroutine(ActionBeforeBattle());
+		}
+	}
+
+	/// <summary>
+	/// A slot that gets no ship (no card, no start transform or a failed load) counts as spawned, so
+	/// the pre-battle move starts with the ships there are.
+	/// </summary>
+	private void OnWarriorSkipped()
+	{
+		SpawnWarriorNum++;
 		if(SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count) {
 			StartCoroutine(ActionBeforeBattle());
 		}
@@ -182,7 +200,8 @@ public class ControllerDemoBattle : MonoBehaviour
 	/// ships have spawned.
 	/// </summary>
 	IEnumerator ActionBeforeBattle() {
-		
+		// The slots that got no ship are dropped.
+		shipList.RemoveAll(ship => ship == null);
 		yield return null;
 		yield return new WaitForSeconds(1f);
 		for(int i=0; i<shipList.Count; i++) {

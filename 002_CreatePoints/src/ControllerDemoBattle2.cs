@@ -78,8 +78,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
 
         }
         yield return null;
-        // Only OnWarriorSpawned sets isAllSpwaned, so if any card is skipped or its load never
-        // calls back, this loop never ends and the panel never opens.
+        // Waits until every slot is done; a load that never calls back keeps the panel closed.
         while (isAllSpwaned == false)
         {
             yield return null;
@@ -94,13 +93,15 @@ public class ControllerDemoBattle2 : MonoBehaviour
         if (card == null)
         {
             Debug.LogWarning("card is null");
+            OnWarriorSkipped();
             return;
         }
         // Each ship needs its own start transform; an index past the end is logged and skipped,
-        // which also keeps the spawn count below the card count.
+        // and counted as done.
         if (nIndex > (stages[0].startTransforms.Length - 1))
         {
             Debug.LogError("startTransforms.Length is least then Index: " + nIndex);
+            OnWarriorSkipped();
             return;
         }
 
@@ -109,6 +110,11 @@ public class ControllerDemoBattle2 : MonoBehaviour
 
         ShipLoader.LoadShipWarriorAsyn(card, leaderPos, leaderRot, (ship) =>
         {
+            if (ship == null)
+            {
+                OnWarriorSkipped();
+                return;
+            }
             // The load is async, so the list may have shrunk by the time it returns; a ship with
             // no slot is destroyed instead of being stored.
             if (nIndex >= shipList.Count)
@@ -139,6 +145,17 @@ public class ControllerDemoBattle2 : MonoBehaviour
             }
             OnWarriorSpawned(card, ship, nIndex);
         });
+    }
+
+    /// <summary>
+    /// A slot that gets no ship (no card, no start transform or a failed load) counts as spawned,
+    /// so the fight panel opens with the ships there are.
+    /// </summary>
+    private void OnWarriorSkipped()
+    {
+        SpawnWarriorNum++;
+        if (SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count)
+            isAllSpwaned = true;
     }
 
     /// <summary>

@@ -73,11 +73,15 @@ public class ControllerSeaPvE : MonoBehaviour
 	public void Spawn(ShipCard card, int nIndex)
 	{
 		if (card == null) // 没有配置军舰卡片返回
+		{
+			OnWarriorSkipped();
 			return;
+		}
 		
 		// 生成位置判定是否越界, 与生成数量有关.
 		if (nIndex > (selfStarTransform.Length -1)) {
 			Debug.LogError("selfStarTransform.Length is least then Index: "+nIndex);
+			OnWarriorSkipped();
 			return;
 		}
 		
@@ -85,6 +89,11 @@ public class ControllerSeaPvE : MonoBehaviour
 		Quaternion spawnQuaternion = selfStarTransform[nIndex].rotation;
 		
 		ShipLoader.LoadShipWarriorAsyn(card, spawnPos, spawnQuaternion, ship => {
+			if (ship == null)
+			{
+				OnWarriorSkipped();
+				return;
+			}
 			
 			// Guards against the ship list having shrunk before the load finished; the loaded ship
 			// is destroyed.
@@ -113,8 +122,21 @@ public class ControllerSeaPvE : MonoBehaviour
 		ship.invincible = false;
 		ship.navAgent.enabled = true;
 		
-		// The formation starts only when the last ship has loaded, whatever the order they arrive
+		// The formation starts only when the last slot is done, whatever the order the ships arrive
 		// in.
+		if (SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count)
+		{
+			StartCoroutine(ActionBeforeBattle());
+		}
+	}
+	
+	/// <summary>
+	/// A slot that gets no ship (no card, no start position or a failed load) counts as spawned, so
+	/// the formation starts with the ships there are.
+	/// </summary>
+	void OnWarriorSkipped()
+	{
+		SpawnWarriorNum += 1;
 		if (SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count)
 		{
 			StartCoroutine(ActionBeforeBattle());
@@ -123,6 +145,8 @@ public class ControllerSeaPvE : MonoBehaviour
 	
 	IEnumerator ActionBeforeBattle()
 	{
+		// The slots that got no ship are dropped.
+		shipList.RemoveAll(ship => ship == null);
 		// 游戏开始, 军舰先摆开阵型
 		for (int i = 0; i < shipList.Count; i++)
 		{

@@ -412,6 +412,17 @@ public class ShipTests
     }
 
     [Fact]
+    public void ASeaPvEFleetWithMoreShipsThanStartPointsFormsUpWithTheShipsThatFit()
+    {
+        SeaPvE("crowded");
+        ControllerSeaPvE stage = new GameObject("SeaPvE").AddComponent<ControllerSeaPvE>();
+        stage.selfStarTransform = new[] { Point("s0", Vector3.zero) };
+        stage.selfEndPosition = new[] { Point("e0", new Vector3(0, 0, 10)) };
+        Assert.True(EngineLoop.RunUntil(() => stage.shipList.Count == 1 && stage.shipList[0].ai != null, 20f));
+        Assert.Same(Player.mainPlayer.ships[0], stage.shipList[0].shipCard);
+    }
+
+    [Fact]
     public void TheJoystickSteersTheWorldShipAndTheCameraFollows()
     {
         Sea();
