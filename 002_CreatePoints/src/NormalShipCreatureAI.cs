@@ -20,6 +20,7 @@ public class NormalShipCreatureAI : MonoBehaviour
 
     bool NeedResetApplyRootMotion = false;
     bool NeedResetInvincible = false;
+    bool NeedResetBlob = false;
     public bool IsAppearApplyRootMotion = true;
 
     public PatrolPath patrolPath;
@@ -64,6 +65,23 @@ public class NormalShipCreatureAI : MonoBehaviour
         if (gameunit != null)
         {
             gameunit.Stop();
+        }
+
+        // An appear still under way is stopped below, so what it changed is put back first.
+        if (NeedResetApplyRootMotion)
+        {
+            gameunit.applyRootMotion = true;
+            NeedResetApplyRootMotion = false;
+        }
+        if (NeedResetInvincible)
+        {
+            gameunit.invincible = false;
+            NeedResetInvincible = false;
+        }
+        if (NeedResetBlob)
+        {
+            transform.FindChild("blob").gameObject.SetActive(true);
+            NeedResetBlob = false;
         }
 
         // Without this, a second Activate would leave the old state loop running alongside the new
@@ -111,10 +129,11 @@ public class NormalShipCreatureAI : MonoBehaviour
         if (objBlob != null)
         {
             objBlob.gameObject.SetActive(false);
+            NeedResetBlob = true;
         }
 
-        // Root motion is switched off only when it was on, and the flag records that, so the
-        // restore step re-enables only what this method changed.
+        // Root motion is switched off only when it was on, and the flag records that until the
+        // restore step, so it re-enables only what this appear changed.
         if (!IsAppearApplyRootMotion)
         {
             if (gameunit.applyRootMotion)
@@ -146,16 +165,19 @@ public class NormalShipCreatureAI : MonoBehaviour
         if (NeedResetApplyRootMotion)
         {
             gameunit.applyRootMotion = true;
+            NeedResetApplyRootMotion = false;
         }
 
         if (objBlob != null)
         {
             objBlob.gameObject.SetActive(true);
+            NeedResetBlob = false;
         }
 
         if (NeedResetInvincible)
         {
             gameunit.invincible = false;
+            NeedResetInvincible = false;
         }
 
         gameunit.PlayAnimation("Idle");

@@ -42,7 +42,7 @@ public class NormalShipHudPanel : HudPanelLogic
 			return;
 		}
 		
-		// Handlers are added here and never removed, so the ship keeps a reference to this panel.
+		// Handlers are added here and removed when the panel is destroyed.
 		ship.onGetDamage += OnCaptainHpChange;
 		ship.onSailorHpChange += OnSailorHpChange;
 		
@@ -64,6 +64,15 @@ public class NormalShipHudPanel : HudPanelLogic
 		if ( null != lblName && null != ship.captain )
 		{
 			lblName.text = ship.captain.captainName;
+		}
+	}
+	
+	void OnDestroy()
+	{
+		if (ship != null)
+		{
+			ship.onGetDamage -= OnCaptainHpChange;
+			ship.onSailorHpChange -= OnSailorHpChange;
 		}
 	}
 	
