@@ -78,6 +78,16 @@ public class ShipTests
         ShipLoader.LoadShipWarriorAsyn(Card(13, 8), Vector3.zero, Quaternion.identity, s => { called = true; failed = s; });
         Assert.True(called);
         Assert.Null(failed);
+
+        // A creature whose ship has no row loads nothing.
+        called = false;
+        ShipLoader.LoadShipCreatureAsyn(13, Vector3.zero, Quaternion.identity, s => called = true);
+        Assert.False(called);
+
+        // A second loader that wakes goes, and the first stays the one in use.
+        new GameObject("loader").AddComponent<ShipLoader>();
+        Warship(12, 9, Vector3.zero);
+        Assert.Single(Object.FindObjectsOfType<ShipLoader>());
     }
 
     [Fact]
@@ -399,6 +409,32 @@ public class ShipTests
         Assert.Equal(0.75f, panel.shipHpPercSlider.value, 3);
         ship.curSailorLife = 50;
         Assert.Equal(0.25f, panel.sailorHpPercSlider.value, 3);
+    }
+
+    [Fact]
+    public void ASeaPvEFleetWithMoreShipsThanStartPointsFormsUpWithTheShipsThatFit()
+    {
+        SeaPvE("crowded");
+        ControllerSeaPvE stage = new GameObject("SeaPvE").AddComponent<ControllerSeaPvE>();
+        stage.selfStarTransform = new[] { Point("s0", Vector3.zero) };
+        stage.selfEndPosition = new[] { Point("e0", new Vector3(0, 0, 10)) };
+        Assert.True(EngineLoop.RunUntil(() => stage.shipList.Count == 1 && stage.shipList[0].ai != null, 20f));
+        Assert.Same(Player.mainPlayer.ships[0], stage.shipList[0].shipCard);
+    }
+
+    [Fact]
+    public void ACreatureShipActivatedAgainDuringItsAppearIsNoLongerInvincible()
+    {
+        Sea();
+        ShipCreature pirate = Pirate(12, new Vector3(0, 0, 60));
+        pirate.ai.enabled = false;
+        NormalShipCreatureAI ai = pirate.gameObject.AddComponent<NormalShipCreatureAI>();
+        ai.BornType = BORN_TYPE.Appear;
+        Host.Frames(2);
+        Assert.True(pirate.invincible);
+        ai.BornType = BORN_TYPE.Idle;
+        ai.Activate();
+        Assert.False(pirate.invincible);
     }
 
     [Fact]
