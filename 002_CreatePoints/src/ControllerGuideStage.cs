@@ -197,6 +197,12 @@ public class ControllerGuideStage : MonoBehaviour
         }
 
         //进入战斗
+        // Hero 0 loads asynchronously; control waits for his callback to fill slot 0.
+        while (FightMgr.Instance.listSelfWarriorTeam[0] == null)
+        {
+            yield return null;
+        }
+
         SwitchWarrior(FightMgr.Instance.listSelfWarriorTeam[0]);
         FightMgr.Instance.listSelfWarriorTeam[0].isControlled = true;
 

@@ -291,8 +291,10 @@ public class HeroStageTests
         Player.mainPlayer = null;
     }
 
-    [Fact]
-    public void TutorialLoadsTheTrainingGroundParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TutorialLoadsTheTrainingGroundParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn(bool intro)
     {
         Host.Launched();
         // The login scene's guide player: a new account (pid 0) enters the tutorial with it.
@@ -322,15 +324,20 @@ public class HeroStageTests
         bossPoint.transform.position = new Vector3(0, 0, 30);
         controller.bossLoader = bossPoint.AddComponent<CreatureLoader>();
         controller.bossLoader.autoObjectivePri = 5;
-        obj.AddComponent<TriggerOnLevelStart>().delayDoAction = 0.5f;
+        // Without an intro, hero 0 takes control once his load has called back.
+        if (intro)
+            obj.AddComponent<TriggerOnLevelStart>().delayDoAction = 0.5f;
         obj.SetActive(true);
 
-        Assert.True(EngineLoop.RunUntil(() => GameMode.isActionPlay && FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
-        // During the intro both heroes are parked far away and none is in control.
-        Assert.Null(FightMgr.Instance.activeWarrior);
-        Assert.True(FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w.transform.position.magnitude > 100f));
-        // The intro's trigger ends after its 0.5 s, and with it the action play: hero 0 takes control.
-        Assert.True(EngineLoop.RunUntil(() => !GameMode.isActionPlay, 2f));
+        if (intro)
+        {
+            Assert.True(EngineLoop.RunUntil(() => GameMode.isActionPlay && FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
+            // During the intro both heroes are parked far away and none is in control.
+            Assert.Null(FightMgr.Instance.activeWarrior);
+            Assert.True(FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w.transform.position.magnitude > 100f));
+            // The intro's trigger ends after its 0.5 s, and with it the action play: hero 0 takes control.
+            Assert.True(EngineLoop.RunUntil(() => !GameMode.isActionPlay, 2f));
+        }
         Assert.True(EngineLoop.RunUntil(() => controller.boss != null && controller.firstCreature != null, 10f));
         List<Warrior> team = FightMgr.Instance.listSelfWarriorTeam;
         Assert.Same(team[0], FightMgr.Instance.activeWarrior);
