@@ -651,9 +651,18 @@ public class LevelPveWarriorAI : MonoBehaviour
         float backRange = isInTDStage ? 1f : fFollowRange;
         while (true)
         {
+            if (pause || FightMgr.pause)
+            {
+                yield return null;
+                continue;
+            }
+
             Warrior activeWar = FightMgr.Instance.activeWarrior;
             if (activeWar == null)
-                yield break;
+            {
+                yield return null;
+                continue;
+            }
 
             Vector3 direct = activeWar.transform.position - gameunit.transform.position;
             if (followTarget != null)

@@ -715,6 +715,12 @@ public class HeroStageTests
         hero.transform.position = new Vector3(-30, 0, 0);
         handler.OnStopAI();
         hero.Stop();
+        Host.Frames(5);
+        // The leader is gone for a moment on the way: the companion follows him on once he is back.
+        mgr.activeWarrior = null;
+        Host.Frames(2);
+        mgr.activeWarrior = hero;
+        hero.transform.position = new Vector3(-20, 0, 0);
         Host.Frames(90);
         Assert.True((companion.transform.position - hero.transform.position).magnitude <= 4f);
         FightMgr.autoObjectiveWorking = false;
