@@ -52,8 +52,11 @@ public class RelicItem : Doodad
     private void OnDig()
     {
         RelicCaptain.relicCaptain.Dig();
-        // Throws if the avatar never loaded or has no Animator.
-        this.ani.Play("Dead");
+        // A relic with no model (avatarId 0) or whose model has not loaded has no animation to play.
+        if (this.ani != null)
+        {
+            this.ani.Play("Dead");
+        }
         this.isDiged = true;
         Vector3 position = base.transform.position;
         LuaSystem.Instance().CacheCall("OnDigRelic", new object[]

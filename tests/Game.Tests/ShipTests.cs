@@ -468,6 +468,17 @@ public class ShipTests
         Assert.Equal(11.0, Lua("SeaBattle.dugRelics[#SeaBattle.dugRelics].kind"));
         Host.Frames(31);
         Assert.True(relicObject == null);
+
+        // A relic with no model is dug the same way.
+        GameObject bare = new GameObject("BareRelic");
+        bare.transform.position = captain.transform.position + new Vector3(0, 0, 1);
+        bare.AddComponent<NavMeshObstacle>();
+        bare.AddComponent<RelicItem>();
+        Host.Frames(1);
+        bare.GetComponent<RelicItem>().OnClick();
+        Assert.Equal((double)bare.transform.position.z, Lua("SeaBattle.dugRelics[#SeaBattle.dugRelics].z"));
+        Host.Frames(31);
+        Assert.True(bare == null);
         Object.DestroyImmediate(captain.gameObject);
         Object.DestroyImmediate(cameraObject);
     }
