@@ -49,12 +49,13 @@ public class GameUnitMoveLerp : MonoBehaviour
         {
             float distCovered = (Time.time - startTime) * speed; 
             // Fraction grows linearly, e.g. speed 1 over a 4-unit journey gives 0.5 after 2
-            // seconds. A zero-length journey gives infinity or NaN.
+            // seconds. A zero-length journey gives infinity or NaN, which ends the glide at once.
             float fracJourney = distCovered / journeyLength;
-            // Restore happens only once the fraction passes 1, so the last frame before that is
-            // the final placed position.
-            if(fracJourney > 1)
+            // Once the fraction reaches 1 the unit is placed on the target and everything is
+            // restored.
+            if(fracJourney >= 1 || float.IsNaN(fracJourney))
             {
+                target.transform.position = targetpos.position;
                 target.navAgent.enabled = true;
                 FightMgr.pause = false;
                 cmpLookTagetCamera.dampSpeed = fOldCamSpeed;

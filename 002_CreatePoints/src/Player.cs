@@ -867,11 +867,10 @@ public class Player : PlayerBase
             return response;
         }
 
-        // This writes the clamped bless point into the wing card itself, not just the simulated
-        // response.
-        wingCard.blessPoint.value = Mathf.Min(wingCard.maxBlessPoint, wingCard.blessPoint.value + item.effect);
+        // The clamped bless point is only simulated; the wing card keeps its own until the upgrade.
+        var blessPoint = Mathf.Min(wingCard.maxBlessPoint, wingCard.blessPoint.value + item.effect);
         // 计算进阶概率
-        var blessPointPercent = (float)(wingCard.blessPoint.value - wingCard.minBlessPoint) / wingCard.maxBlessPoint; // 本次提升百分比
+        var blessPointPercent = (float)(blessPoint - wingCard.minBlessPoint) / wingCard.maxBlessPoint; // 本次提升百分比
         var isRankUp = UnityEngine.Random.value <= blessPointPercent;
 
         response.count = count;

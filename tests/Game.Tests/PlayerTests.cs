@@ -205,7 +205,7 @@ public class PlayerTests
         Random.seed = 7;
         SimulateUpgradeWingCardRankResponse sim = p.SimulateUpgradeWingCardRank(7, 1);
         Assert.Equal(30, sim.incrBlessPoint);
-        Assert.Equal(30, p.wingCard.blessPoint.value);
+        Assert.Equal(0, p.wingCard.blessPoint.value);
         object[] rank = Wait<object[]>(cb => p.UpgradeWingCardRank((ok, up, incr) => cb(new object[] { ok, up, incr }), 7, 1, sim.isRankUp));
         Assert.Equal(new object[] { true, sim.isRankUp }, new[] { rank[0], rank[1] });
         Assert.Equal(sim.isRankUp ? 2 : 1, p.wingCard.rank);
