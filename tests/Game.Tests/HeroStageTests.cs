@@ -291,8 +291,10 @@ public class HeroStageTests
         Player.mainPlayer = null;
     }
 
-    [Fact]
-    public void TutorialLoadsTheTrainingGroundParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TutorialLoadsTheTrainingGroundParksTheHeroesGivesHeroZeroControlAfterTheIntroFindsTheBossAndTeleportsOn(bool intro)
     {
         Host.Launched();
         // The login scene's guide player: a new account (pid 0) enters the tutorial with it.
@@ -322,15 +324,20 @@ public class HeroStageTests
         bossPoint.transform.position = new Vector3(0, 0, 30);
         controller.bossLoader = bossPoint.AddComponent<CreatureLoader>();
         controller.bossLoader.autoObjectivePri = 5;
-        obj.AddComponent<TriggerOnLevelStart>().delayDoAction = 0.5f;
+        // Without an intro, hero 0 takes control once his load has called back.
+        if (intro)
+            obj.AddComponent<TriggerOnLevelStart>().delayDoAction = 0.5f;
         obj.SetActive(true);
 
-        Assert.True(EngineLoop.RunUntil(() => GameMode.isActionPlay && FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
-        // During the intro both heroes are parked far away and none is in control.
-        Assert.Null(FightMgr.Instance.activeWarrior);
-        Assert.True(FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w.transform.position.magnitude > 100f));
-        // The intro's trigger ends after its 0.5 s, and with it the action play: hero 0 takes control.
-        Assert.True(EngineLoop.RunUntil(() => !GameMode.isActionPlay, 2f));
+        if (intro)
+        {
+            Assert.True(EngineLoop.RunUntil(() => GameMode.isActionPlay && FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w != null), 10f));
+            // During the intro both heroes are parked far away and none is in control.
+            Assert.Null(FightMgr.Instance.activeWarrior);
+            Assert.True(FightMgr.Instance.listSelfWarriorTeam.TrueForAll(w => w.transform.position.magnitude > 100f));
+            // The intro's trigger ends after its 0.5 s, and with it the action play: hero 0 takes control.
+            Assert.True(EngineLoop.RunUntil(() => !GameMode.isActionPlay, 2f));
+        }
         Assert.True(EngineLoop.RunUntil(() => controller.boss != null && controller.firstCreature != null, 10f));
         List<Warrior> team = FightMgr.Instance.listSelfWarriorTeam;
         Assert.Same(team[0], FightMgr.Instance.activeWarrior);
@@ -708,6 +715,12 @@ public class HeroStageTests
         hero.transform.position = new Vector3(-30, 0, 0);
         handler.OnStopAI();
         hero.Stop();
+        Host.Frames(5);
+        // The leader is gone for a moment on the way: the companion follows him on once he is back.
+        mgr.activeWarrior = null;
+        Host.Frames(2);
+        mgr.activeWarrior = hero;
+        hero.transform.position = new Vector3(-20, 0, 0);
         Host.Frames(90);
         Assert.True((companion.transform.position - hero.transform.position).magnitude <= 4f);
         FightMgr.autoObjectiveWorking = false;
