@@ -78,11 +78,11 @@ public class CityWarriorController : MonoBehaviour
             return;
         }
 
-        // Vector3.Angle compares directions from the origin, not distances. The flag is set once,
-        // within 0.1 degrees, and CityScript waits on it.
+        // The flag is set once, when the camera looks within 0.1 units of the warrior, and
+        // CityScript waits on it.
         if (initedCameraTargetPos && firstCameraLookAt == false && cameraController != null && cameraController.lastTargetPosition.HasValue)
         {
-            if (Vector3.Angle(cameraController.lastTargetPosition.Value, warrior.transform.position) <= 0.1f)
+            if (Vector3.Distance(cameraController.lastTargetPosition.Value, warrior.transform.position) <= 0.1f)
             {
                 firstCameraLookAt = true;
             }
@@ -98,8 +98,8 @@ public class CityWarriorController : MonoBehaviour
     }
 
     /// <summary>
-    /// StopAllCoroutines ends any running WalkTo. Its pending Lua callback is disposed without
-    /// being called, and the buildings check the hero again.
+    /// StopAllCoroutines ends any running WalkTo and the hero stops where he is. Its pending Lua
+    /// callback is disposed without being called, and the buildings check the hero again.
     /// </summary>
     public void StopAutoWalk()
     {
@@ -108,6 +108,10 @@ public class CityWarriorController : MonoBehaviour
         {
             isAutoWalking = false;
             LuaSystem.Instance().RunScript("GetUIClass('MainPanel'):UpdateAutoUI(false)");
+            if (warrior != null)
+            {
+                warrior.GetWarriorController().StopRun();
+            }
         }
 
         this.StopAllCoroutines();

@@ -65,7 +65,7 @@ public class WorldBossWarriorController : MonoBehaviour
 
         if (initedCameraTargetPos && firstCameraLookAt == false && cameraController.lastTargetPosition.HasValue)
         {
-            if (Vector3.Angle(cameraController.lastTargetPosition.Value, warrior.transform.position) <= 0.1f)
+            if (Vector3.Distance(cameraController.lastTargetPosition.Value, warrior.transform.position) <= 0.1f)
             {
                 firstCameraLookAt = true;
             }
@@ -82,14 +82,20 @@ public class WorldBossWarriorController : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends any running WalkTo and disposes its Lua callback without calling it.
+    /// Ends any running WalkTo, stops the hero and disposes its Lua callback without calling it;
+    /// the buildings check the hero again.
     /// </summary>
     public void StopAutoWalk()
     {
+        CityBuilding.stopCheckInside = false;
         if (isAutoWalking)
         {
             isAutoWalking = false;
             LuaSystem.Instance().RunScript("GetUIClass('MainPanel'):UpdateAutoUI(false)");
+            if (warrior != null)
+            {
+                warrior.GetWarriorController().StopRun();
+            }
         }
 
         this.StopAllCoroutines();
