@@ -76,12 +76,11 @@ public class WorldMapBuildingHudPanel : HudPanelLogic
 	}
 	
 	/// <summary>
-	/// OnEnable can run before Start has set cityBuilding, so the accesses below assume Start has
-	/// finished first.
+	/// OnEnable can run before Start has set cityBuilding, so this waits for Start to set it.
 	/// </summary>
 	IEnumerator OnEnableCoroutine()
 	{
-		while (hudTarget == null)
+		while (hudTarget == null || cityBuilding == null)
 		{
 			yield return null;
 		}

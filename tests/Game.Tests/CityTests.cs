@@ -120,6 +120,8 @@ public class CityTests
         Host.Frames(40);
         Assert.False(CityWarriorController.isAutoWalking || CityBuilding.stopCheckInside);
         Assert.Null(Lua("Arrived"));
+        // The hero stopped with the walk, short of the target.
+        Assert.True((hero.transform.position - target.transform.position).magnitude > 2.5f);
         Object.Destroy(target);
     }
 
@@ -150,6 +152,12 @@ public class CityTests
         Assert.True(EngineLoop.RunUntil(() => hero.IsStop(), 5f));
         Assert.True(hero.transform.position.magnitude <= 0.8f);
         Assert.Equal(hero.transform.position, WorldBossWarriorController.warriorPosition);
+        // A walk stopped on the way stops the hero, and the buildings check him again.
+        controller.StartCoroutine(controller.WalkTo(cam.gameObject, null));
+        Host.Frames(2);
+        controller.StopAutoWalk();
+        Host.Frames(1);
+        Assert.True(hero.IsStop() && !CityBuilding.stopCheckInside);
         Object.Destroy(go);
         Object.Destroy(cam.gameObject);
     }
@@ -262,8 +270,9 @@ public class CityTests
         Host.Server.Game.Players[pid]["stages"] = LitJson.JsonMapper.ToObject("{\"1001\": {\"entry\": 1001, \"score\": 3, \"isPassed\": true}, "
             + "\"1002\": {\"entry\": 1002, \"score\": 3, \"isPassed\": true}, \"1003\": {\"entry\": 1003, \"score\": 3, \"isPassed\": true}, "
             + "\"2001\": {\"entry\": 2001, \"score\": 2, \"isPassed\": true}}");
-        PlayerUtility.RequestMainPlayer();
-        Assert.True(EngineLoop.RunUntil(() => Player.mainPlayer != null && Player.mainPlayer.IsStagePassed(2001), 10f));
+        // The marker is made while the main player is asked for again, and fills once he is back.
+        PlayerUtility.LogoutMainPlayer();
+        int logged = Host.Log.Count;
         var go = new GameObject("Chapter1");
         HudTarget target = go.AddComponent<HudTarget>();
         WorldMapBuilding building = go.AddComponent<WorldMapBuilding>();
@@ -275,6 +284,10 @@ public class CityTests
         Assert.Same(building, WorldMapBuilding.FindWithBuildingID(1));
         Assert.True(EngineLoop.RunUntil(() => target.hudPanel is WorldMapBuildingHudPanel, 5f));
         Host.Frames(3);
+        PlayerUtility.RequestMainPlayer();
+        Assert.True(EngineLoop.RunUntil(() => Player.mainPlayer != null && Player.mainPlayer.IsStagePassed(2001), 10f));
+        Host.Frames(3);
+        Assert.DoesNotContain(Host.Log.Skip(logged), line => line.Contains("Exception"));
         var hud = (WorldMapBuildingHudPanel)target.hudPanel;
         Assert.Equal("Harbour", hud.nameLabel.text);
         // 2 of chapter 1's 3 stars.
