@@ -98,9 +98,9 @@ public class CityPasserController : MonoBehaviour {
 		Vector2 start = new Vector2 (target.transform.position.x, target.transform.position.z);
 		Vector2 dest = new Vector2 (moveToQueue[0].x, moveToQueue[0].z);
 
-		// Positions are compared on the x/z ground. Two consecutive checks moving less than 40 count as
+		// Positions are compared on the x/z ground. Two consecutive checks moving less than 0.4 count as
 		// stuck, and the point is skipped.
-		if (Vector2.Distance (start, lastPosition) < 40) {
+		if (Vector2.Distance (start, lastPosition) < 0.4f) {
 			jerkTime ++;
 		} else {
 			jerkTime = 0;
