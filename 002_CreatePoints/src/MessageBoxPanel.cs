@@ -113,7 +113,7 @@ public class MessageBoxPanel : PanelLogic
 	/// <summary>
 	/// Order matters: the sub panel's OnClose runs and the object is destroyed before the handle
 	/// fires, so a handle that opens another box is not cleared by this call; the handle is nulled
-	/// after it runs, so it fires once.
+	/// before it runs, so it fires once and the handle of a box it opens is kept.
 	/// </summary>
 	private void CloseSubPanel(MessageBoxResultTypes result)
 	{
@@ -125,8 +125,9 @@ public class MessageBoxPanel : PanelLogic
 		}
 		if (this.ResultHandle != null)
 		{
-			this.ResultHandle(result);
+			MessageBoxPanel.MessageBoxHandle handle = this.ResultHandle;
 			this.ResultHandle = null;
+			handle(result);
 		}
 	}
 
@@ -249,7 +250,8 @@ public class MessageBoxPanel : PanelLogic
 	}
 
 	/// <summary>
-	/// The fifth argument is a world position the tip is moved to.
+	/// The fifth argument is a world position the tip is moved to; it has no timer, so a click
+	/// closes it.
 	/// </summary>
 	public static void ShowMessage(string message, Vector3 pos)
 	{
@@ -261,7 +263,7 @@ public class MessageBoxPanel : PanelLogic
 		{
 			message,
 			-1f,
-			false,
+			true,
 			true,
 			pos
 		});
