@@ -34,6 +34,7 @@ public class ItemCardItem : MonoBehaviour {
 
 	public void SetWarriorCard(WarriorCard card = null)
 	{
+		itemTpl = null;
 		if(goCard != null){
 			goCard.SetActive(true);
 		}
@@ -56,6 +57,7 @@ public class ItemCardItem : MonoBehaviour {
 	//创建生物
 	public void SetCreature(int creatureEntry)
 	{
+		itemTpl = null;
 		if(goCard != null){
 			goCard.SetActive(true);
 		}
@@ -290,7 +292,7 @@ public class ItemCardItem : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Tooltips work only after SetData; hero and creature cards never set itemTpl.
+	/// Tooltips work only after SetData; hero and creature cards clear itemTpl.
 	/// </summary>
 	public void OnTooltip(bool show)
 	{

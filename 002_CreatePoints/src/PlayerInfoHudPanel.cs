@@ -108,6 +108,7 @@ public class PlayerInfoHudPanel : HudPanelLogic {
 			if(checkPlayerInfo != null){
 				checkPlayerInfo.SetActive(false);
 			}
+			return;
 		}
 
 		// Hides the info button for 0.5s after a click so it does not reappear at once.

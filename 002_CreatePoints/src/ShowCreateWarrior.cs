@@ -44,6 +44,7 @@ public class ShowCreateWarrior : MonoBehaviour
 		});
 		// Reset here; the load callback may come later, and Update waits for isCreate.
 		timeRecord = 0;
+		isCreate = false;
 	}
 
 	private void AttachAvatarTransform(string name4Cache, Transform trans, string targetTransName)

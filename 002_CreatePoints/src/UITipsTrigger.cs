@@ -26,6 +26,7 @@ public class UITipsTrigger : MonoBehaviour
 	{
 		if ( Input.GetMouseButtonDown(0) )
 		{
+			CancelInvoke("Cancel");
 			Cancel();
 			if( (collTouching = UIRayCast()) == null ) return;
 			timer = Time.realtimeSinceStartup;

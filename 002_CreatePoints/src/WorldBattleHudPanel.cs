@@ -49,6 +49,13 @@ public class WorldBattleHudPanel : HudPanelLogic {
 	{
 		hpPercSlider.alpha = 1f;
 	}
+
+	void OnDestroy()
+	{
+		// The card outlives the panel, so its handler goes with the panel.
+		if ((object)_curWarrior != null && _curWarrior.warriorCard != null && _curWarrior.warriorCard.player != null && _curWarrior.warriorCard.player.worldBattleCard != null)
+			_curWarrior.warriorCard.player.worldBattleCard.onCryStalChange -= OnCrystalChange;
+	}
 	
 	void InitShow(){
 		
@@ -73,7 +80,7 @@ public class WorldBattleHudPanel : HudPanelLogic {
 
 		PlayerBase player = curWarrior.warriorCard.player;
 		WorldBattleCard wbCard = player.worldBattleCard;
-		// Subscribed once per warrior assignment and never removed.
+		// Subscribed once per warrior assignment and removed when the panel is destroyed.
 		wbCard.onCryStalChange += OnCrystalChange;
 
 		//名称
