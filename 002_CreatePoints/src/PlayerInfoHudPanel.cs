@@ -103,8 +103,9 @@ public class PlayerInfoHudPanel : HudPanelLogic {
 		
 		#region
 		
-		// Assumes CityWarriorController.warrior and its card and player are non-null.
-		if (CityWarriorController.warrior.warriorCard.player.pid == curWarrior.warriorCard.player.pid) {
+		// Until CityWarriorController has the main warrior no plate counts as the player's own;
+		// then its card and player are assumed non-null.
+		if (CityWarriorController.warrior != null && CityWarriorController.warrior.warriorCard.player.pid == curWarrior.warriorCard.player.pid) {
 			if(checkPlayerInfo != null){
 				checkPlayerInfo.SetActive(false);
 			}
