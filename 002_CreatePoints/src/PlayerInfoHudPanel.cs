@@ -103,11 +103,13 @@ public class PlayerInfoHudPanel : HudPanelLogic {
 		
 		#region
 		
-		// Assumes CityWarriorController.warrior and its card and player are non-null.
-		if (CityWarriorController.warrior.warriorCard.player.pid == curWarrior.warriorCard.player.pid) {
+		// Until CityWarriorController has the main warrior no plate counts as the player's own;
+		// then its card and player are assumed non-null.
+		if (CityWarriorController.warrior != null && CityWarriorController.warrior.warriorCard.player.pid == curWarrior.warriorCard.player.pid) {
 			if(checkPlayerInfo != null){
 				checkPlayerInfo.SetActive(false);
 			}
+			return;
 		}
 
 		// Hides the info button for 0.5s after a click so it does not reappear at once.
