@@ -67,7 +67,7 @@ public class InnerBlueCircleState : BaseState
             }
             else
             {
-                this.ship.transform.Rotate(Vector3.up * num2);
+                this.ship.transform.Rotate(Vector3.up * num2 * -1f);
             }
         }
         this.ship.RunTo(this.ship.transform.position + this.ship.transform.forward, 0.8f, false);

@@ -60,7 +60,7 @@ public class MeleeInnerBlueCircleState : BaseState
 			if (angleDirect > ship.rotateSpeed * Time.deltaTime)
 				ship.transform.Rotate(Vector3.up * ship.rotateSpeed * Time.deltaTime * -1);
 			else
-				ship.transform.Rotate(Vector3.up * angleDirect);
+				ship.transform.Rotate(Vector3.up * angleDirect * -1);
 		}
 		
 		ship.RunTo (ship.transform.position + ship.transform.forward, 0.8f);

@@ -170,6 +170,16 @@ public class ShipTests
         // Eased to maxSpeed * blueSpeedRate, with the pirate kept abeam.
         Assert.Equal(4f, ship.MoveSpeed, 0);
         Assert.True(Mathf.Abs(Vector3.Dot(ship.transform.forward, (pirate.transform.position - ship.transform.position).normalized)) < 0.5f);
+
+        // A ranged ship eases to its blue speed too, and holds the pirate abeam on its left between casts.
+        ShipWarrior ranged = Warship(12, 2, pirate.transform.position + Vector3.right * 10f, 102);
+        ranged.BindCombatData(new GameUnitCombatData { hp = 1000, maxHp = 1000, damage = 1 });
+        Ai<RangedShipStateAI>(ranged);
+        System.Func<float> offAbeam = () => Vector3.Angle(-ranged.transform.right, pirate.transform.position - ranged.transform.position);
+        Assert.True(EngineLoop.RunUntil(() => ranged.MoveSpeed < 4.5f && offAbeam() < 1f, 10f, 0.1f));
+        Host.Frames(3);
+        Assert.True(offAbeam() < 1f);
+        Assert.Equal(4f, ranged.MoveSpeed, 0);
     }
 
     [Fact]
