@@ -152,13 +152,17 @@ public class StateMachineShipAI : MonoBehaviour
     public void SwitchLastState()
     {
         // This swaps the current and previous states, so calling it twice returns to where it
-        // started. It does nothing if the previous id is not registered.
+        // started. It does nothing if the previous id is not registered, and an unregistered
+        // current id is left without an exit.
         if (this.mapStates.ContainsKey(this.lastStateType))
         {
             int num = this.lastStateType;
             this.lastStateType = this.curStateType;
             this.curStateType = num;
-            this.mapStates[this.lastStateType].ExitState();
+            if (this.mapStates.ContainsKey(this.lastStateType))
+            {
+                this.mapStates[this.lastStateType].ExitState();
+            }
             this.mapStates[this.curStateType].EnterState();
         }
     }

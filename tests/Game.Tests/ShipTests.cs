@@ -139,6 +139,9 @@ public class ShipTests
         Assert.True(Vector3.Angle(ship.transform.forward, Vector3.forward) < 80f);
         Assert.Null(Object.FindObjectOfType<SimpleMeleeFightGroup>());
 
+        // A stay the melee AI has no state for, then back to the state before it: the ship closes on.
+        ai.CallStay(pirate);
+        ai.SwitchLastState();
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<SimpleMeleeFightGroup>() != null, 10f));
         SimpleMeleeFightGroup group = Object.FindObjectOfType<SimpleMeleeFightGroup>();
         Assert.Same(ship, group.source);
