@@ -30,15 +30,15 @@ public class TurnSideState : BaseState
             this.ai.SwitchLastState();
             return;
         }
-        // Each frame the ship snaps 90 degrees to the side the target is on, until the target sits
-        // abeam.
+        // The ship turns at rotateSpeed degrees a second, right while the target is ahead and left
+        // while it is behind, until the target sits abeam.
         if (Vector2.Dot(lhs, vector2) > 0f)
         {
-            this.ship.SetRotationImmediate(Quaternion.LookRotation(this.ship.transform.right));
+            this.ship.SetRotationImmediate(Quaternion.Slerp(this.ship.transform.rotation, Quaternion.LookRotation(this.ship.transform.right), this.ship.rotateSpeed / 90f * Time.deltaTime));
         }
         else
         {
-            this.ship.SetRotationImmediate(Quaternion.LookRotation(-this.ship.transform.right));
+            this.ship.SetRotationImmediate(Quaternion.Slerp(this.ship.transform.rotation, Quaternion.LookRotation(-this.ship.transform.right), this.ship.rotateSpeed / 90f * Time.deltaTime));
         }
     }
 
