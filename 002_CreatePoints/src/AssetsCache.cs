@@ -51,7 +51,8 @@ public class AssetsCache : MonoBehaviour
 
             string filename = Path.GetFileName(_filename);
             int dotPos = filename.LastIndexOf('.');
-            filename = filename.Substring(0, dotPos);
+            if (dotPos >= 0)
+                filename = filename.Substring(0, dotPos);
 
             DirectoryInfo removeDir = new DirectoryInfo(directory);
             FileInfo[] fileInfoList = removeDir.GetFiles(filename + ".*");
@@ -129,13 +130,21 @@ public class AssetsCache : MonoBehaviour
     }
 
     /// <summary>
-    /// The write is delayed by one frame before it runs.
+    /// The write is delayed by one frame before it runs. A write that fails is logged, and the
+    /// queue goes on with the next item.
     /// </summary>
     IEnumerator SaveFile(FileData data)
     { 
         yield return null;//等一帧加载线程就走了
 
-        __writeFile(data.filename, data.bytes);
+        try
+        {
+            __writeFile(data.filename, data.bytes);
+        }
+        catch (System.Exception ex)
+        {
+            Debug.LogError("Error Save : " + ex.Message);
+        }
 
         WorkState = kWorkState.kWS_STOP;
 

@@ -57,5 +57,13 @@ public class AssetTests
         Assert.Equal(expected, AssetsCache.FindAssetFileInLocal("ui/main.prefab", ""));
         Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(expected));
         Assert.False(File.Exists(expected + "_"));
+
+        // A save the disk refuses (a name longer than a file name may be) holds up none queued after it.
+        string other = GameAssetConfig.GetLocalPath("ui/other");
+        if (File.Exists(other)) File.Delete(other);
+        cache.StartSaveAssetbundle(new string('x', 300), new byte[] { 1 });
+        cache.StartSaveAssetbundle("UI/Other.prefab", new byte[] { 4 });
+        Host.Frames(4);
+        Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(other));
     }
 }
