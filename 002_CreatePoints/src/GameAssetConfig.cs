@@ -229,14 +229,14 @@ public static class GameAssetConfig
                 {
                     handleGetAssetbundleUrl = dlgt_GetAssetbundleUrl_Require_http_standalone_www_pre ?? (dlgt_GetAssetbundleUrl_Require_http_standalone_www_pre = (assName) =>
                     {
-                        return !isReadFromLocal(assName) ? GetStreamingPath(assName) : "file:///" + GetLocalPath(assName);
+                        return !isReadFromLocal(assName) ? "file:///" + GetStreamingPath(assName) : "file:///" + GetLocalPath(assName);
                     });
                 }
                 else
                 {
                     handleGetAssetbundleUrl = dlgt_GetAssetbundleUrl_Prerequisite_http_standalone_www_anysource ?? (dlgt_GetAssetbundleUrl_Prerequisite_http_standalone_www_anysource = (assName) =>
                     {
-                        return !isReadFromLocal(assName) ? GetStreamingPath(assName) : "file://" + GetLocalPath(assName);
+                        return !isReadFromLocal(assName) ? "file://" + GetStreamingPath(assName) : "file://" + GetLocalPath(assName);
                     });
                 }
             }
@@ -248,14 +248,14 @@ public static class GameAssetConfig
                     {
                         // A server URL is used when no local file exists yet. Otherwise the choice
                         // between the local and bundled copy follows isReadFromLocal.
-                        return !IsNewestAsset(assName) ? GameAssetConfig.GetWwwPath(assName) : ( !isReadFromLocal(assName) ? GetStreamingPath(assName) : "file:///" + GetLocalPath(assName));
+                        return !IsNewestAsset(assName) ? GameAssetConfig.GetWwwPath(assName) : ( !isReadFromLocal(assName) ? "file:///" + GetStreamingPath(assName) : "file:///" + GetLocalPath(assName));
                     });
                 }
                 else
                 {
                     handleGetAssetbundleUrl = dlgt_GetAssetbundleUrl_Require_http_www_anysource ?? (dlgt_GetAssetbundleUrl_Require_http_www_anysource = (assName) =>
                     {
-                        return !IsNewestAsset(assName) ? GameAssetConfig.GetWwwPath(assName) : ( !isReadFromLocal(assName) ? GetStreamingPath(assName) : "file://" + GetLocalPath(assName));
+                        return !IsNewestAsset(assName) ? GameAssetConfig.GetWwwPath(assName) : ( !isReadFromLocal(assName) ? "file://" + GetStreamingPath(assName) : "file://" + GetLocalPath(assName));
                     });
                 }
             }

@@ -65,5 +65,19 @@ public class AssetTests
         cache.StartSaveAssetbundle("UI/Other.prefab", new byte[] { 4 });
         Host.Frames(4);
         Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(other));
+
+        // Read through WWW with a pre-update: a bundle with no newer downloaded copy comes by a file URL.
+        GameAssetConfig.AssetBundleLoadType = GameAssetConfig.AssetBundleLoadTypes.WWW;
+        GameAssetConfig.UpdateTypes = GameAssetConfig.AssetbundleUpdateTypes.Pre;
+        try
+        {
+            GameAssetConfig.Init();
+            Assert.Equal(new byte[] { 4 }, new WWW(GameAssetConfig.GetUrl("ui/other")).bytes);
+        }
+        finally
+        {
+            GameAssetConfig.AssetBundleLoadType = GameAssetConfig.AssetBundleLoadTypes.Resource;
+            GameAssetConfig.UpdateTypes = GameAssetConfig.AssetbundleUpdateTypes.Never;
+        }
     }
 }
