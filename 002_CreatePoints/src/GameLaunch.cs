@@ -191,7 +191,7 @@ public class GameLaunch : MonoBehaviour
 
             yield return null;
         }
-        updatePanel.SetLocalText(GetText("InitNet"));
+        SetUpdateText("InitNet");
 
         // Blocks on mobile until the network is reachable, showing a retry alert each pass; on
         // other platforms the loop never runs.
@@ -208,7 +208,8 @@ public class GameLaunch : MonoBehaviour
         {
             yield return StartCoroutine(GameConfig.Instance.LoadGameConfig());
 
-            updatePanel.SetVersion(GameConfig.Instance.sAppVersion.ToString());
+            if (updatePanel != null)
+                updatePanel.SetVersion(GameConfig.Instance.sAppVersion.ToString());
 
             if (GameConfig.Instance.errorType == GameConfig.ConfigErrorType.Err_invalid_gameconfig_url
                 && updatePanel != null)
@@ -227,7 +228,7 @@ public class GameLaunch : MonoBehaviour
             yield return StartCoroutine(ShowMobileAlert(null, string.Empty, GetErrorText("ErrLaunchGame"), GetErrorText("OK"), string.Empty));
         }
 
-        updatePanel.SetLocalText(GetText("CheckUpdate"));
+        SetUpdateText("CheckUpdate");
         // True means an app update is being handled, so the launch stops here.
         if (GameConfig.Instance.CheckAndUpdateApplication())
             yield break;
@@ -242,7 +243,8 @@ public class GameLaunch : MonoBehaviour
             FullPackageReleaser.onProcess = (sub, main,msg) =>
             {
                 // The second progress value is random within 0.4 to 0.9 on each callback.
-                updatePanel.SetProgress((float)sub / (float)main, UnityEngine.Random.Range(0.4f,0.9f),msg);
+                if (updatePanel != null)
+                    updatePanel.SetProgress((float)sub / (float)main, UnityEngine.Random.Range(0.4f,0.9f),msg);
             };
             while (FullPackageReleaser.isRunning)
             {
@@ -291,12 +293,12 @@ public class GameLaunch : MonoBehaviour
         GameProcedure.Instance().gameObject.AddComponent<AssetsUpdaterLater>();
 
         LuaHelp.AddTalkingLog("加载");
-        updatePanel.SetLocalText(GetText("LoadRes"));
+        SetUpdateText("LoadRes");
 
         // Lua must exist before the asset catalog is built and shared data is loaded.
         LuaSystem.Instance();
         yield return StartCoroutine(GameConfig.Instance.InitAssetsCatalog());
-        if (!string.IsNullOrEmpty(GameConfig.Instance.errMessage))
+        if (!string.IsNullOrEmpty(GameConfig.Instance.errMessage) && updatePanel != null)
             updatePanel.ShowError(GameConfig.Instance.errMessage);
 
         // Shared data loads at High priority, then each DataSets entry at Middle priority, one

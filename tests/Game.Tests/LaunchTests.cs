@@ -30,6 +30,17 @@ public class LaunchTests
     }
 
     [Fact]
+    public void WithoutAnUpdaterTheLaunchStillOpensTheLoginPanel()
+    {
+        Host.Launched();
+        EngineLoop.Reset();
+        Launcher.StartGame();
+        Object.DestroyImmediate(AssetsUpdater.Current.gameObject);
+        Assert.True(EngineLoop.RunUntil(Launcher.IsLoginPanelOpen, 30f));
+        Assert.Equal("Login", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void WithoutTheServersTheLaunchShowsItsRetryAlertAndStops()
     {
         int start = Host.Log.Count;
