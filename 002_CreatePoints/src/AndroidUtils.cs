@@ -380,8 +380,8 @@ public class AndroidUtils : MonoBehaviour
 
     public int GetFreeSpace()
     {
-        // The long is narrowed to int, so values above int.MaxValue wrap around.
-        return (int)activity.CallStatic<long>("getAvailableExternalMemorySize");
+        // The long is narrowed to int; values above int.MaxValue give int.MaxValue.
+        return (int)Math.Min(activity.CallStatic<long>("getAvailableExternalMemorySize"), int.MaxValue);
     }
 
 	public string GetPersistentPath()

@@ -7,7 +7,8 @@ using UnityEngine;
 public class IOSUtils : MonoBehaviour
 {
 	/// <summary>
-	/// Nothing in this class assigns it, so instance is null unless it is set elsewhere.
+	/// Singleton slot. The instance getter fills it on iPhone only; Awake and StartSetup use it as
+	/// an "already set up" guard.
 	/// </summary>
 	private static IOSUtils _instance;
 
@@ -19,7 +20,7 @@ public class IOSUtils : MonoBehaviour
 	{
 		if (_instance != null)
 			return;
-		// _instance is null here, so instance is also null and this line throws.
+		// On a first call the getter creates the GameObject, so Awake and Start run for it.
 		instance.isAllPluginReadied = false;
     }
 
@@ -30,6 +31,12 @@ public class IOSUtils : MonoBehaviour
             if (Application.platform != RuntimePlatform.IPhonePlayer)
                 return null;
 
+            if (_instance == null)
+            {
+                GameObject obj = new GameObject("IOSUtils");
+                _instance = obj.AddComponent<IOSUtils>();
+                DontDestroyOnLoad(obj);
+            }
             return _instance;
         }
     }
@@ -67,7 +74,8 @@ public class IOSUtils : MonoBehaviour
 
 	IEnumerator Setup()
 	{
-		yield break;
+		yield return StartCoroutine(LoginSDK_Init());
+		isAllPluginReadied = true;
 	}
 
     public static void ClearAcountName()
@@ -80,7 +88,6 @@ public class IOSUtils : MonoBehaviour
 
     public static void StartLogin()
     {
-        // Same null dereference risk as StartSetup whenever instance is null.
         instance.StartCoroutine(instance.DoStartLogin());
     }
 
