@@ -113,7 +113,7 @@ public class LoginPanel : PanelLogic
                     //登录流程
                     if (style == PanelStyle.Cloud_Test && GameConfig.Instance.currentServer != null)
                     {
-                        LoginProcess(LuaHelp.DeviceID);
+                        StartCoroutine(StartWebAuthWithPass(LuaHelp.DeviceID, LuaHelp.DeviceID));
                     }
                 }
             });
@@ -129,7 +129,7 @@ public class LoginPanel : PanelLogic
         }
         else if (style == PanelStyle.Cloud_Test && GameConfig.Instance.currentServer != null)
         {
-            LoginProcess(LuaHelp.DeviceID);
+            StartCoroutine(StartWebAuthWithPass(LuaHelp.DeviceID, LuaHelp.DeviceID));
         }
 
         lblVersion.text = GameConfig.Instance.sAppVersion.ToString();
@@ -336,6 +336,8 @@ public class LoginPanel : PanelLogic
         if (LuaHelp.CheckQuickClickTime())
             return;
 
+        // The typed account gets a token of its own.
+        this.serverToken = string.Empty;
         StartCoroutine(StartWebAuthWithPass(name, password));
 
     }
@@ -665,6 +667,7 @@ public class LoginPanel : PanelLogic
         if (login != null)
         {
             login.StopAllCoroutines();
+            login.bWait = false;
             login.tokenThirdParty = string.Empty;
             login.serverToken = string.Empty;
         }
@@ -727,7 +730,7 @@ public class LoginPanel : PanelLogic
         {
             for (int times = 0; times < 3; ++times)
             {
-                WWW www = new WWW(GameConfig.Instance.gameConfigData.login + "?uid=" + name + "&token=" + WWW.EscapeURL(PlatformUtils.GetToken()) + "&" + GameConfig.Instance.urlConfigParam);
+                WWW www = new WWW(GameConfig.Instance.gameConfigData.login + "?uid=" + WWW.EscapeURL(name) + "&token=" + WWW.EscapeURL(PlatformUtils.GetToken()) + "&" + GameConfig.Instance.urlConfigParam);
                 while (!www.isDone)
                 {
                     yield return null;

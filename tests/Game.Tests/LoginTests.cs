@@ -125,6 +125,37 @@ public class LoginTests
         }
     }
 
+    [Fact]
+    public void TheCloudTestStyleSignsInByTheDeviceId()
+    {
+        Open();
+        UIUtility.HidePanel("LoginPanel");
+        LoginPanel.ShowWithStyle(LoginPanel.PanelStyle.Cloud_Test);
+        try
+        {
+            Assert.True(EngineLoop.RunUntil(() => (Lua("return LoginInfo and LoginInfo.name") as string) == LuaHelp.DeviceID, 10f));
+            Assert.Equal(32, ((string)Lua("return LoginInfo.serverToken")).Length);
+        }
+        finally
+        {
+            LoginPanel.style = LoginPanel.PanelStyle.Normal;
+        }
+    }
+
+    [Fact]
+    public void ALogoutWhileTheLoginServiceIsAskedLeavesTheNextLoginWorking()
+    {
+        LoginPanel panel = Open();
+        panel.AccountInput.value = "dora";
+        panel.PasswordInput.value = "pw";
+        Click("BtnLogin");
+        var asking = typeof(LoginPanel).GetField("bWait", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True(EngineLoop.RunUntil(() => (bool)asking.GetValue(panel), 5f));
+        Scene.OnSDKLogOut();
+        Host.Frames(10);
+        Assert.True(TypeAndLogin("dora"));
+    }
+
     internal static bool InCity() => EngineLoop.RunUntil(() => Scene.IsInCity() && !Scene.isLoading && CityWarriorController.warrior != null, 20f);
 
     [Fact]
@@ -215,5 +246,10 @@ public class LoginTests
         Assert.True(EngineLoop.RunUntil(() => Host.Log.Skip(logged).Contains("process player error."), 10f));
         Assert.Null(LevelGuideStage.current);
         Assert.Equal(gone, GameClient.pid);
+
+        // The next account typed on the same panel gets its own token and pid, not the refused one's.
+        Host.Frames(31);
+        Assert.True(TypeAndLogin("kay"));
+        Assert.Equal(kay, GameClient.pid);
     }
 }
