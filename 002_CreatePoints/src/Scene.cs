@@ -31,11 +31,12 @@ public static class Scene
 	public static bool isInCityWar = false;
 
     /// <summary>
-    /// Overload for Lua. The LuaFunction is called once and then disposed, so it must not be reused
-    /// by the caller.
+    /// Overload for Lua. The LuaFunction is called once and then disposed, or disposed at once when
+    /// the load is refused, so it must not be reused by the caller.
     /// </summary>
     public static void LoadScene(int sceneId, LuaFunction onLoaded)
     {
+        bool wasLoading = isLoading;
         LoadScene(sceneId, delegate
         {
             if (onLoaded != null)
@@ -44,6 +45,8 @@ public static class Scene
                 onLoaded.Dispose();
             }
         });
+        if ((wasLoading || !isLoading) && onLoaded != null)
+            onLoaded.Dispose();
     }
 
     public static void LoadScene(int sceneId, Action onLoaded = null)
@@ -100,7 +103,7 @@ public static class Scene
             GameAsset.LoadScene(assetName, delegate(UnityEngine.Object asset)
             {
                 // With a gameLogicPath, OnSceneLoaded runs only after that asset loads. On failure
-                // it never runs, so isLoading stays true and the loading screen stays up.
+                // the error is logged and the scene ends its load without its logic.
                 if (!string.IsNullOrEmpty(sceneTemplate.gameLogicPath))
                 {
                     AssetLoader.Load(sceneTemplate.gameLogicPath, delegate(UnityEngine.Object LogicAsset)
@@ -108,6 +111,7 @@ public static class Scene
                         if(LogicAsset == null )
                         {
                             Debug.LogError(sceneTemplate.gameLogicPath + "load logic assets is failed");
+                            OnSceneLoaded(onLoaded);
                         }
                         else
                         {

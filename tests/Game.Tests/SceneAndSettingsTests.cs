@@ -23,6 +23,26 @@ public class SceneAndSettingsTests
     }
 
     [Fact]
+    public void ASceneWhoseLogicFailsToLoadStillEndsItsLoad()
+    {
+        Host.Launched();
+        string logic = System.IO.Path.Combine(GameAssetConfig.assetBundleRoot, "citylogic.unity3d");
+        System.IO.File.Move(logic, logic + "~");
+        try
+        {
+            Scene.LoadScene(Scene.CITY_ID);
+            Assert.True(EngineLoop.RunUntil(() => !Scene.isLoading && !LoadingPanel.isLoading, 10f));
+            // The way back, as a logout takes it, is open.
+            Scene.LoadScene(Scene.LOGIN_ID);
+            Assert.True(EngineLoop.RunUntil(() => Scene.entry == Scene.LOGIN_ID && !Scene.isLoading && Launcher.IsLoginPanelOpen(), 10f));
+        }
+        finally
+        {
+            System.IO.File.Move(logic + "~", logic);
+        }
+    }
+
+    [Fact]
     public void SettingsAreStoredAppliedAndReadBackAtTheNextStart()
     {
         GameSetting.SetQuality((int)QualityLevel.High);
