@@ -114,8 +114,8 @@ public class GameLocalization
     {
         string numUnit = GetValue("ui_numUnit");
         string wan = numUnit[3].ToString();
-        int iNum = 0;
-        int.TryParse(num, out iNum);
+        long iNum = 0;
+        long.TryParse(num, out iNum);
         if (iNum > 0)
         {
             int nLen = num.Length;

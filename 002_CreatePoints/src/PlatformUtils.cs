@@ -815,7 +815,9 @@ public static class PlatformUtils
             while (!www.isDone)
                 yield return null;
 
-            if (string.IsNullOrEmpty(www.error))
+            bool isOk = string.IsNullOrEmpty(www.error);
+            www.Dispose();
+            if (isOk)
                 break;
         }
     }

@@ -112,6 +112,7 @@ public class PostPanel : PanelLogic {
 		if (!string.IsNullOrEmpty(w3.error))
         {
 			Debug.LogError("Connection Error : " + GameConfig.Instance.gameConfigData.noticeServer);
+			w3.Dispose();
             yield break;
         }
 		
@@ -123,6 +124,7 @@ public class PostPanel : PanelLogic {
 		catch(System.Exception ex)
 		{
 			Debug.LogError("Can't Parse JsonStruct From noticeServer ! " + ex.ToString());
+			w3.Dispose();
 			yield break;
 		}
 		w3.Dispose();
