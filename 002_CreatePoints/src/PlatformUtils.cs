@@ -739,9 +739,9 @@ public static class PlatformUtils
             }
 
             // App-ID precedence is: the game-type default, then the TKDataAppId meta value if
-            // present. The special value "hualu2" is mapped to the channel app ID before it is
-            // used.
-            string tkAppId = AndroidUtils.instance._GetAppMeta("TKDataAppId");
+            // present; only Android has meta values. The special value "hualu2" is mapped to the
+            // channel app ID before it is used.
+            string tkAppId = Application.platform == RuntimePlatform.Android ? AndroidUtils.instance._GetAppMeta("TKDataAppId") : string.Empty;
             if (!string.IsNullOrEmpty(tkAppId))
             {
                 if (tkAppId == "hualu2")
@@ -760,7 +760,7 @@ public static class PlatformUtils
 
             // A TKDataAppChId meta value replaces the whole channel ID, including any YJ channel
             // suffix added above.
-            string tkAppChId = AndroidUtils.instance._GetAppMeta("TKDataAppChId");
+            string tkAppChId = Application.platform == RuntimePlatform.Android ? AndroidUtils.instance._GetAppMeta("TKDataAppChId") : string.Empty;
             if (!string.IsNullOrEmpty(tkAppChId))
             {
                 talkingChannelId = tkAppChId;
