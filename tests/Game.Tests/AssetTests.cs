@@ -57,5 +57,27 @@ public class AssetTests
         Assert.Equal(expected, AssetsCache.FindAssetFileInLocal("ui/main.prefab", ""));
         Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(expected));
         Assert.False(File.Exists(expected + "_"));
+
+        // A save the disk refuses (a name longer than a file name may be) holds up none queued after it.
+        string other = GameAssetConfig.GetLocalPath("ui/other");
+        if (File.Exists(other)) File.Delete(other);
+        cache.StartSaveAssetbundle(new string('x', 300), new byte[] { 1 });
+        cache.StartSaveAssetbundle("UI/Other.prefab", new byte[] { 4 });
+        Host.Frames(4);
+        Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(other));
+
+        // Read through WWW with a pre-update: a bundle with no newer downloaded copy comes by a file URL.
+        GameAssetConfig.AssetBundleLoadType = GameAssetConfig.AssetBundleLoadTypes.WWW;
+        GameAssetConfig.UpdateTypes = GameAssetConfig.AssetbundleUpdateTypes.Pre;
+        try
+        {
+            GameAssetConfig.Init();
+            Assert.Equal(new byte[] { 4 }, new WWW(GameAssetConfig.GetUrl("ui/other")).bytes);
+        }
+        finally
+        {
+            GameAssetConfig.AssetBundleLoadType = GameAssetConfig.AssetBundleLoadTypes.Resource;
+            GameAssetConfig.UpdateTypes = GameAssetConfig.AssetbundleUpdateTypes.Never;
+        }
     }
 }
