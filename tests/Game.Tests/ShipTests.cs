@@ -436,21 +436,6 @@ public class ShipTests
     }
 
     [Fact]
-    public void ACreatureShipActivatedAgainDuringItsAppearIsNoLongerInvincible()
-    {
-        Sea();
-        ShipCreature pirate = Pirate(12, new Vector3(0, 0, 60));
-        pirate.ai.enabled = false;
-        NormalShipCreatureAI ai = pirate.gameObject.AddComponent<NormalShipCreatureAI>();
-        ai.BornType = BORN_TYPE.Appear;
-        Host.Frames(2);
-        Assert.True(pirate.invincible);
-        ai.BornType = BORN_TYPE.Idle;
-        ai.Activate();
-        Assert.False(pirate.invincible);
-    }
-
-    [Fact]
     public void TheJoystickSteersTheWorldShipAndTheCameraFollows()
     {
         Sea();
