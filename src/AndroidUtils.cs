@@ -40,9 +40,9 @@ public class AndroidUtils : MonoBehaviour
                 return null;
             if (_instance == null)
             {
-                GameObject obj = new GameObject("AndroidUtils");
-                _instance = obj.AddComponent<AndroidUtils>();
-                DontDestroyOnLoad(obj);
+                GameObject host = new GameObject("AndroidUtils");
+                _instance = host.AddComponent<AndroidUtils>();
+                DontDestroyOnLoad(host);
             }
             return _instance;
         }
@@ -181,10 +181,10 @@ public class AndroidUtils : MonoBehaviour
 			{
 				if(tCheckYJ.ToNextTime() && _IsCheckUnityTop())
 				{
-					bool tempFlag = _IsUnityTop();
-					if(tempFlag && !tWaitYJ.IsActive())
+					bool isUnityTop = _IsUnityTop();
+					if(isUnityTop && !tWaitYJ.IsActive())
 						tWaitYJ.StartUp(5f);
-					else if(!tempFlag)
+					else if(!isUnityTop)
 						tWaitYJ.Clear();
 					
 					if(tWaitYJ.IsActive() && tWaitYJ.IsTimeOut())
@@ -223,10 +223,10 @@ public class AndroidUtils : MonoBehaviour
 		{
 			if(tCheckYJ.ToNextTime() && _IsCheckUnityTop())
 			{
-				bool tempFlag = _IsUnityTop();
-				if(tempFlag && !tWaitYJ.IsActive())
+				bool isUnityTop = _IsUnityTop();
+				if(isUnityTop && !tWaitYJ.IsActive())
 					tWaitYJ.StartUp(5f);
-				else if(!tempFlag)
+				else if(!isUnityTop)
 					tWaitYJ.Clear();
 				
 				if(tWaitYJ.IsActive() && tWaitYJ.IsTimeOut())
@@ -355,9 +355,9 @@ public class AndroidUtils : MonoBehaviour
         try
         {
             activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            using (AndroidJavaObject c = activity.Call<AndroidJavaObject>("getApplicationContext"))
+            using (AndroidJavaObject context = activity.Call<AndroidJavaObject>("getApplicationContext"))
             {
-                string buildId = c.Call<string>("getPackageName");
+                string buildId = context.Call<string>("getPackageName");
                 return buildId;
             }
         }

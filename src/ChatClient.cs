@@ -56,9 +56,9 @@ public class ChatClient
         GetChannel(channel).Add(new Message { pid = pid, name = name, text = text });
         if (channel == "whisper" && pid != whisperTarget && pid != chatPid)
         {
-            int n;
-            unreadWhispers.TryGetValue(pid, out n);
-            unreadWhispers[pid] = n + 1;
+            int unread;
+            unreadWhispers.TryGetValue(pid, out unread);
+            unreadWhispers[pid] = unread + 1;
         }
     }
 

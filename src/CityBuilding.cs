@@ -205,29 +205,29 @@ public class CityBuilding : Doodad {
 	IEnumerator PlayFunctionOpenEffectInternal(Camera camera, Action onFinish) {
 		// 关闭所有正在工作的lookcamera
 		LookTargetCamera[] ctrls = GameObject.FindObjectsOfType<LookTargetCamera>();
-		List<LookTargetCamera> oenctrls = new List<LookTargetCamera>();
-		foreach (var ltc in ctrls) {
-			if (ltc.enabled) {
-				oenctrls.Add (ltc);
-				ltc.enabled = false;
+		List<LookTargetCamera> enabledCtrls = new List<LookTargetCamera>();
+		foreach (var ctrl in ctrls) {
+			if (ctrl.enabled) {
+				enabledCtrls.Add (ctrl);
+				ctrl.enabled = false;
 			}
 		}
 
 		// Short pause after the look cameras are disabled, before the camera starts moving.
 		yield return new WaitForSeconds (0.4f);
 
-		Vector3 opos = camera.transform.position;
-		Quaternion orat = camera.transform.rotation;
+		Vector3 startPos = camera.transform.position;
+		Quaternion startRot = camera.transform.rotation;
 		float tmr = 0;
 		float duration = 1;
 		// 1 s linear move to the capture pose, then snapped exactly so frame overshoot leaves no
 		// error.
 		while (duration > tmr) {
 			tmr += Time.deltaTime;
-			Vector3 pos = Vector3.Lerp(opos, cameraPosOnFunctionOpen.position, tmr / duration);
-			Quaternion rat = Quaternion.Lerp(orat, cameraPosOnFunctionOpen.rotation, tmr / duration);
+			Vector3 pos = Vector3.Lerp(startPos, cameraPosOnFunctionOpen.position, tmr / duration);
+			Quaternion rot = Quaternion.Lerp(startRot, cameraPosOnFunctionOpen.rotation, tmr / duration);
 			camera.transform.position = pos;
-			camera.transform.rotation = rat;
+			camera.transform.rotation = rot;
 			yield return null;
 		}
 		camera.transform.position = cameraPosOnFunctionOpen.position;
@@ -251,19 +251,19 @@ public class CityBuilding : Doodad {
 		// re-enabled.
 		while (duration > tmr) {
 			tmr += Time.deltaTime;
-			Vector3 pos = Vector3.Lerp(cameraPosOnFunctionOpen.position, opos, tmr / duration);
-			Quaternion rat = Quaternion.Lerp(cameraPosOnFunctionOpen.rotation, orat, tmr / duration);
+			Vector3 pos = Vector3.Lerp(cameraPosOnFunctionOpen.position, startPos, tmr / duration);
+			Quaternion rot = Quaternion.Lerp(cameraPosOnFunctionOpen.rotation, startRot, tmr / duration);
 			camera.transform.position = pos;
-			camera.transform.rotation = rat;
+			camera.transform.rotation = rot;
 			yield return null;
 		}
-		camera.transform.position = opos;
-		camera.transform.rotation = orat;
+		camera.transform.position = startPos;
+		camera.transform.rotation = startRot;
 
 		yield return new WaitForSeconds (0.1f);
 
-		foreach (var tlc in oenctrls) {
-			tlc.enabled = true;
+		foreach (var ctrl in enabledCtrls) {
+			ctrl.enabled = true;
 		}
 
 		if (onFinish != null) {

@@ -181,16 +181,16 @@ public class CityBuildingHudPanel : HudPanelLogic
             screenPoint.x = (float)Screen.width - screenPoint.x;
             screenPoint.y = (float)Screen.height - screenPoint.y;
         }
-        Vector3 vector2 = this.gameCamera.WorldToScreenPoint(this.lastMainWarriorPosition);
-        Vector3 normalized = (screenPoint - vector2).normalized;
+        Vector3 warriorScreenPoint = this.gameCamera.WorldToScreenPoint(this.lastMainWarriorPosition);
+        Vector3 normalized = (screenPoint - warriorScreenPoint).normalized;
         // Skips exactly vertical directions, keeping the previous rotation.
         if (normalized.x == 0f)
         {
             return;
         }
-        float num = Mathf.Atan2(normalized.y, normalized.x);
+        float angle = Mathf.Atan2(normalized.y, normalized.x);
         // 57.29578 converts radians to degrees; minus 90 because the arrow sprite points up.
-        Vector3 euler = Vector3.forward * 57.29578f * num;
+        Vector3 euler = Vector3.forward * 57.29578f * angle;
         euler.z -= 90f;
         this.goArrow.transform.localRotation = Quaternion.Euler(euler);
     }

@@ -210,10 +210,10 @@ public class CityScript : LevelScriptBase
                 StartCoroutine(PlayerWalkManager.Instance().CheckAllWarriorEx());
                 if (Player.mainPlayer.level == 1)
                 {
-                    SpellFilter spell = mainWarrior.spellFilter;
-                    if (spell != null && spell.prologueSpell != null)
+                    SpellFilter spellFilter = mainWarrior.spellFilter;
+                    if (spellFilter != null && spellFilter.prologueSpell != null)
                     {
-                        spell.prologueSpell.Cast();
+                        spellFilter.prologueSpell.Cast();
                     }
                 }
             }

@@ -125,11 +125,11 @@ public class CityWarriorController : MonoBehaviour
 
     /// <summary>
     /// The callback is always disposed. When there is no warrior or target it is disposed uncalled;
-    /// otherwise it is called with obj once the warrior is within 2.5 units.
+    /// otherwise it is called with target once the warrior is within 2.5 units.
     /// </summary>
-    public IEnumerator WalkTo(GameObject obj, LuaFunction func)
+    public IEnumerator WalkTo(GameObject target, LuaFunction func)
     {
-        if (warrior == null || obj == null)
+        if (warrior == null || target == null)
         {
             if (func != null)
             {
@@ -140,9 +140,9 @@ public class CityWarriorController : MonoBehaviour
 
         lastFunc = func;
         CityBuilding.stopCheckInside = true;
-        Vector3 pos = obj.transform.position;
+        Vector3 pos = target.transform.position;
         // Targets named "99" get a jitter: an integer x offset of -2..1 and a z offset of -0.5..0.
-        if (obj.name == "99")
+        if (target.name == "99")
         {
             pos += new Vector3(UnityEngine.Random.Range(-2, 2), 0f, UnityEngine.Random.Range(-0.5f, 0f));
         }
@@ -176,7 +176,7 @@ public class CityWarriorController : MonoBehaviour
         //执行回调
         if (func != null)
         {
-            func.Call(obj);
+            func.Call(target);
             func.Dispose();
             lastFunc = null;
         }

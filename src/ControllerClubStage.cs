@@ -82,14 +82,14 @@ public class ControllerClubStage : MonoBehaviour {
 
             for (int i = 0; i < FightMgr.Instance.listSelfTeam.Count; ++i) {
                 
-                foreach (WarriorCard x in FightMgr.Instance.listSelfTeam[i].warriors)
+                foreach (WarriorCard card in FightMgr.Instance.listSelfTeam[i].warriors)
                 {
-                    if (x == null) continue;
+                    if (card == null) continue;
 
-                    warriorsAttending.Add(x);
-                    GameUnitCombatData data = level.GetWarriorCombatData(x, 1f);
+                    warriorsAttending.Add(card);
+                    GameUnitCombatData data = level.GetWarriorCombatData(card, 1f);
 
-                    if (x == level.GetCaptainWarriorCard())
+                    if (card == level.GetCaptainWarriorCard())
                     {
                         captainCombatData = data;
                     }

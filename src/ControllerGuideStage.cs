@@ -493,14 +493,14 @@ public class ControllerGuideStage : MonoBehaviour
 
         // The boss is found by matching the loader's objective priority, and activating the loader
         // is what spawns it.
-        int id = bossLoader.autoObjectivePri;
+        int bossPriority = bossLoader.autoObjectivePri;
         bossLoader.gameObject.SetActive(true);
         while (boss == null)
         {
             Creature[] creatures = FindObjectsOfType<Creature>();
             foreach (Creature creature in creatures)
             {
-                if (creature.GetComponent<AutoObjective>() != null && creature.GetComponent<AutoObjective>().priority == id)
+                if (creature.GetComponent<AutoObjective>() != null && creature.GetComponent<AutoObjective>().priority == bossPriority)
                 {
                     boss = creature.gameObject.GetComponent<Creature>();
                     // The large agro radius makes the boss engage from anywhere on the map; the

@@ -133,13 +133,13 @@ public class ControllerPvP4 : MonoBehaviour
 		FightMgr.pause = false;
 	}
 
-	public void Spawn(WarriorCard card, int nIndex, List<Warrior> vecWarrior, Transform spawntransofrm, bool bSelf)
+	public void Spawn(WarriorCard card, int nIndex, List<Warrior> vecWarrior, Transform spawnPoint, bool bSelf)
 	{
 		if (card == null)
 			return;
 		// The callback runs later, so nIndex and bSelf are the values captured per call; the slot
 		// at nIndex must already exist in vecWarrior.
-		WarriorLoader.LoadWarriorAsync (card, spawntransofrm.position, spawntransofrm.rotation, delegate(Warrior warrior) {
+		WarriorLoader.LoadWarriorAsync (card, spawnPoint.position, spawnPoint.rotation, delegate(Warrior warrior) {
 			warrior.BindCombatData (LevelLoader.Instance.CurLevel.GetWarriorCombatData (card, 1.0f));
 			warrior.EnablePassiveSpells ();
 
@@ -148,8 +148,8 @@ public class ControllerPvP4 : MonoBehaviour
 			if (nIndex == 0) {
 				if (bSelf)
 				{
-					SlowMotionOnDead sc = warrior.gameObject.AddMissingComponent<SlowMotionOnDead>();
-					sc.vibrate = "vibrate_09";
+					SlowMotionOnDead slowMotionOnDead = warrior.gameObject.AddMissingComponent<SlowMotionOnDead>();
+					slowMotionOnDead.vibrate = "vibrate_09";
 
 					FightMgr.Instance.activeWarrior = warrior;
 
@@ -485,16 +485,16 @@ public class ControllerPvP4 : MonoBehaviour
 	{
 		int count;
 		
-		var selfWarrorIds = new List<int>();
-		var selfWarrorHps = new List<float>();
+		var selfWarriorIds = new List<int>();
+		var selfWarriorHps = new List<float>();
 		count = FightMgr.Instance.listSelfWarriorTeam.Count;
 		for (int nIndex = 0; nIndex < count; ++nIndex) {
 			var warrior = FightMgr.Instance.listSelfWarriorTeam [nIndex];
 			if (warrior != null) {
-				selfWarrorIds.Add(warrior.warriorCard.entry);
+				selfWarriorIds.Add(warrior.warriorCard.entry);
 				// HP is sent as a fraction of max, e.g. 300 of 1200 gives 0.25; empty slots are
 				// skipped, so ids and hps stay the same length.
-				selfWarrorHps.Add(warrior.hp / warrior.maxHp);
+				selfWarriorHps.Add(warrior.hp / warrior.maxHp);
 			}
 		}
 		
@@ -510,7 +510,7 @@ public class ControllerPvP4 : MonoBehaviour
 		}
 
 		// The last argument tells the Lua side whether the fight ended because time ran out.
-		LuaSystem.Instance().CacheCall("SetPvPFinishState", new object[] { isWinner, selfWarrorIds.ToArray(), selfWarrorHps.ToArray(), enemyWarriorIds.ToArray(), enemyWarriorHps.ToArray(),  leftSecs <= 0 });
+		LuaSystem.Instance().CacheCall("SetPvPFinishState", new object[] { isWinner, selfWarriorIds.ToArray(), selfWarriorHps.ToArray(), enemyWarriorIds.ToArray(), enemyWarriorHps.ToArray(),  leftSecs <= 0 });
 	}
 	
 	private void BuildWarriorAttending()
@@ -586,42 +586,42 @@ public class ControllerPvP4 : MonoBehaviour
 	/// false.
 	/// </summary>
 	public bool AnyUnitInTeamHealthBelow(GameUnit unit, float percent) {
-		bool hasSelfTeam = false;
-		bool inSelfTeam = false;
+		bool anyBelow = false;
+		bool inTeam = false;
 		foreach (var warrior in FightMgr.Instance.listSelfWarriorTeam)
 		{
 			if (warrior != null)
 			{
 				if (unit == warrior) {
-					inSelfTeam = true;
+					inTeam = true;
 				}
 				if (warrior.hp / warrior.maxHp < percent)
 				{
-					hasSelfTeam = true;
+					anyBelow = true;
 				}
 			}
 		}
-		if (inSelfTeam) {
-			return hasSelfTeam;
+		if (inTeam) {
+			return anyBelow;
 		}
 		
-		hasSelfTeam = false;
-		inSelfTeam = false;
+		anyBelow = false;
+		inTeam = false;
 		foreach (var warrior in enemyWarriors)
 		{
 			if (warrior != null)
 			{
 				if (unit == warrior) {
-					inSelfTeam = true;
+					inTeam = true;
 				}
 				if (warrior.hp / warrior.maxHp < percent)
 				{
-					hasSelfTeam = true;
+					anyBelow = true;
 				}
 			}
 		}
-		if (inSelfTeam) {
-			return hasSelfTeam;
+		if (inTeam) {
+			return anyBelow;
 		}
 		
 		return false;

@@ -36,19 +36,19 @@ public static class CreatureLoader2
         });
     }
 
-    static Creature Create(GameObject obj, CreatureTemplate template, int entry, Vector3 position, Quaternion rotation, int combatPropId)
+    static Creature Create(GameObject model, CreatureTemplate template, int entry, Vector3 position, Quaternion rotation, int combatPropId)
     {
-        obj.name = template != null && !string.IsNullOrEmpty(template.name) ? template.name : "creature_" + entry;
-        obj.SetActive(false);
-        obj.transform.position = position;
-        obj.transform.rotation = rotation;
-        obj.AddComponent<NavMeshAgent>();
-        obj.AddComponent<HudTarget>();
-        Creature creature = obj.AddComponent<Creature>();
-        obj.AddComponent<NormalCreatureAI>();
+        model.name = template != null && !string.IsNullOrEmpty(template.name) ? template.name : "creature_" + entry;
+        model.SetActive(false);
+        model.transform.position = position;
+        model.transform.rotation = rotation;
+        model.AddComponent<NavMeshAgent>();
+        model.AddComponent<HudTarget>();
+        Creature creature = model.AddComponent<Creature>();
+        model.AddComponent<NormalCreatureAI>();
         creature.creatureEntry = entry;
         creature.combatPropId = combatPropId;
-        obj.SetActive(true);
+        model.SetActive(true);
         return creature;
     }
 }

@@ -12,8 +12,8 @@ public class DefaultSpellCastRule : SpellCastRuleBase
     {
         if (defaultRule == null)
         {
-            UnityEngine.GameObject obj = new UnityEngine.GameObject("DefaultSpellCastRule");
-            defaultRule = obj.AddComponent<DefaultSpellCastRule>();
+            UnityEngine.GameObject host = new UnityEngine.GameObject("DefaultSpellCastRule");
+            defaultRule = host.AddComponent<DefaultSpellCastRule>();
         }
         return defaultRule;
     }

@@ -39,10 +39,10 @@ public class FormulaFloat
         {
             return value;
         }
-        string text = formula.Replace(" ", string.Empty);
+        string expression = formula.Replace(" ", string.Empty);
         int pos = 0;
         float result;
-        if (!TryParseSum(text, ref pos, out result) || pos != text.Length)
+        if (!TryParseSum(expression, ref pos, out result) || pos != expression.Length)
         {
             return value;
         }

@@ -88,7 +88,7 @@ public class GameLaunch : MonoBehaviour
         if (list.Count <= 0)
             return;
 
-        Vector2 v = Vector2.zero;
+        Vector2 resolution = Vector2.zero;
 
         foreach (Hashtable node in list)
         {
@@ -102,17 +102,17 @@ public class GameLaunch : MonoBehaviour
                 {
                     if ((child[XMLHandler.NODE_NAME] as string) == "node")
                     {
-                        string sRe = ((string)child["value"]).Trim(new char[] { ' ', '(', ')' });
-                        string[] r = sRe.Split(new char[] { ',' });
+                        string sizeText = ((string)child["value"]).Trim(new char[] { ' ', '(', ')' });
+                        string[] parts = sizeText.Split(new char[] { ',' });
                         // Later nodes overwrite earlier ones, so only the last one counts.
-                        v = new Vector2(float.Parse(r[0]), float.Parse(r[1]));
+                        resolution = new Vector2(float.Parse(parts[0]), float.Parse(parts[1]));
                     }
                 }
             }
 
         }
 
-        Screen.SetResolution((int)v.x, (int)v.y, false);
+        Screen.SetResolution((int)resolution.x, (int)resolution.y, false);
     }
 
 	void Awake ()
@@ -307,9 +307,9 @@ public class GameLaunch : MonoBehaviour
         {
             if (asset != null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(asset);
-                obj.hideFlags = HideFlags.HideInHierarchy;
-                DontDestroyOnLoad(obj);
+                GameObject instance = (GameObject)GameObject.Instantiate(asset);
+                instance.hideFlags = HideFlags.HideInHierarchy;
+                DontDestroyOnLoad(instance);
             }
         }, GameAsset.AssetLoadPriority.High, null, false));
 
@@ -318,9 +318,9 @@ public class GameLaunch : MonoBehaviour
             yield return StartCoroutine(AssetLoader.LoadAsync(DataSets[i], delegate (UnityEngine.Object asset) {
                 if (asset != null)
                 {
-                    GameObject obj = (GameObject)GameObject.Instantiate(asset);
-                    obj.hideFlags = HideFlags.HideInHierarchy;
-                    DontDestroyOnLoad(obj);
+                    GameObject instance = (GameObject)GameObject.Instantiate(asset);
+                    instance.hideFlags = HideFlags.HideInHierarchy;
+                    DontDestroyOnLoad(instance);
                 }
             }, GameAsset.AssetLoadPriority.Middle, null, true));
         }

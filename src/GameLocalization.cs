@@ -25,9 +25,9 @@ public class GameLocalization
         return string.Format(GetValue(key), parameters);
 	}
 
-    public static string GetMonth(int num)
+    public static string GetMonth(int month)
     {
-        string key = "ui_month_" + num;
+        string key = "ui_month_" + month;
         return GetValue(key);
     }
 

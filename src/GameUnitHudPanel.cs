@@ -40,27 +40,27 @@ public class GameUnitHudPanel : HudPanelLogic
 
 		if (hpPercSlider != null)
 		{
-			bool returnNow = false;
+			bool colorFixedBySide = false;
 			
 			//如果是推图需求，则需要根据敌我来定死颜色
 			if ( null != LevelTournament.current && ( 700005 == LevelTournament.current.entry || 700001 == LevelTournament.current.entry ) )
 			{
 				if ( null != FightMgr.Instance.listSelfWarriorTeam && null != FightMgr.Instance.listEnemyTeam && FightMgr.Instance.listEnemyTeam.Count > 0 )
 				{
-					returnNow = true;
+					colorFixedBySide = true;
 				
-					bool findThisWaroir = false;
+					bool foundThisWarrior = false;
 					foreach (Warrior w in FightMgr.Instance.listSelfWarriorTeam)
 					{
 						if ( null != w && w.pid == gameUnit.pid )
 						{
 							hpPercSlider.foregroundWidget.color = friendlyColor;
-							findThisWaroir = true;
+							foundThisWarrior = true;
 							break;
 						}
 					}
 					
-					if ( !findThisWaroir )
+					if ( !foundThisWarrior )
 					{
 						// Only the first enemy team is searched; a unit in neither list keeps its
 						// previous colour.
@@ -76,7 +76,7 @@ public class GameUnitHudPanel : HudPanelLogic
 				}
 			}
 
-			if (!returnNow)
+			if (!colorFixedBySide)
 			{
 				if (gameUnit.friendlyHpBar)
 				{
@@ -107,7 +107,7 @@ public class GameUnitHudPanel : HudPanelLogic
 					}					
 					// For a fixed-colour level entry the bar stays opaque even when auto-hide is
 					// on.
-					if (hideHpTimer > threshold && !returnNow)
+					if (hideHpTimer > threshold && !colorFixedBySide)
 					{
 						// Once the timer passes 1.5s, alpha follows cos over 1s: at 1.5s it is
 						// cos(0.25*pi) ≈ 0.71, and from 2s it is 0.

@@ -112,13 +112,13 @@ public class HpBuffTrap : Doodad
 			{
 				// Copied per iteration so each closure keeps its own index instead of sharing the
 				// loop variable.
-				int wrr = i;
-				var buff = FightMgr.Instance.listSelfWarriorTeam[wrr].AddBuff<GenericPeriodicBuff>(FightMgr.Instance.listSelfWarriorTeam[wrr]);
+				int warriorIndex = i;
+				var buff = FightMgr.Instance.listSelfWarriorTeam[warriorIndex].AddBuff<GenericPeriodicBuff>(FightMgr.Instance.listSelfWarriorTeam[warriorIndex]);
 				System.Action<GameUnit, GameUnit, int> action = delegate(GameUnit effected, GameUnit source, int index) 
 				{
 					// Heal per tick is baseAmount plus a share of the touching unit's maxHp, e.g.
 					// 100 + 2000 * 0.05 = 200 for every teammate.
-					effected.HealTarget(FightMgr.Instance.listSelfWarriorTeam[wrr], baseAmount + target.maxHp * maxHpPerc);	
+					effected.HealTarget(FightMgr.Instance.listSelfWarriorTeam[warriorIndex], baseAmount + target.maxHp * maxHpPerc);	
 				};
 				
 				buff.appearEffectId = appearEffectId;
@@ -152,18 +152,18 @@ public class HpBuffTrap : Doodad
 			collider.enabled = false;
 		}
 
-		var bufff = target.AddBuff<GenericPeriodicBuff>(target);
-		System.Action<GameUnit, GameUnit, int> actionn = delegate(GameUnit effected, GameUnit source, int index) 
+		var targetBuff = target.AddBuff<GenericPeriodicBuff>(target);
+		System.Action<GameUnit, GameUnit, int> targetHeal = delegate(GameUnit effected, GameUnit source, int index) 
 		{
 			target.HealTarget(target, baseAmount + target.maxHp * maxHpPerc);	
 		};
 		
-		bufff.appearEffectId = appearEffectId;
-		bufff.effectId = effectId;
-		bufff.effectId2 = effectId2;
-		bufff.disappearEffectId = disappearEffectId;
+		targetBuff.appearEffectId = appearEffectId;
+		targetBuff.effectId = effectId;
+		targetBuff.effectId2 = effectId2;
+		targetBuff.disappearEffectId = disappearEffectId;
 		
-		bufff.Init(lifetime, healInterval, actionn);
+		targetBuff.Init(lifetime, healInterval, targetHeal);
 
 		if (objBuffEffect != null)
 		{

@@ -87,11 +87,11 @@ public class HudTarget : MonoBehaviour
                 Destroy(hudPanel.gameObject);
             }
 
-            GameObject obj = (GameObject)Instantiate(asset);
-            HudPanelLogic panel = obj.GetComponent<HudPanelLogic>();
+            GameObject panelObject = (GameObject)Instantiate(asset);
+            HudPanelLogic panel = panelObject.GetComponent<HudPanelLogic>();
             if (panel == null)
             {
-                panel = obj.AddComponent<HudPanelLogic>();
+                panel = panelObject.AddComponent<HudPanelLogic>();
             }
             panel.hudTarget = this;
             hudPanel = panel;
@@ -103,7 +103,7 @@ public class HudTarget : MonoBehaviour
             Transform screen = UIUtility.GetScreenTransform(layer);
             if (screen != null)
             {
-                obj.transform.AttachTo(screen, false);
+                panelObject.transform.AttachTo(screen, false);
                 panel.uiCamera = NGUITools.FindCameraForLayer(screen.gameObject.layer);
             }
         });

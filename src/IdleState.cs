@@ -19,12 +19,12 @@ public class IdleState : BaseState
         // The first matching ring wins: blue, then green, then chase for anything farther away.
         if (this.ai.CheckValidEnemy())
         {
-            Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
-            if (vector.magnitude < this.ship.blueRange)
+            Vector3 toTarget = this.ai.target.transform.position - this.ship.transform.position;
+            if (toTarget.magnitude < this.ship.blueRange)
             {
                 this.ai.SwitchState(AIState.InnerBlueRange);
             }
-            else if (vector.magnitude < this.ship.greenRange)
+            else if (toTarget.magnitude < this.ship.greenRange)
             {
                 this.ai.SwitchState(AIState.InnerGreenRange);
             }

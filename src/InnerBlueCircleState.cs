@@ -19,13 +19,13 @@ public class InnerBlueCircleState : BaseState
         }
         // The same rings as the green circle state, checked outermost first so a target beyond
         // green range never lands in the blue-to-green band.
-        Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
-        if (vector.magnitude > this.ship.greenRange)
+        Vector3 toTarget = this.ai.target.transform.position - this.ship.transform.position;
+        if (toTarget.magnitude > this.ship.greenRange)
         {
             this.ai.SwitchState(AIState.State_IsInGreenRange);
             return;
         }
-        if (vector.magnitude > this.ship.blueRange)
+        if (toTarget.magnitude > this.ship.blueRange)
         {
             this.ai.SwitchState(31);
             return;
@@ -40,34 +40,34 @@ public class InnerBlueCircleState : BaseState
         {
             this.ship.MoveSpeed += Time.deltaTime * this.ship.acceleration;
         }
-        Vector2 rhs = new Vector2(vector.x, vector.z);
-        Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+        Vector2 rhs = new Vector2(toTarget.x, toTarget.z);
+        Vector2 forward = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
         if (this.ai.CheckValidSpell() && this.ai.IsSpellRange())
         {
             this.ai.SpellCast();
         }
-        if (Vector2.Dot(rhs, vector2) > 0f)
+        if (Vector2.Dot(rhs, forward) > 0f)
         {
-            float num = Vector3.Angle(vector, this.ship.transform.right);
-            if (num > this.ship.rotateSpeed * Time.deltaTime)
+            float angleToRight = Vector3.Angle(toTarget, this.ship.transform.right);
+            if (angleToRight > this.ship.rotateSpeed * Time.deltaTime)
             {
                 this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime);
             }
             else
             {
-                this.ship.transform.Rotate(Vector3.up * num);
+                this.ship.transform.Rotate(Vector3.up * angleToRight);
             }
         }
         else
         {
-            float num2 = Vector3.Angle(vector, -this.ship.transform.right);
-            if (num2 > this.ship.rotateSpeed * Time.deltaTime)
+            float angleToLeft = Vector3.Angle(toTarget, -this.ship.transform.right);
+            if (angleToLeft > this.ship.rotateSpeed * Time.deltaTime)
             {
                 this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime * -1f);
             }
             else
             {
-                this.ship.transform.Rotate(Vector3.up * num2 * -1f);
+                this.ship.transform.Rotate(Vector3.up * angleToLeft * -1f);
             }
         }
         this.ship.RunTo(this.ship.transform.position + this.ship.transform.forward, 0.8f, false);

@@ -19,15 +19,15 @@ public class InnerGreenCircleState : BaseState
         }
         // Planar offset from this ship to the target, so its length is the distance that picks the
         // ring this ship belongs in.
-        Vector3 vector = ai.target.transform.position - this.ship.transform.position;
+        Vector3 toTarget = ai.target.transform.position - this.ship.transform.position;
         // Inside blue range hands over to the state with id 32, and beyond green range hands back
         // to the green-range check, so this state only ever runs between the two radii.
-        if (vector.magnitude < this.ship.blueRange)
+        if (toTarget.magnitude < this.ship.blueRange)
         {
             ai.SwitchState(32);
             return;
         }
-        if (vector.magnitude > this.ship.greenRange)
+        if (toTarget.magnitude > this.ship.greenRange)
         {
             ai.SwitchState(AIState.State_IsInGreenRange);
             return;
@@ -42,26 +42,26 @@ public class InnerGreenCircleState : BaseState
         {
             this.ship.MoveSpeed += Time.deltaTime * this.ship.acceleration;
         }
-        Vector2 rhs = new Vector2(vector.x, vector.z);
-        Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+        Vector2 rhs = new Vector2(toTarget.x, toTarget.z);
+        Vector2 forward = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
         if (ai.CheckValidSpell() && ai.IsSpellRange())
         {
             ai.SpellCast();
         }
         // A positive dot product means the target is ahead, so the ship yaws toward its right
         // side; otherwise toward its left. Together these keep the target abeam while circling.
-        if (Vector2.Dot(rhs, vector2) > 0f)
+        if (Vector2.Dot(rhs, forward) > 0f)
         {
-            float num = Vector3.Angle(vector, this.ship.transform.right);
-            if (num > this.ship.rotateSpeed * Time.deltaTime)
+            float angleToRight = Vector3.Angle(toTarget, this.ship.transform.right);
+            if (angleToRight > this.ship.rotateSpeed * Time.deltaTime)
             {
                 this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime);
             }
         }
         else
         {
-            float num2 = Vector3.Angle(vector, -this.ship.transform.right);
-            if (num2 > this.ship.rotateSpeed * Time.deltaTime)
+            float angleToLeft = Vector3.Angle(toTarget, -this.ship.transform.right);
+            if (angleToLeft > this.ship.rotateSpeed * Time.deltaTime)
             {
                 this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime * -1f);
             }

@@ -157,7 +157,7 @@ public static class JsonHelper
         }
 
         RequireObject(data, type);
-        object obj = Activator.CreateInstance(type, true);
+        object instance = Activator.CreateInstance(type, true);
         Dictionary<string, Member> members = GetMembers(type);
         foreach (string key in data.Keys)
         {
@@ -174,11 +174,11 @@ public static class JsonHelper
                 throw new JsonException(type.Name + "." + key + ": " + e.Message, e);
             }
             if (member.field != null)
-                member.field.SetValue(obj, value);
+                member.field.SetValue(instance, value);
             else
-                member.property.SetValue(obj, value, null);
+                member.property.SetValue(instance, value, null);
         }
-        return obj;
+        return instance;
     }
 
     /// <summary>

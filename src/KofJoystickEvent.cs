@@ -515,7 +515,7 @@ public class KofJoystickEvent : MonoBehaviour
                 }
                 else
                 {
-                    float fTemp = CurMoveDirection.magnitude;
+                    float stickLength = CurMoveDirection.magnitude;
                     // In this sea-camera branch, sideways input below rotateXStartMin is dropped,
                     // and above it x is rebuilt as |y| times the clamped |x/y| ratio, keeping its
                     // sign.
@@ -535,7 +535,7 @@ public class KofJoystickEvent : MonoBehaviour
                     // to length 1.
                     if (CurMoveDirection.magnitude > 0)
                     {
-                        CurMoveDirection = CurMoveDirection * (fTemp / CurMoveDirection.magnitude);
+                        CurMoveDirection = CurMoveDirection * (stickLength / CurMoveDirection.magnitude);
                     }
 
                     vNewDir.x = CurMoveDirection.x * Mathf.Cos(-yAngle * Mathf.Deg2Rad) - CurMoveDirection.y * Mathf.Sin(-yAngle * Mathf.Deg2Rad);

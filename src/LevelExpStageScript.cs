@@ -124,8 +124,8 @@ public class LevelExpStageScript : LevelTreasureStageScript
         {
             ItemLoots waveLoot = itemLootByWave[currentWave];
             // lootWeight holds the spawn template entry set in SpawnCreature, not a weight.
-            int lootTpl = (int)creature.lootWeight;
-            var tpl = TemplateDict<int, StageExpSpawnTemplate>.GetTemplate(lootTpl);
+            int spawnEntry = (int)creature.lootWeight;
+            var tpl = TemplateDict<int, StageExpSpawnTemplate>.GetTemplate(spawnEntry);
             if (tpl != null && tpl.lootWeightTable != null)
             {
                 for (int j = 0; j < tpl.lootWeightTable.Length; ++j)

@@ -44,11 +44,11 @@ public class LevelGoldStageBossSpawner : MonoBehaviour
             LevelGoldStageBossAI ai = NGUITools.AddMissingComponent<LevelGoldStageBossAI>(boss.gameObject);
             ai.waypoint = this.bossWaypointHead;
 
-            AutoObjective obj = NGUITools.AddMissingComponent<AutoObjective>(boss.gameObject);
-            obj.priority = autoObjectivePri;
-            obj.objectiveType = autoObjectiveType;
+            AutoObjective objective = NGUITools.AddMissingComponent<AutoObjective>(boss.gameObject);
+            objective.priority = autoObjectivePri;
+            objective.objectiveType = autoObjectiveType;
             LevelPvEScript script = LevelScript.Instance as LevelPvEScript;
-            script.controller.AutoObjectiveMgr.Add(obj);
+            script.controller.AutoObjectiveMgr.Add(objective);
 
             BossGoldLoot bossGoldLoot = boss.gameObject.AddComponent<BossGoldLoot>();
             GameUnitMessageProxy msgProxy = boss.gameObject.AddComponent<GameUnitMessageProxy>();

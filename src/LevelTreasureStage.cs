@@ -165,33 +165,33 @@ public class LevelTreasureStage : LevelPvE
         // Lua tables are 1-based.
         for (int i = 1; i <= sclist.Count; ++i)
         {
-            int[] arr = TypeParser.ParseArray<int>(sclist[i] as string, ',');
-            if (arr.Length <= 0)
+            int[] condition = TypeParser.ParseArray<int>(sclist[i] as string, ',');
+            if (condition.Length <= 0)
                 continue;
 
-            if (arr[0] == 1)
+            if (condition[0] == 1)
             {
                 score += 1;
             }
-            else if (arr[0] == 2)
+            else if (condition[0] == 2)
             {
-                if (ElapsedTime < arr[1])
+                if (ElapsedTime < condition[1])
                 {
                     score += 1;
                 }
             }
-            else if (arr[0] == 3)
+            else if (condition[0] == 3)
             {
                 Warrior hero = FightMgr.Instance.activeWarrior;
                 // Example: value 50 and max hp 2000 need hp of at least 1000.
-                float val = arr[1] * hero.maxHp / 100f;
-                if (hero.hp >= val)
+                float minHp = condition[1] * hero.maxHp / 100f;
+                if (hero.hp >= minHp)
                 {
                     score += 1;
                 }
 
             }
-            else if (arr[0] == 4)
+            else if (condition[0] == 4)
             {
                 if (ControllerPvE.Instance.IsAllHeroAlive())
                 {
@@ -216,19 +216,19 @@ public class LevelTreasureStage : LevelPvE
 
     protected override bool LoadLevel(int index, Action onLoaded=null)
     {
-        LuaTable tab = (LuaTable)luatemplate["sceneEntryList"];
-        if (tab == null)
+        LuaTable sceneEntryList = (LuaTable)luatemplate["sceneEntryList"];
+        if (sceneEntryList == null)
         {
             Debug.LogWarning("luatemplate sceneEntryList index out of range " + index);
             return false;
         }
-        if (index < 0 || index >= tab.Count) {
+        if (index < 0 || index >= sceneEntryList.Count) {
             Debug.LogWarning("Stage level index out of range " + index);
             return false;
         }
 
         // The index is 0-based but the Lua table is 1-based, hence index + 1.
-        Scene.LoadScene(int.Parse(tab[index + 1] as string), onLoaded);
+        Scene.LoadScene(int.Parse(sceneEntryList[index + 1] as string), onLoaded);
         return true;
     }
 
@@ -288,14 +288,14 @@ public class LevelTreasureStage : LevelPvE
     /// </summary>
     public static LevelTreasureStage Create(int entry, int[] team, int invitePlayerId, int[] rewardEntries)
     {
-        LuaTable tab = TemplateLuaData.GetStageTemplateData(entry);
-        if (tab == null)
+        LuaTable stageData = TemplateLuaData.GetStageTemplateData(entry);
+        if (stageData == null)
         {
             Debug.LogWarning("Lua Invalid stage for " + entry);
             return null;
         }
 
-        int stageType = (int)(double)tab["stageType"];
+        int stageType = (int)(double)stageData["stageType"];
         LevelTreasureStage level = null;
         if (stageType == 4)
         {
@@ -312,7 +312,7 @@ public class LevelTreasureStage : LevelPvE
         }
         if (level != null)
         {
-            level.luatemplate = tab;
+            level.luatemplate = stageData;
             return level;
         }
         return null;

@@ -176,9 +176,9 @@ public class LevelWorldBoss : LevelBase
             param = LeaveTypes.Leave;
         }
         // The parameter must be a boxed int.
-        LeaveTypes lv = (LeaveTypes)(int)param;
+        LeaveTypes leaveType = (LeaveTypes)(int)param;
 
-        switch (lv)
+        switch (leaveType)
         {
             // RetWBScene re-enters the world boss scene in place instead of loading a scene.
             case LeaveTypes.RetWBScene:

@@ -73,10 +73,10 @@ public class LoginPanel : PanelLogic
             }
         }
 
-        Transform transTemp = NGUITools.FindChild(gameObject, "btnRepair");
-        if (transTemp)
+        Transform transRepair = NGUITools.FindChild(gameObject, "btnRepair");
+        if (transRepair)
         {
-            btnRepair = transTemp.GetComponent<UIButton>();
+            btnRepair = transRepair.GetComponent<UIButton>();
             if(btnRepair)
             {
                 btnRepair.onClick.Add(new EventDelegate(() =>
@@ -738,13 +738,13 @@ public class LoginPanel : PanelLogic
 
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    LoginPanel.WebRespond temp = JsonHelper.ToObject<LoginPanel.WebRespond>(www.text);
-                    if (temp != null && temp.token.Length > 0)
+                    LoginPanel.WebRespond respond = JsonHelper.ToObject<LoginPanel.WebRespond>(www.text);
+                    if (respond != null && respond.token.Length > 0)
                     {
-                        this.serverToken = temp.token;
-                        GameClient.account = temp.account;
+                        this.serverToken = respond.token;
+                        GameClient.account = respond.account;
                         GameClient.pid = GameClient.account.pid;
-                        GameClient.token = temp.token;
+                        GameClient.token = respond.token;
                         break;
                     }
                     else

@@ -969,9 +969,9 @@ public class LuaHelp
         {
             return;
         }
-        JsonData s = data["scale"];
+        JsonData scale = data["scale"];
         float time = data.ContainsKey("time") ? (float)(double)data["time"] : 0f;
-        iTween.ScaleTo(go, new Vector3(ToFloat(s[0]), ToFloat(s[1]), ToFloat(s[2])), time);
+        iTween.ScaleTo(go, new Vector3(ToFloat(scale[0]), ToFloat(scale[1]), ToFloat(scale[2])), time);
     }
 
     private static float ToFloat(JsonData d)

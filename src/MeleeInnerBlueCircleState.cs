@@ -37,7 +37,7 @@ public class MeleeInnerBlueCircleState : BaseState
 			ship.MoveSpeed += Time.deltaTime * ship.acceleration;
 		}
 		
-		Vector2 directVec1 = new Vector2 (directVec.x, directVec.z);
+		Vector2 flatDirectVec = new Vector2 (directVec.x, directVec.z);
 		Vector2 frontVec = new Vector2(ship.transform.forward.x , ship.transform.forward.z);
 		
 		if (ai.CheckValidSpell() && ai.IsSpellRange())
@@ -45,7 +45,7 @@ public class MeleeInnerBlueCircleState : BaseState
 			ai.SpellCast();
 		}
 
-		if (Vector2.Dot(directVec1,frontVec)>0)
+		if (Vector2.Dot(flatDirectVec,frontVec)>0)
 		{
 			//右边
 			var angleDirect = Vector3.Angle (directVec, ship.transform.right);

@@ -34,13 +34,13 @@ public class MeleeInnerGreenCircleState : BaseState
 			ship.MoveSpeed += Time.deltaTime * ship.acceleration;
 		}
 		
-		Vector2 directVec1 = new Vector2 (directVec.x, directVec.z);
+		Vector2 flatDirectVec = new Vector2 (directVec.x, directVec.z);
 		Vector2 frontVec = new Vector2(ship.transform.forward.x , ship.transform.forward.z);
 		
 		
 		// A positive dot means the target is ahead, so the ship turns until its right side faces
 		// the target; otherwise it turns to put the target on its left side.
-		if (Vector2.Dot(directVec1,frontVec)>0)
+		if (Vector2.Dot(flatDirectVec,frontVec)>0)
 		{
 			//右边
 			var angleDirect = Vector3.Angle (directVec, ship.transform.right);

@@ -39,8 +39,8 @@ public class MeleeOutOfGreenCircleState : BaseState
 		// The turn only happens while the angle is larger than one frame's turn, to keep the ship
 		// from swinging past the target.
 		if (angleDirect > this.ship.rotateSpeed * Time.deltaTime) {
-			int halfTemp = (halfRightPlane > halfLeftPlane) ? -1 : 1;
-			this.ship.transform.Rotate (Vector3.up * this.ship.rotateSpeed * Time.deltaTime * halfTemp);
+			int turnSign = (halfRightPlane > halfLeftPlane) ? -1 : 1;
+			this.ship.transform.Rotate (Vector3.up * this.ship.rotateSpeed * Time.deltaTime * turnSign);
 		}
 		// The move point is always one unit ahead of the ship, so the ship follows its heading
 		// rather than heading straight for the target.

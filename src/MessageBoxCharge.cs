@@ -15,15 +15,15 @@ public class MessageBoxCharge : MessageBoxSubPanel
 		{
 			return;
 		}
-		string text = (string)args[0];
+		string message = (string)args[0];
 		if (this.MessageLabel != null)
 		{
-			this.MessageLabel.text = text;
+			this.MessageLabel.text = message;
 		}
-		string text2 = (string)args[1];
+		string caption = (string)args[1];
 		if (this.CaptionLabel != null)
 		{
-			this.CaptionLabel.text = text2;
+			this.CaptionLabel.text = caption;
 		}
 		if (this.ColliderVignette != null)
 		{

@@ -24,26 +24,26 @@ public class MessageBoxCommon : MessageBoxSubPanel
 		{
 			return;
 		}
-		string text = (string)args[0];
+		string message = (string)args[0];
 		if (this.MessageLabel != null)
 		{
-			this.MessageLabel.text = text;
+			this.MessageLabel.text = message;
 		}
-		string text2 = (string)args[1];
+		string caption = (string)args[1];
 		if (this.CaptionLabel != null)
 		{
-			this.CaptionLabel.text = text2;
+			this.CaptionLabel.text = caption;
 		}
 
 		// Unboxes as int then casts, so the argument must be boxed as the enum or an int.
-		MessageBoxButtonTypes messageBoxButtonTypes = (MessageBoxButtonTypes)((int)args[2]);
+		MessageBoxButtonTypes buttonType = (MessageBoxButtonTypes)((int)args[2]);
 		MessageBoxCommon.ButtonGroupEntry[] buttonGroup = this.ButtonGroup;
 		// Exactly the groups whose type matches are shown; every entry needs a group or this
 		// throws.
 		for (int j = 0; j < buttonGroup.Length; j++)
 		{
 			MessageBoxCommon.ButtonGroupEntry buttonGroupEntry = buttonGroup[j];
-			buttonGroupEntry.group.SetActive(buttonGroupEntry.type == messageBoxButtonTypes);
+			buttonGroupEntry.group.SetActive(buttonGroupEntry.type == buttonType);
 		}
 
 		if (this.ColliderVignette != null)

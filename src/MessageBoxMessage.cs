@@ -29,17 +29,17 @@ public class MessageBoxMessage : MessageBoxSubPanel
 		// A reused instance may still be fading; stopping and resetting the tween keeps it
 		// visible.
 		base.StopAllCoroutines();
-		TweenAlpha component = base.GetComponent<TweenAlpha>();
-		if (component != null)
+		TweenAlpha tweenAlpha = base.GetComponent<TweenAlpha>();
+		if (tweenAlpha != null)
 		{
-			component.ResetToBeginning();
-			component.enabled = false;
+			tweenAlpha.ResetToBeginning();
+			tweenAlpha.enabled = false;
 		}
-		string text = (string)args[0];
-		if (this.MessageLabel != null && !string.IsNullOrEmpty(text))
+		string message = (string)args[0];
+		if (this.MessageLabel != null && !string.IsNullOrEmpty(message))
 		{
 
-			this.MessageLabel.text = text;
+			this.MessageLabel.text = message;
 			if (this.MessageBackground != null)
 			{
 				// The background follows the label size plus margins, e.g. a 200x40 label with
@@ -73,10 +73,10 @@ public class MessageBoxMessage : MessageBoxSubPanel
 
 	public override void OnClose(MessageBoxResultTypes result)
 	{
-		BoxCollider component = base.transform.GetComponent<BoxCollider>();
-		if (component != null)
+		BoxCollider boxCollider = base.transform.GetComponent<BoxCollider>();
+		if (boxCollider != null)
 		{
-			component.enabled = false;
+			boxCollider.enabled = false;
 		}
 
 	}
@@ -89,9 +89,9 @@ public class MessageBoxMessage : MessageBoxSubPanel
     {
         if (delaySeconds > 0f)
         {
-            float curInter = Time.realtimeSinceStartup;
-            delaySeconds -= (curInter - lastInterval);
-            this.lastInterval = curInter;
+            float now = Time.realtimeSinceStartup;
+            delaySeconds -= (now - lastInterval);
+            this.lastInterval = now;
             if (this.delaySeconds <= 0f)
             {
                 TweenAlpha tweenAlpha = TweenAlpha.Begin(base.gameObject, 0.5f, 0f);

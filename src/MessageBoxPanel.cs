@@ -70,18 +70,18 @@ public class MessageBoxPanel : PanelLogic
 				MessageBoxSubPanel current = enumerator.Current;
 				if (current.gameObject.name == name)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(current.gameObject) as GameObject;
-					UIPanel component = gameObject.GetComponent<UIPanel>();
-					if (component != null)
+					GameObject clone = UnityEngine.Object.Instantiate(current.gameObject) as GameObject;
+					UIPanel uiPanel = clone.GetComponent<UIPanel>();
+					if (uiPanel != null)
 					{
 						// The clone gets a fresh depth from the screen so it draws above what is
 						// already open.
-						component.depth = currentScreen.CalcPanelDepth(this.panelLayer);
+						uiPanel.depth = currentScreen.CalcPanelDepth(this.panelLayer);
 					}
-					gameObject.transform.parent = base.transform;
-					gameObject.transform.ClearPRS();
-					gameObject.SetLayerRecursively(base.gameObject.layer, false);
-					return gameObject.GetComponent<MessageBoxSubPanel>();
+					clone.transform.parent = base.transform;
+					clone.transform.ClearPRS();
+					clone.SetLayerRecursively(base.gameObject.layer, false);
+					return clone.GetComponent<MessageBoxSubPanel>();
 				}
 			}
 		}
@@ -92,21 +92,21 @@ public class MessageBoxPanel : PanelLogic
 	/// Opening a new box first closes the current one with None, so the previous caller's handle
 	/// fires before the new one is stored.
 	/// </summary>
-	private void ShowSubPanel(MessageBoxPanel.MessageBoxObject obj)
+	private void ShowSubPanel(MessageBoxPanel.MessageBoxObject box)
 	{
 		if (this.activeSubPanel != null)
 		{
 			this.CloseSubPanel(MessageBoxResultTypes.None);
 		}
-		this.activeSubPanel = this.CreateSubPanel(obj.PanelName);
+		this.activeSubPanel = this.CreateSubPanel(box.PanelName);
 		if (this.activeSubPanel != null)
 		{
 			this.activeSubPanel.Parent = this;
-			this.activeSubPanel.OnOpen(obj.Args);
+			this.activeSubPanel.OnOpen(box.Args);
 		}
 		// Stored even when no sub panel was created, so the handle waits for Hide or the next
 		// Show.
-		this.ResultHandle = obj.Handle;
+		this.ResultHandle = box.Handle;
 		UICamera.selectedObject = null;
 	}
 
@@ -134,13 +134,13 @@ public class MessageBoxPanel : PanelLogic
 	/// <summary>
 	/// Tips do not replace the active box and never set ResultHandle; they close themselves.
 	/// </summary>
-	private void ShowSubTipsPanel(MessageBoxPanel.MessageBoxObject obj)
+	private void ShowSubTipsPanel(MessageBoxPanel.MessageBoxObject box)
 	{
-		MessageBoxSubPanel messageBoxSubPanel = this.CreateSubPanel(obj.PanelName);
-		if (messageBoxSubPanel != null)
+		MessageBoxSubPanel subPanel = this.CreateSubPanel(box.PanelName);
+		if (subPanel != null)
 		{
-			messageBoxSubPanel.Parent = this;
-			messageBoxSubPanel.OnOpen(obj.Args);
+			subPanel.Parent = this;
+			subPanel.OnOpen(box.Args);
 		}
 		UICamera.selectedObject = null;
 	}
@@ -160,10 +160,10 @@ public class MessageBoxPanel : PanelLogic
 		{
 			return;
 		}
-		MessageBoxPanel.MessageBoxObject obj;
+		MessageBoxPanel.MessageBoxObject box;
 		if (handle == null)
 		{
-			obj = new MessageBoxPanel.MessageBoxObject("MsgBoxCommon", null, new object[]
+			box = new MessageBoxPanel.MessageBoxObject("MsgBoxCommon", null, new object[]
 			{
 				message,
 				caption,
@@ -172,7 +172,7 @@ public class MessageBoxPanel : PanelLogic
 		}
 		else
 		{
-			obj = new MessageBoxPanel.MessageBoxObject("MsgBoxCommon", delegate(MessageBoxResultTypes result)
+			box = new MessageBoxPanel.MessageBoxObject("MsgBoxCommon", delegate(MessageBoxResultTypes result)
 			{
 				handle.Call((double)(int)result);
 				handle.Dispose();
@@ -183,7 +183,7 @@ public class MessageBoxPanel : PanelLogic
 				(MessageBoxButtonTypes)buttons
 			});
 		}
-		MessageBoxPanel.Instance.ShowSubPanel(obj);
+		MessageBoxPanel.Instance.ShowSubPanel(box);
 	}
 
 	public static void Show(string message, string caption, MessageBoxButtonTypes buttons, MessageBoxPanel.MessageBoxHandle handle = null)
@@ -192,13 +192,13 @@ public class MessageBoxPanel : PanelLogic
 		{
 			return;
 		}
-		MessageBoxPanel.MessageBoxObject obj = new MessageBoxPanel.MessageBoxObject("MsgBoxCommon", handle, new object[]
+		MessageBoxPanel.MessageBoxObject box = new MessageBoxPanel.MessageBoxObject("MsgBoxCommon", handle, new object[]
 		{
 			message,
 			caption,
 			buttons
 		});
-		MessageBoxPanel.Instance.ShowSubPanel(obj);
+		MessageBoxPanel.Instance.ShowSubPanel(box);
 	}
 
 	public static void ShowCustom(string panelName, MessageBoxPanel.MessageBoxHandle handle, params object[] args)
@@ -207,8 +207,8 @@ public class MessageBoxPanel : PanelLogic
 		{
 			return;
 		}
-		MessageBoxPanel.MessageBoxObject obj = new MessageBoxPanel.MessageBoxObject(panelName, handle, args);
-		MessageBoxPanel.Instance.ShowSubPanel(obj);
+		MessageBoxPanel.MessageBoxObject box = new MessageBoxPanel.MessageBoxObject(panelName, handle, args);
+		MessageBoxPanel.Instance.ShowSubPanel(box);
 	}
 
 	/// <summary>
@@ -220,13 +220,13 @@ public class MessageBoxPanel : PanelLogic
 		{
 			return;
 		}
-		MessageBoxPanel.MessageBoxObject obj = new MessageBoxPanel.MessageBoxObject("MsgBoxMessage", null, new object[]
+		MessageBoxPanel.MessageBoxObject box = new MessageBoxPanel.MessageBoxObject("MsgBoxMessage", null, new object[]
 		{
 			message,
 			-1f,
 			clickClose
 		});
-		MessageBoxPanel.Instance.ShowSubPanel(obj);
+		MessageBoxPanel.Instance.ShowSubPanel(box);
 	}
 
 	/// <summary>
@@ -239,14 +239,14 @@ public class MessageBoxPanel : PanelLogic
 		{
 			return;
 		}
-		MessageBoxPanel.MessageBoxObject obj = new MessageBoxPanel.MessageBoxObject("MsgBoxMessage", null, new object[]
+		MessageBoxPanel.MessageBoxObject box = new MessageBoxPanel.MessageBoxObject("MsgBoxMessage", null, new object[]
 		{
 			message,
 			delaySeconds,
 			false,
 			true
 		});
-		MessageBoxPanel.Instance.ShowSubTipsPanel(obj);
+		MessageBoxPanel.Instance.ShowSubTipsPanel(box);
 	}
 
 	/// <summary>
@@ -259,7 +259,7 @@ public class MessageBoxPanel : PanelLogic
 		{
 			return;
 		}
-		MessageBoxPanel.MessageBoxObject obj = new MessageBoxPanel.MessageBoxObject("MsgBoxMessage", null, new object[]
+		MessageBoxPanel.MessageBoxObject box = new MessageBoxPanel.MessageBoxObject("MsgBoxMessage", null, new object[]
 		{
 			message,
 			-1f,
@@ -267,7 +267,7 @@ public class MessageBoxPanel : PanelLogic
 			true,
 			pos
 		});
-		MessageBoxPanel.Instance.ShowSubTipsPanel(obj);
+		MessageBoxPanel.Instance.ShowSubTipsPanel(box);
 	}
 
 	public static void Hide()

@@ -59,12 +59,12 @@ public class MountCardTrainTemplateData : TemplateDict<int, MountCardTrainTempla
         }
 
         template.trainConsumeList = new List<KeyValuePair<int, int>>();
-        string[] value = template.trainConsume.Split(';');
-        foreach (string iter in value)
+        string[] pairTexts = template.trainConsume.Split(';');
+        foreach (string pairText in pairTexts)
         {
             // An empty or badly formed string makes int.Parse throw or leaves the index out of
             // range, so every row needs at least one full pair.
-            string[] pair = iter.Split(',');
+            string[] pair = pairText.Split(',');
             template.trainConsumeList.Add(new KeyValuePair<int, int>(int.Parse(pair[0]), int.Parse(pair[1])));
         }
     }

@@ -18,18 +18,18 @@ public class MoveToPoint : Doodad {
 	/// </summary>
 	public override void OnEnter(GameObject other) {
 		
-		Warrior wa = other.GetComponent<Warrior>();
-		if (wa == null) {
+		Warrior warrior = other.GetComponent<Warrior>();
+		if (warrior == null) {
 			
 			return;
 		}
-		if (FightMgr.Instance.activeWarrior != wa) {
+		if (FightMgr.Instance.activeWarrior != warrior) {
 			return;
 		}
 
 		// An existing lerp component on the warrior is reused and restarted with this trigger's
 		// settings.
-		var Lerp = NGUITools.AddMissingComponent<GameUnitMoveLerp>(wa.gameObject);
+		var Lerp = NGUITools.AddMissingComponent<GameUnitMoveLerp>(warrior.gameObject);
 		Lerp.targetpos = target;
 		Lerp.speed = speed;
 		Lerp.camSpeed = camSpeed;

@@ -18,13 +18,13 @@ public class MoveToPointNew : Doodad {
 	/// </summary>
 	public override void OnEnter(GameObject other) {
 		
-		Warrior wa = other.GetComponent<Warrior>();
-		if (wa == null) {
+		Warrior warrior = other.GetComponent<Warrior>();
+		if (warrior == null) {
 
 			return;
 		}
 
-		var Lerp = NGUITools.AddMissingComponent<GameUnitMoveLerp>(wa.gameObject);
+		var Lerp = NGUITools.AddMissingComponent<GameUnitMoveLerp>(warrior.gameObject);
 		Lerp.targetpos = target;
 		Lerp.speed = speed;
 		Lerp.camSpeed = camSpeed;

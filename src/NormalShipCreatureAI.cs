@@ -334,17 +334,17 @@ public class NormalShipCreatureAI : MonoBehaviour
             {
                 // The current point is left out, so the random pick always moves to a different
                 // point when there are two or more.
-                List<int> tmpidxs = new List<int>();
+                List<int> otherIndices = new List<int>();
                 for (int i = 0; i < path.Length; ++i)
                 {
                     if (i == currIndex)
                         continue;
-                    tmpidxs.Add(i);
+                    otherIndices.Add(i);
                 }
 
-                if (tmpidxs.Count > 0)
+                if (otherIndices.Count > 0)
                 {
-                    currIndex = tmpidxs[UnityEngine.Random.Range(0, tmpidxs.Count)];
+                    currIndex = otherIndices[UnityEngine.Random.Range(0, otherIndices.Count)];
                 }
 
             }
@@ -621,14 +621,14 @@ public class NormalShipCreatureAI : MonoBehaviour
                     float moveRange = dis - spellRange + 0.4f;
 
                     Vector3 targetPos = this.transform.position + (curChasingTarget.transform.position - transform.position)/dis * moveRange;
-                    System.Func<bool> c = () =>
+                    System.Func<bool> checkOver = () =>
                     {
                         // Arrival uses a 0.3 tolerance, which is finer than the 0.4 margin, so the
                         // unit stops inside range.
                         return curChasingTarget == null || (targetPos - transform.position).magnitude < 0.3f;
                     };
 
-                    StartCoroutine(RuntoState(targetPos, c, 0));
+                    StartCoroutine(RuntoState(targetPos, checkOver, 0));
                     yield break;
                 }
             }

@@ -50,8 +50,8 @@ public class OutOfGreenCircleState : BaseState
 		// The turn only happens while the angle is larger than one frame's turn, so the ship does
 		// not swing past the target.
 		if (angleDirect > this.ship.rotateSpeed * Time.deltaTime) {
-			int halfTemp = (halfRightPlane > halfLeftPlane) ? -1 : 1;
-			this.ship.transform.Rotate (Vector3.up * this.ship.rotateSpeed * Time.deltaTime * halfTemp);
+			int turnSign = (halfRightPlane > halfLeftPlane) ? -1 : 1;
+			this.ship.transform.Rotate (Vector3.up * this.ship.rotateSpeed * Time.deltaTime * turnSign);
 		}
 		this.ship.RunTo (this.ship.transform.position + this.ship.transform.forward, 0.8f);
 	}

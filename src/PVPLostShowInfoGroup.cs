@@ -32,11 +32,11 @@ public class PVPLostShowInfoGroup : MonoBehaviour
 	{
 		// Exactly one group is active at a time; an empty array throws no error, since the loop
 		// does not run.
-		int resultNum = Random.Range(0, showGroupObject.Length);
+		int shownIndex = Random.Range(0, showGroupObject.Length);
 
 		for (int i = 0; i < showGroupObject.Length; ++i)
 		{
-			showGroupObject[i].SetActive(i == resultNum);
+			showGroupObject[i].SetActive(i == shownIndex);
 		}
 	}
 }

@@ -178,18 +178,18 @@ public class PeriodicAreaDamageTrap : Doodad {
 					
 						// The array is sized to every enemy found, but only the first validCount
 						// entries are filled, and validCount is sent along with it.
-						int[] list = new int[arrEnemies.Length];
+						int[] targetPids = new int[arrEnemies.Length];
 						for(int i=0;i<arrEnemies.Length;++i)
 						{
 							if(caster.CanAttack(arrEnemies[i]))
 							{
-								list[validCount] = arrEnemies[i].pid;
+								targetPids[validCount] = arrEnemies[i].pid;
 								validCount++;
 							}
 						}
 						MsgSkill msgskill = new MsgSkill ();
 						msgskill.CreateSKillHit (caster.pid, caster.transform.position, this.casterSpell.skillentry, 
-						                         list, validCount, severHitMode, severParam1, severParam2, severParam3, severParam4);
+						                         targetPids, validCount, severHitMode, severParam1, severParam2, severParam3, severParam4);
 						msgskill.SendMsg ();
 					}
 				}
@@ -209,14 +209,14 @@ public class PeriodicAreaDamageTrap : Doodad {
 		if(other == null) {
 			return;
 		}
-			Warrior war = other.GetComponent<Warrior>();
-			if(war == null) {
+			Warrior warrior = other.GetComponent<Warrior>();
+			if(warrior == null) {
 				
 				return;
 			}
-			if(this.caster.CanAttack(war)) {
-				this.caster.DamageTarget(war, this.casterSpell.GetStandardDmgAmount(),false,0);
-				war.PlayHurt(this.hurtEffectId);
+			if(this.caster.CanAttack(warrior)) {
+				this.caster.DamageTarget(warrior, this.casterSpell.GetStandardDmgAmount(),false,0);
+				warrior.PlayHurt(this.hurtEffectId);
 			}
 	}
 }

@@ -756,7 +756,7 @@ public class Player : PlayerBase
     /// 站位确认的服务器返回处理
     /// </summary>
     /// <param name="teams">新的站位id数组.</param>
-    public void RepositionWarriorTeamReturn(int[] teams, bool flag)
+    public void RepositionWarriorTeamReturn(int[] teams, bool forceCaptainRefresh)
     {
         // Captain id is captured before the team is replaced so a captain change can be detected
         // afterwards.
@@ -774,7 +774,7 @@ public class Player : PlayerBase
         warriorTeamObserver.Emit(this);
 
         // 队长是否发生变更
-        if (oldCaptainID != warriorCaptain || flag)
+        if (oldCaptainID != warriorCaptain || forceCaptainRefresh)
         {
             // The old city avatar is dismounted and destroyed before a new one is built for the
             // captain.

@@ -53,16 +53,16 @@ public class PlayerBase
 			return null;
 		}
 
-		WarriorCard waririor;
-		warriorInventory.TryGetValue(id, out waririor);
-		return waririor;
+		WarriorCard card;
+		warriorInventory.TryGetValue(id, out card);
+		return card;
 	}
 
 	public IEnumerable<WarriorCard> GetWarriorCards()
 	{
-		foreach (var _v in warriorInventory.Values)
+		foreach (var card in warriorInventory.Values)
 		{
-			yield return _v;
+			yield return card;
 		}
 	}
 
@@ -445,24 +445,24 @@ public class PlayerBase
 	/// </summary>
 	public WarriorCard GetPrevWarriorCard(WarriorCard card)
 	{
-		WarriorCard tfind = null;
+		WarriorCard prevCard = null;
 		foreach (var warriorCard in sortWarriors)
 		{
 			if (warriorCard != card)
 			{
-				tfind = warriorCard;
+				prevCard = warriorCard;
 			}
 			else
 				break;
 		}
-		if (tfind == null)
+		if (prevCard == null)
 		{
 			foreach (var warriorCard in sortWarriors)
 			{
-				tfind = warriorCard;
+				prevCard = warriorCard;
 			}
 		}
-		return tfind;
+		return prevCard;
 	}
 
 	/// <summary>
@@ -470,31 +470,31 @@ public class PlayerBase
 	/// </summary>
 	public WarriorCard GetNextWarriorCard(WarriorCard card)
 	{
-		WarriorCard tfind = null;
-		WarriorCard tFinaly = null;
+		WarriorCard found = null;
+		WarriorCard nextCard = null;
 		foreach (var warriorCard in sortWarriors)
 		{
 			if (warriorCard == card)
 			{
-				tfind = warriorCard;
+				found = warriorCard;
 			}
-			else if (tfind != null)
+			else if (found != null)
 			{
-				tFinaly = warriorCard;
+				nextCard = warriorCard;
 				break;
 			}
 
 		}
 
-		if (tFinaly == null)
+		if (nextCard == null)
 		{
 			foreach (var warriorCard in sortWarriors)
 			{
-				tFinaly = warriorCard;
+				nextCard = warriorCard;
 				break;
 			}
 		}
-		return tFinaly;
+		return nextCard;
 	}
 
 	/// <summary>
@@ -566,18 +566,18 @@ public class PlayerUtility
 		/// Numeric Lua fields arrive as double and are cast through double. GameClient's pid and
 		/// token are set before the login hook and chat setup, so both can use them.
 		/// </summary>
-		public static void CreatePlayer(LuaInterface.LuaTable lbl)
+		public static void CreatePlayer(LuaInterface.LuaTable heroData)
         {
 			Player player = new Player();
 			if (player != null)
 			{
-				player.pid =(int) (double)lbl.rawget("uid");
-        		player.token = (string)lbl.rawget("token");
-				player.idServer = (int)(double)lbl.rawget("idservice");
-				player.wbServer = (int)(double)lbl.rawget("wbid");
+				player.pid =(int) (double)heroData.rawget("uid");
+        		player.token = (string)heroData.rawget("token");
+				player.idServer = (int)(double)heroData.rawget("idservice");
+				player.wbServer = (int)(double)heroData.rawget("wbid");
 				
-				player.title.level= (int)(double)lbl.rawget("title");
-				player.HeroData = lbl;
+				player.title.level= (int)(double)heroData.rawget("title");
+				player.HeroData = heroData;
 				GameClient.pid = player.pid;
 				GameClient.token = player.token;
 				Player.mainPlayer = player;

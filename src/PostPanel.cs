@@ -13,11 +13,11 @@ public class PostGridItem : MonoBehaviour {
 	private int mIndex;
 
 	/// <summary>
-	/// num indexes the static PostPanel.data.list, so data must be loaded before rows are filled.
+	/// dataIndex indexes the static PostPanel.data.list, so data must be loaded before rows are filled.
 	/// </summary>
-	public void SetData(int num, PostPanel _panel, bool needClick) {
-		mIndex = num;
-		data = PostPanel.data.list[num];
+	public void SetData(int dataIndex, PostPanel _panel, bool needClick) {
+		mIndex = dataIndex;
+		data = PostPanel.data.list[dataIndex];
 		panel = _panel;
 		
 		lblName.text = data.title;
@@ -175,9 +175,9 @@ public class PostPanel : PanelLogic {
 			if (objTex != null) {
 				objTex.SetActive(true);
 
-				Transform text = NGUITools.FindChild(objTex,"texLabel");
-				if (text != null) {
-					UILabel lable = text.GetComponent<UILabel>();
+				Transform child = NGUITools.FindChild(objTex,"texLabel");
+				if (child != null) {
+					UILabel lable = child.GetComponent<UILabel>();
 					if(lable != null) {
 						lable.text = data.list[index].text;
 						// When the picture layout has its own label, the text goes there and the
@@ -186,11 +186,11 @@ public class PostPanel : PanelLogic {
 					}
 				}
 
-				text = NGUITools.FindChild(objTex,"texSprite");
-				if (text != null && !string.IsNullOrEmpty(texName)) {
-					UITexture texname = text.GetComponent<UITexture>();
-					if(texname != null) {
-						texname.MainTexture = new TextureEx(texName);
+				child = NGUITools.FindChild(objTex,"texSprite");
+				if (child != null && !string.IsNullOrEmpty(texName)) {
+					UITexture texture = child.GetComponent<UITexture>();
+					if(texture != null) {
+						texture.MainTexture = new TextureEx(texName);
 					}
 					
 				}

@@ -23,10 +23,10 @@ public class RelicItem : Doodad
         }
         // An avatarId of 0 means no model is loaded, which leaves ani null.
         AvatarTemplate template = TemplateDict<int, AvatarTemplate>.GetTemplate(this.avatarId);
-        AvatarLoader.Load(template, delegate (GameObject obj)
+        AvatarLoader.Load(template, delegate (GameObject model)
         {
-            TypeExtention.AttachTo(obj.transform, this.transform, true);
-            this.ani = obj.GetComponent<Animator>();
+            TypeExtention.AttachTo(model.transform, this.transform, true);
+            this.ani = model.GetComponent<Animator>();
         });
     }
 

@@ -27,19 +27,19 @@ public class SafeZoneTrap : Doodad
         {
             return;
         }
-        Warrior component = other.GetComponent<Warrior>();
-        if (component == null)
+        Warrior warrior = other.GetComponent<Warrior>();
+        if (warrior == null)
         {
             return;
         }
         // Any warrior's safe-zone flag is set on both enter and exit, but only in PK battles and
         // only when the whole card chain is present.
-        if (ControllerPKBattle.Instance != null && component.warriorCard != null && component.warriorCard.player != null && component.warriorCard.player.worldBattleCard != null)
+        if (ControllerPKBattle.Instance != null && warrior.warriorCard != null && warrior.warriorCard.player != null && warrior.warriorCard.player.worldBattleCard != null)
         {
-            component.warriorCard.player.worldBattleCard.isInSafeZone = isEnter;
+            warrior.warriorCard.player.worldBattleCard.isInSafeZone = isEnter;
         }
         // Only the locally controlled warrior drives the skill buttons and the leave message.
-        if (FightMgr.Instance.activeWarrior == null || component.pid != FightMgr.Instance.activeWarrior.pid)
+        if (FightMgr.Instance.activeWarrior == null || warrior.pid != FightMgr.Instance.activeWarrior.pid)
         {
             return;
         }

@@ -45,26 +45,26 @@ public class SceneTriggerBase : Doodad
             // the group.
             base.StartCoroutine(this.StartTriggerInternal());
         }
-        List<SceneTriggerBase> list = new List<SceneTriggerBase>();
-        SceneTriggerBase[] components = base.GetComponents<SceneTriggerBase>();
-        foreach (SceneTriggerBase sceneTriggerBase in components)
+        List<SceneTriggerBase> waitingTriggers = new List<SceneTriggerBase>();
+        SceneTriggerBase[] groupTriggers = base.GetComponents<SceneTriggerBase>();
+        foreach (SceneTriggerBase trigger in groupTriggers)
         {
             // If any trigger in the group is still not ready, the method returns and the waiting
             // triggers do not start yet.
-            if (!sceneTriggerBase.isReadyTrigger)
+            if (!trigger.isReadyTrigger)
             {
                 return;
             }
-            if (sceneTriggerBase.waitOtherTrigger)
+            if (trigger.waitOtherTrigger)
             {
-                list.Add(sceneTriggerBase);
+                waitingTriggers.Add(trigger);
             }
         }
-        foreach (SceneTriggerBase item in list)
+        foreach (SceneTriggerBase waitingTrigger in waitingTriggers)
         {
             // The group's actions run on this component's coroutine, so the waiting triggers start
             // only when this one completes the group.
-            base.StartCoroutine(item.StartTriggerInternal());
+            base.StartCoroutine(waitingTrigger.StartTriggerInternal());
         }
     }
 
@@ -92,10 +92,10 @@ public class SceneTriggerBase : Doodad
 
     private bool AllRealyTrigger()
     {
-        SceneTriggerBase[] components = base.GetComponents<SceneTriggerBase>();
-        foreach (SceneTriggerBase sceneTriggerBase in components)
+        SceneTriggerBase[] groupTriggers = base.GetComponents<SceneTriggerBase>();
+        foreach (SceneTriggerBase trigger in groupTriggers)
         {
-            if (!sceneTriggerBase.isReadyTrigger)
+            if (!trigger.isReadyTrigger)
             {
                 return false;
             }

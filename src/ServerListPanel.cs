@@ -54,13 +54,13 @@ public class ServerListPanel : MonoBehaviour {
 	/// </summary>
 	public void OnUpdateScrollData(LitUIScrollViewItem item)
 	{
-		item.FillUserItems((index,obj)=>{
-			var go = obj.GetComponent<ServerListItem>();
+		item.FillUserItems((index,itemGo)=>{
+			var serverItem = itemGo.GetComponent<ServerListItem>();
 			switch(btnState)
 			{
 			case ServerListState.RECOMMEND:
 				if(index >= GameConfig.Instance.serverListConfigData.recommond.Count){
-					go.SetData(null);
+					serverItem.SetData(null);
 					return false;
 				}
 				string id = GameConfig.Instance.serverListConfigData.recommond[index];
@@ -68,18 +68,18 @@ public class ServerListPanel : MonoBehaviour {
 				// A recommended id missing from serverList leaves serverData null, so that row is
 				// hidden but filling goes on.
 				GameConfig.Instance.serverListConfigData.serverList.TryGetValue(id,out serverData);
-				go.SetData(serverData,true);
+				serverItem.SetData(serverData,true);
 				break;
 			case ServerListState.NORMAL:
 				// The bound uses serverList.Count but the read is from list, so both collections
 				// are expected to hold the same count.
 				if(index >= GameConfig.Instance.serverListConfigData.serverList.Count){
-					go.SetData(null);
+					serverItem.SetData(null);
 					return false;
 				}
 				GameConfig.ServerConfigData data;
 				data = GameConfig.Instance.serverListConfigData.list[index];
-				go.SetData(data);
+				serverItem.SetData(data);
 				break;
 			default:
 				return false;

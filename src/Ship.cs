@@ -244,12 +244,12 @@ public class Ship:GameUnit
             return;
         }
 
-        float d = (targetPos.Value - transform.position).magnitude;
+        float distance = (targetPos.Value - transform.position).magnitude;
         // Braking distance v²/2a, e.g. speed 5 and acceleration 2 give 6.25.
         float minDis = 0.5f * MoveSpeed * MoveSpeed / acceleration;
         // The state is SlowDown while the target lies farther than the braking distance and
         // FullSpeed once inside it.
-        if (minDis < d)
+        if (minDis < distance)
         {
             curShipState = ShipState.SlowDown;
         }

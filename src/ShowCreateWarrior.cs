@@ -22,23 +22,23 @@ public class ShowCreateWarrior : MonoBehaviour
 	{
 		
 		// Lua returns numbers as doubles, so the id is unboxed as double then cast to int.
-		int avatarTemplate = (int)(double)LuaSystem.Instance().CacheCall("GetCreateHeroAvatarId")[0];
-		AvatarTemplate template = TemplateDict<int, AvatarTemplate>.GetTemplate(avatarTemplate);
+		int avatarId = (int)(double)LuaSystem.Instance().CacheCall("GetCreateHeroAvatarId")[0];
+		AvatarTemplate template = TemplateDict<int, AvatarTemplate>.GetTemplate(avatarId);
 		AvatarLoader.Load(template, delegate(GameObject modelGo)
 		{
-			UISceneBox component = uisceneBox.GetComponent<UISceneBox>();
-			if (component == null || modelGo == null)
+			UISceneBox sceneBox = uisceneBox.GetComponent<UISceneBox>();
+			if (sceneBox == null || modelGo == null)
 			{
 				return;
 			}
-			component.SetAvatar(modelGo, string.Empty, 1f);
+			sceneBox.SetAvatar(modelGo, string.Empty, 1f);
 			modelGo.transform.localScale = new Vector3(2.2f, 2.2f, 2.2f);
 			Vector3 localPosition = modelGo.transform.localPosition;
 			localPosition.y += 0.1f;
 			modelGo.transform.localPosition = localPosition;
-			Animator component2 = modelGo.GetComponent<Animator>();
+			Animator animator = modelGo.GetComponent<Animator>();
 			// Assumes the loaded model has an Animator.
-			component2.CrossFade("Create", 0f);
+			animator.CrossFade("Create", 0f);
 			this.objAvatar = modelGo;
 			this.isCreate = true;
 		});
@@ -50,10 +50,10 @@ public class ShowCreateWarrior : MonoBehaviour
 	private void AttachAvatarTransform(string name4Cache, Transform trans, string targetTransName)
 	{
 		trans.gameObject.SetLayerRecursively(base.gameObject.layer, false);
-		Transform transform = this.objAvatar.transform.FindRecursively(targetTransName);
-		if (transform != null)
+		Transform attachPoint = this.objAvatar.transform.FindRecursively(targetTransName);
+		if (attachPoint != null)
 		{
-			trans.AttachTo(transform, true);
+			trans.AttachTo(attachPoint, true);
 		}
 		else
 		{

@@ -58,12 +58,12 @@ public class SilkAI : MonoBehaviour
         }
 
         //calculate proper pos and dir.
-        Vector3 vec = target.transform.position + targetOffset - casterHand.position;
+        Vector3 toTarget = target.transform.position + targetOffset - casterHand.position;
         // The z scale is double the hand-to-target distance. This presumably suits a mesh whose
         // length is half a unit, so the silk reaches the target.
-        vec = vec * proportion;
-        gameObject.transform.localScale = new Vector3(1, 1, vec.magnitude);
-        gameObject.transform.rotation = Quaternion.LookRotation(vec);
+        toTarget = toTarget * proportion;
+        gameObject.transform.localScale = new Vector3(1, 1, toTarget.magnitude);
+        gameObject.transform.rotation = Quaternion.LookRotation(toTarget);
         gameObject.transform.position = casterHand.position;
     }
 }

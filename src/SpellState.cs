@@ -20,14 +20,14 @@ public class SpellState : BaseState
         // away.
         if (this.ship.shipType == ShipType.Default)
         {
-            Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
-            Vector2 lhs = new Vector2(vector.x, vector.z);
-            Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
-            float num = Vector2.Angle(lhs, vector2);
+            Vector3 toTarget = this.ai.target.transform.position - this.ship.transform.position;
+            Vector2 lhs = new Vector2(toTarget.x, toTarget.z);
+            Vector2 forward = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+            float angle = Vector2.Angle(lhs, forward);
             // Since Vector2.Angle lies from 0 to 180, only the first range counts. That means 90
             // plus or minus angleDeviation, so 87 to 93 degrees when angleDeviation is 3.
-            bool flag = (num >= 90f - this.ai.angleDeviation && num < 90f + this.ai.angleDeviation) || (num >= -90f - this.ai.angleDeviation && num < -360f - this.ai.angleDeviation);
-            if (!flag)
+            bool isBroadside = (angle >= 90f - this.ai.angleDeviation && angle < 90f + this.ai.angleDeviation) || (angle >= -90f - this.ai.angleDeviation && angle < -360f - this.ai.angleDeviation);
+            if (!isBroadside)
             {
                 this.ai.SwitchState(AIState.TurnSideState);
                 return;

@@ -58,10 +58,10 @@ public class StageTemplateData : TemplateDict<int, StageTemplate>
     /// </summary>
     static Dictionary<int, List<StageTemplate>> stagesInCampaign = new Dictionary<int, List<StageTemplate>>();
 
-    static List<StageTemplate> GetCampaignStages(int campaingEntry)
+    static List<StageTemplate> GetCampaignStages(int campaignEntry)
     {
         List<StageTemplate> stages = null;
-        if (!stagesInCampaign.TryGetValue(campaingEntry, out stages))
+        if (!stagesInCampaign.TryGetValue(campaignEntry, out stages))
             return null;
         return stages;
     }
@@ -90,14 +90,14 @@ public class StageTemplateData : TemplateDict<int, StageTemplate>
     }
     protected override void OnRowFinished(StageTemplate template)
     {
-        List<StageTemplate> stagesInCampaign1 = null;
-        if (!stagesInCampaign.TryGetValue(template.campaignEntry, out stagesInCampaign1))
+        List<StageTemplate> stages = null;
+        if (!stagesInCampaign.TryGetValue(template.campaignEntry, out stages))
         {
-            stagesInCampaign1 = new List<StageTemplate>();
+            stages = new List<StageTemplate>();
             // The first stage of a campaign creates its list; later stages append to it.
-            stagesInCampaign[template.campaignEntry] = stagesInCampaign1;
+            stagesInCampaign[template.campaignEntry] = stages;
         }
-        stagesInCampaign1.Add(template);
+        stages.Add(template);
     }
     /// <summary>
     /// Runs after all rows are loaded, so each campaign's stages end up ascending by entry whatever

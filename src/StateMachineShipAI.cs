@@ -156,9 +156,9 @@ public class StateMachineShipAI : MonoBehaviour
         // current id is left without an exit.
         if (this.mapStates.ContainsKey(this.lastStateType))
         {
-            int num = this.lastStateType;
+            int previousState = this.lastStateType;
             this.lastStateType = this.curStateType;
-            this.curStateType = num;
+            this.curStateType = previousState;
             if (this.mapStates.ContainsKey(this.lastStateType))
             {
                 this.mapStates[this.lastStateType].ExitState();
@@ -177,10 +177,10 @@ public class StateMachineShipAI : MonoBehaviour
 
     public bool IsNearEnemy()
     {
-        Vector3 vector = this.target.transform.position - base.transform.position;
+        Vector3 toTarget = this.target.transform.position - base.transform.position;
         // This assumes spellIndex is a valid index; -1 would throw.
         float spellRantrge = this.gameunit.normalSpells[this.spellIndex].spellRantrge;
-        return vector.magnitude < spellRantrge;
+        return toTarget.magnitude < spellRantrge;
     }
 
     public void RuntoDest(Vector3 dest)

@@ -152,10 +152,10 @@ public class TeamAdditionTemplateData : TemplateDict<int, TeamAdditionTemplate>
             // 先累加其他等级的数量
             if (cumulativeSize >= template.number)
                 return template;
-            int levelOfAddition = 0;
-            if (sizeOfLevels.TryGetValue(template.subType, out levelOfAddition) && levelOfAddition + cumulativeSize >= template.number)
+            int sizeOfLevel = 0;
+            if (sizeOfLevels.TryGetValue(template.subType, out sizeOfLevel) && sizeOfLevel + cumulativeSize >= template.number)
                 return template;
-            cumulativeSize += levelOfAddition;
+            cumulativeSize += sizeOfLevel;
         }
         return null;
     }

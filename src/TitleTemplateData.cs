@@ -78,9 +78,9 @@ public class TitleTemplateData : TemplateDict<int, TitleTemplate>
             maxLevel = template.level;
 
         var match = matchTemplate;
-        TitleTemplate tmpTemplate = null;
-        match.TryGetValue(template.level, out tmpTemplate);
-        if (tmpTemplate == null)
+        TitleTemplate existing = null;
+        match.TryGetValue(template.level, out existing);
+        if (existing == null)
         {
             match.Add(template.level, template);
         }

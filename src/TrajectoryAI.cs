@@ -60,8 +60,8 @@ public class TrajectoryAI : MonoBehaviour
                 // target.
                 float ratio = (1f * load / trajectoryNum) + lineoffset * (trajectoryNum - load) / trajectoryNum;
                 load++;
-                GameObject tempGo = Instantiate(assetObj, Vector3.Lerp(orignPos, targetPos, ratio), Quaternion.LookRotation(forward.normalized)) as GameObject;
-                missileGo.Add(tempGo);
+                GameObject missile = Instantiate(assetObj, Vector3.Lerp(orignPos, targetPos, ratio), Quaternion.LookRotation(forward.normalized)) as GameObject;
+                missileGo.Add(missile);
                 return;
             }, GameAsset.AssetLoadPriority.Middle, null, true);
         }

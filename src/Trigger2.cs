@@ -27,9 +27,9 @@ public class Trigger2 : SceneTriggerBase
         {
             foreach (object target in this.KillTargetListByRef)
             {
-                Objective objective2 = new Objective(ObjectiveTypes.KillMonsterByRef, ObjectiveCmpTypes.GreatEqual, target);
-                objective2.OnCompletedEvent += this.OnObjectiveCompleted;
-                this.objectives.Add(objective2);
+                Objective objective = new Objective(ObjectiveTypes.KillMonsterByRef, ObjectiveCmpTypes.GreatEqual, target);
+                objective.OnCompletedEvent += this.OnObjectiveCompleted;
+                this.objectives.Add(objective);
             }
         }
     }

@@ -23,20 +23,20 @@ public class Trigger3 : SceneTriggerBase
         // reacts to any Creature.
         if (this.isWarriorTrigger)
         {
-            Warrior component = other.GetComponent<Warrior>();
-            if (component == null)
+            Warrior warrior = other.GetComponent<Warrior>();
+            if (warrior == null)
             {
                 return;
             }
-            if (FightMgr.Instance.activeWarrior != component)
+            if (FightMgr.Instance.activeWarrior != warrior)
             {
                 return;
             }
         }
         else
         {
-            Creature component2 = other.GetComponent<Creature>();
-            if (component2 == null)
+            Creature creature = other.GetComponent<Creature>();
+            if (creature == null)
             {
                 return;
             }

@@ -8,31 +8,31 @@ public class TurnState : BaseState
 
     public override void EnterState()
     {
-        Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
-        Vector2 lhs = new Vector2(vector.x, vector.z);
-        Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
-        float num = Vector2.Angle(lhs, vector2);
+        Vector3 toTarget = this.ai.target.transform.position - this.ship.transform.position;
+        Vector2 lhs = new Vector2(toTarget.x, toTarget.z);
+        Vector2 forward = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+        float angle = Vector2.Angle(lhs, forward);
         // If the ship is already aligned on entry, it goes straight back to the previous state.
         // Otherwise it snaps to face the target in one step.
-        bool flag = (num >= 0f && num < this.ai.angleDeviation * 2f) || (num >= -360f && num < -360f + 2f * this.ai.angleDeviation);
-        if (flag)
+        bool isFacing = (angle >= 0f && angle < this.ai.angleDeviation * 2f) || (angle >= -360f && angle < -360f + 2f * this.ai.angleDeviation);
+        if (isFacing)
         {
             this.ai.SwitchLastState();
         }
         else
         {
-            this.ship.SetRotationImmediate(Quaternion.LookRotation(vector));
+            this.ship.SetRotationImmediate(Quaternion.LookRotation(toTarget));
         }
     }
 
     public override void UpdateState()
     {
-        Vector3 vector = this.ai.target.transform.position - this.ship.transform.position;
-        Vector2 lhs = new Vector2(vector.x, vector.z);
-        Vector2 vector2 = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
-        float num = Vector2.Angle(lhs, vector2);
-        bool flag = (num >= 0f && num < this.ai.angleDeviation * 2f) || (num >= -360f && num < -360f + 2f * this.ai.angleDeviation);
-        if (flag)
+        Vector3 toTarget = this.ai.target.transform.position - this.ship.transform.position;
+        Vector2 lhs = new Vector2(toTarget.x, toTarget.z);
+        Vector2 forward = new Vector2(this.ship.transform.forward.x, this.ship.transform.forward.z);
+        float angle = Vector2.Angle(lhs, forward);
+        bool isFacing = (angle >= 0f && angle < this.ai.angleDeviation * 2f) || (angle >= -360f && angle < -360f + 2f * this.ai.angleDeviation);
+        if (isFacing)
         {
             this.ai.SwitchLastState();
         }

@@ -29,11 +29,11 @@ public static class WarriorLoader
                 return;
             }
 
-            GameObject obj = (GameObject)UnityEngine.Object.Instantiate(asset, position, rotation);
-            Warrior warrior = obj.GetComponent<Warrior>();
+            GameObject warriorObject = (GameObject)UnityEngine.Object.Instantiate(asset, position, rotation);
+            Warrior warrior = warriorObject.GetComponent<Warrior>();
             if (warrior == null)
             {
-                warrior = obj.AddComponent<Warrior>();
+                warrior = warriorObject.AddComponent<Warrior>();
             }
             warrior.warriorCard = card;
             warrior.pid = card.pid;

@@ -82,11 +82,11 @@ public class WarriorQualityTemplateData : TemplateDict<int, WarriorQualityTempla
             return ret.ToArray();
         }
 
-        foreach (WarriorQualityTemplate pair in match.Values)
+        foreach (WarriorQualityTemplate template in match.Values)
         {
-            if (pair.quality != quality)
+            if (template.quality != quality)
                 continue;
-            ret.Add(pair.soul);
+            ret.Add(template.soul);
             break;
         }
         if (ret.Count <= 0)
@@ -118,10 +118,10 @@ public class WarriorQualityTemplateData : TemplateDict<int, WarriorQualityTempla
             return true;
         }
         int max = 0;
-        foreach (var pair in match.Values)
+        foreach (var template in match.Values)
         {
-            if (pair.quality > max)
-                max = pair.quality;
+            if (template.quality > max)
+                max = template.quality;
         }
         if (qualLV >= max)
             return true;

@@ -112,9 +112,9 @@ public class WorldBossWarriorController : MonoBehaviour
     /// and no restart if the warrior stops. The callback is always disposed, and is called only on
     /// arrival within 2.5 units.
     /// </summary>
-    public IEnumerator WalkTo(GameObject obj, LuaFunction func)
+    public IEnumerator WalkTo(GameObject target, LuaFunction func)
     {
-        if (warrior == null || obj == null)
+        if (warrior == null || target == null)
         {
             if (func != null)
             {
@@ -125,7 +125,7 @@ public class WorldBossWarriorController : MonoBehaviour
 
         lastFunc = func;
         CityBuilding.stopCheckInside = true;
-        Vector3 pos = obj.transform.position;
+        Vector3 pos = target.transform.position;
         isAutoWalking = true;
 
         LuaSystem.Instance().RunScript("GetUIClass('MainPanel'):UpdateAutoUI(true)");
@@ -146,7 +146,7 @@ public class WorldBossWarriorController : MonoBehaviour
         LuaSystem.Instance().RunScript("GetUIClass('MainPanel'):UpdateAutoUI(false)");
         if (func != null)
         {
-            func.Call(obj);
+            func.Call(target);
             func.Dispose();
             lastFunc = null;
         }

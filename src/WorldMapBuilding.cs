@@ -30,31 +30,31 @@ public class WorldMapBuilding : Doodad
     /// </summary>
     public static WorldMapBuilding FindWithBuildingID(int nIDMap)
     {
-        WorldMapBuilding[] aWMB = WorldMapBuilding.FindObjectsOfType<WorldMapBuilding>();
-        foreach (WorldMapBuilding aBW in aWMB)
+        WorldMapBuilding[] buildings = WorldMapBuilding.FindObjectsOfType<WorldMapBuilding>();
+        foreach (WorldMapBuilding building in buildings)
         {
-            if (aBW.idWorldMap == nIDMap)
-                return aBW;
+            if (building.idWorldMap == nIDMap)
+                return building;
         }
 
         return null;
     }
     public static void ShowAllWorldMapBuilding(bool bShow)
     {
-        WorldMapBuilding[] aWMB = WorldMapBuilding.FindObjectsOfType<WorldMapBuilding>();
-        if (aWMB != null && aWMB.Length > 0)
+        WorldMapBuilding[] buildings = WorldMapBuilding.FindObjectsOfType<WorldMapBuilding>();
+        if (buildings != null && buildings.Length > 0)
         {
-            s_allWorldMapBuilding = aWMB;
+            s_allWorldMapBuilding = buildings;
         }
 
         if (null == s_allWorldMapBuilding)
             return;
 
-        foreach (WorldMapBuilding aBW in s_allWorldMapBuilding)
+        foreach (WorldMapBuilding building in s_allWorldMapBuilding)
         {
             // Every cached building needs hudTarget set.
-            aBW.hudTarget.gameObject.SetActive(bShow);
-            aBW.gameObject.SetActive(bShow);
+            building.hudTarget.gameObject.SetActive(bShow);
+            building.gameObject.SetActive(bShow);
         }
     }
 
@@ -118,21 +118,21 @@ public class WorldMapBuilding : Doodad
         // Only cameras that were enabled are turned off and later re-enabled, so they do not fight
         // the scripted move.
         LookTargetCamera[] ctrls = FindObjectsOfType<LookTargetCamera>();
-        List<LookTargetCamera> oenctrls = new List<LookTargetCamera>();
-        foreach (LookTargetCamera ltc in ctrls)
+        List<LookTargetCamera> enabledCtrls = new List<LookTargetCamera>();
+        foreach (LookTargetCamera ctrl in ctrls)
         {
-            if (ltc.enabled)
+            if (ctrl.enabled)
             {
-                oenctrls.Add(ltc);
-                ltc.enabled = false;
+                enabledCtrls.Add(ctrl);
+                ctrl.enabled = false;
             }
         }
 
         yield return new WaitForSeconds(0.4f);
 
         // The pose is captured after the 0.4-second pause and restored exactly at the end.
-        Vector3 opos = camera.transform.position;
-        Quaternion orat = camera.transform.rotation;
+        Vector3 startPos = camera.transform.position;
+        Quaternion startRot = camera.transform.rotation;
 
         float tmr = 0f;
         float duration = 1f;
@@ -141,10 +141,10 @@ public class WorldMapBuilding : Doodad
             tmr += Time.deltaTime;
             // tmr / duration can pass 1 on the last frame. Lerp clamps it, and the end pose is set
             // explicitly after the loop.
-            Vector3 pos = Vector3.Lerp(opos, cameraPosOnFunctionOpen.position, tmr / duration);
-            Quaternion rat = Quaternion.Lerp(orat, cameraPosOnFunctionOpen.rotation, tmr / duration);
+            Vector3 pos = Vector3.Lerp(startPos, cameraPosOnFunctionOpen.position, tmr / duration);
+            Quaternion rot = Quaternion.Lerp(startRot, cameraPosOnFunctionOpen.rotation, tmr / duration);
             camera.transform.position = pos;
-            camera.transform.rotation = rat;
+            camera.transform.rotation = rot;
             yield return null;
         }
         camera.transform.position = cameraPosOnFunctionOpen.position;
@@ -172,21 +172,21 @@ public class WorldMapBuilding : Doodad
         while (duration > tmr)
         {
             tmr += Time.deltaTime;
-            Vector3 pos = Vector3.Lerp(cameraPosOnFunctionOpen.position, opos, tmr / duration);
-            Quaternion rat = Quaternion.Lerp(cameraPosOnFunctionOpen.rotation, orat, tmr / duration);
+            Vector3 pos = Vector3.Lerp(cameraPosOnFunctionOpen.position, startPos, tmr / duration);
+            Quaternion rot = Quaternion.Lerp(cameraPosOnFunctionOpen.rotation, startRot, tmr / duration);
             camera.transform.position = pos;
-            camera.transform.rotation = rat;
+            camera.transform.rotation = rot;
             yield return null;
         }
-        camera.transform.position = opos;
-        camera.transform.rotation = orat;
+        camera.transform.position = startPos;
+        camera.transform.rotation = startRot;
 
         yield return new WaitForSeconds(0.1f);
 
         // Cameras are re-enabled before onFinish, so the callback sees normal camera control.
-        foreach (LookTargetCamera tlc in oenctrls)
+        foreach (LookTargetCamera ctrl in enabledCtrls)
         {
-            tlc.enabled = true;
+            ctrl.enabled = true;
         }
         if (onFinish != null)
         {

@@ -229,13 +229,13 @@ public class WorldMapBuildingHudPanel : HudPanelLogic
 		// Vertical directions return early and keep the previous rotation.
 		if (dir.x == 0)
 			return;
-		float angel = Mathf.Atan2(dir.y, dir.x);
+		float angle = Mathf.Atan2(dir.y, dir.x);
 		
 		// 57.29578 converts radians to degrees; subtracting 90 lines the sprite's up axis with the
 		// direction.
-		Vector3 angel_V3 = Vector3.forward * 57.29578f * angel;
-		angel_V3.z -= 90;
-		goArrow.transform.localRotation = Quaternion.Euler(angel_V3);		
+		Vector3 euler = Vector3.forward * 57.29578f * angle;
+		euler.z -= 90;
+		goArrow.transform.localRotation = Quaternion.Euler(euler);		
 	}
 	
 	[ContextMenu("Execute")]

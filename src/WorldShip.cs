@@ -73,8 +73,8 @@ public class WorldShip : MonoBehaviour {
 			if (angle > rotateSpeed * Time.deltaTime) {
 				// The larger dot product marks the side the input lies on; turning is a fixed
 				// rotateSpeed degrees per second, toward that side.
-				float flag = leftDif > rightDif ? -1 : 1;
-				transform.Rotate (Vector3.up * rotateSpeed * Time.deltaTime * flag);
+				float turnSign = leftDif > rightDif ? -1 : 1;
+				transform.Rotate (Vector3.up * rotateSpeed * Time.deltaTime * turnSign);
 			}
 		}
 
