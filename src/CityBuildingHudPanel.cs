@@ -178,8 +178,8 @@ public class CityBuildingHudPanel : HudPanelLogic
         // pointing the right way.
         if (screenPoint.z < 0f)
         {
-            screenPoint.x = (float)Screen.width - screenPoint.x;
-            screenPoint.y = (float)Screen.height - screenPoint.y;
+            screenPoint.x = Screen.width - screenPoint.x;
+            screenPoint.y = Screen.height - screenPoint.y;
         }
         Vector3 warriorScreenPoint = this.gameCamera.WorldToScreenPoint(this.lastMainWarriorPosition);
         Vector3 normalized = (screenPoint - warriorScreenPoint).normalized;

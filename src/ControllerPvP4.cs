@@ -83,7 +83,7 @@ public class ControllerPvP4 : MonoBehaviour
 		// own index; extra warriors beyond the spawn points share the last point.
 		for (int i = 0; i < selfWarriorsAll.Count; i++) {
 			int k=i;
-			FightMgr.Instance.listSelfWarriorTeam.Add ((Warrior)null);
+			FightMgr.Instance.listSelfWarriorTeam.Add (null);
 			if (k >= selfSpawnPoints.Length) {
 				Spawn (selfWarriorsAll [i], k, FightMgr.Instance.listSelfWarriorTeam, selfSpawnPoints [selfSpawnPoints.Length - 1], true);
 
@@ -96,7 +96,7 @@ public class ControllerPvP4 : MonoBehaviour
 		// kept the same length, one entry per slot.
 		for (int i = 0; i < enemyWarriorsAll.Count; i++) {
 			int k=i;
-			enemyWarriors.Add ((Warrior)null);
+			enemyWarriors.Add (null);
 			enemySwitchTimes.Add (0);
 			if (k >= enemySpawnPoints.Length) {
 				Spawn (enemyWarriorsAll [i], k, enemyWarriors, enemySpawnPoints [enemySpawnPoints.Length - 1], false);

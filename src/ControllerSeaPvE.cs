@@ -63,7 +63,7 @@ public class ControllerSeaPvE : MonoBehaviour
 		{
 			// A null placeholder is reserved per card so the async callback can fill its own
 			// index.
-			shipList.Add((ShipWarrior)null);
+			shipList.Add(null);
 			int k = i;
 			Spawn(BattleMgr.Instance.listSelfShipCards[i], k);
 		}

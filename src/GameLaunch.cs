@@ -244,7 +244,7 @@ public class GameLaunch : MonoBehaviour
             {
                 // The second progress value is random within 0.4 to 0.9 on each callback.
                 if (updatePanel != null)
-                    updatePanel.SetProgress((float)sub / (float)main, UnityEngine.Random.Range(0.4f,0.9f),msg);
+                    updatePanel.SetProgress((float)sub / main, UnityEngine.Random.Range(0.4f,0.9f),msg);
             };
             while (FullPackageReleaser.isRunning)
             {

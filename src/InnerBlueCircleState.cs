@@ -32,11 +32,11 @@ public class InnerBlueCircleState : BaseState
         }
         // Eases speed toward maxSpeed times blueSpeedRate by acceleration per second; with
         // maxSpeed 10 and rate 0.4 it settles near 4.
-        if (this.ship.MoveSpeed > (float)this.ship.maxSpeed * this.ship.blueSpeedRate)
+        if (this.ship.MoveSpeed > this.ship.maxSpeed * this.ship.blueSpeedRate)
         {
             this.ship.MoveSpeed -= Time.deltaTime * this.ship.acceleration;
         }
-        else if (this.ship.MoveSpeed < (float)this.ship.maxSpeed * this.ship.blueSpeedRate)
+        else if (this.ship.MoveSpeed < this.ship.maxSpeed * this.ship.blueSpeedRate)
         {
             this.ship.MoveSpeed += Time.deltaTime * this.ship.acceleration;
         }
@@ -51,7 +51,7 @@ public class InnerBlueCircleState : BaseState
             float angleToRight = Vector3.Angle(toTarget, this.ship.transform.right);
             if (angleToRight > this.ship.rotateSpeed * Time.deltaTime)
             {
-                this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime);
+                this.ship.transform.Rotate(Vector3.up * this.ship.rotateSpeed * Time.deltaTime);
             }
             else
             {
@@ -63,7 +63,7 @@ public class InnerBlueCircleState : BaseState
             float angleToLeft = Vector3.Angle(toTarget, -this.ship.transform.right);
             if (angleToLeft > this.ship.rotateSpeed * Time.deltaTime)
             {
-                this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime * -1f);
+                this.ship.transform.Rotate(Vector3.up * this.ship.rotateSpeed * Time.deltaTime * -1f);
             }
             else
             {

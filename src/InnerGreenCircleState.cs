@@ -34,11 +34,11 @@ public class InnerGreenCircleState : BaseState
         }
         // Eases speed toward maxSpeed times greenSpeedRate by acceleration per second; with
         // maxSpeed 10 and rate 0.5 it settles near 5.
-        if (this.ship.MoveSpeed > (float)this.ship.maxSpeed * this.ship.greenSpeedRate)
+        if (this.ship.MoveSpeed > this.ship.maxSpeed * this.ship.greenSpeedRate)
         {
             this.ship.MoveSpeed -= Time.deltaTime * this.ship.acceleration;
         }
-        else if (this.ship.MoveSpeed < (float)this.ship.maxSpeed * this.ship.greenSpeedRate)
+        else if (this.ship.MoveSpeed < this.ship.maxSpeed * this.ship.greenSpeedRate)
         {
             this.ship.MoveSpeed += Time.deltaTime * this.ship.acceleration;
         }
@@ -55,7 +55,7 @@ public class InnerGreenCircleState : BaseState
             float angleToRight = Vector3.Angle(toTarget, this.ship.transform.right);
             if (angleToRight > this.ship.rotateSpeed * Time.deltaTime)
             {
-                this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime);
+                this.ship.transform.Rotate(Vector3.up * this.ship.rotateSpeed * Time.deltaTime);
             }
         }
         else
@@ -63,7 +63,7 @@ public class InnerGreenCircleState : BaseState
             float angleToLeft = Vector3.Angle(toTarget, -this.ship.transform.right);
             if (angleToLeft > this.ship.rotateSpeed * Time.deltaTime)
             {
-                this.ship.transform.Rotate(Vector3.up * (float)this.ship.rotateSpeed * Time.deltaTime * -1f);
+                this.ship.transform.Rotate(Vector3.up * this.ship.rotateSpeed * Time.deltaTime * -1f);
             }
         }
         // Steers one unit ahead along the current heading, so the rotation above alone decides the

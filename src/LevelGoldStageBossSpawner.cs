@@ -57,7 +57,7 @@ public class LevelGoldStageBossSpawner : MonoBehaviour
             // goldPerc of the scene gold left is taken out of the scene pool for the boss;
             // StealSceneGold clamps it to what remains.
             int reservedGoldForBoss = (int)(sceneGoldLeft * goldPerc);
-            int reserveGold = (int)LevelTreasureStage.current.rewardGold;
+            int reserveGold = LevelTreasureStage.current.rewardGold;
             // -1 marks the boss so it is not treated as a spawn-template loot entry.
             boss.lootWeight = -1;
             script.AddItemLoot(boss);

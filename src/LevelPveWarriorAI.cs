@@ -720,7 +720,7 @@ public class LevelPveWarriorAI : MonoBehaviour
         {
             // The angle is in degrees but Sin and Cos take radians; it only serves as a random
             // direction.
-            float angle = (int)UnityEngine.Random.Range(0, 360);
+            float angle = UnityEngine.Random.Range(0, 360);
             float x = (spellRange + minRange) / 2 * Mathf.Sin(angle);
             float z = (spellRange + minRange) / 2 * Mathf.Cos(angle);
             // Writes the field as a side effect; ScapeState sets it again from the return value.

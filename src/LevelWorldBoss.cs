@@ -126,7 +126,7 @@ public class LevelWorldBoss : LevelBase
             onFinishCallback.Invoke();
         }
         // The Lua call is made even when no finish callback was given.
-        LuaSystem.Instance().CacheCall("OnTournamentResult",new object[] { (System.Boolean)isWinner });
+        LuaSystem.Instance().CacheCall("OnTournamentResult",new object[] { isWinner });
     }
 
     public void OnFinishCombatAfterDelay(bool isWinner, float combatTime)

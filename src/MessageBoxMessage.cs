@@ -63,7 +63,7 @@ public class MessageBoxMessage : MessageBoxSubPanel
             if (boxCollider != null)
             {
                 boxCollider.enabled = true;
-                boxCollider.size = new Vector3((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, 1f);
+                boxCollider.size = new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, 1f);
             }
         }
 		if (args.Length > 3) {

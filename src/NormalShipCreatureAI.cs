@@ -489,7 +489,7 @@ public class NormalShipCreatureAI : MonoBehaviour
         {
             // Lets the target react to being targeted, for example the warrior's OnHostileSpell,
             // before the cast lands.
-            spellTarget.SendMessage("OnHostileSpell", (object)gameunit, SendMessageOptions.DontRequireReceiver);
+            spellTarget.SendMessage("OnHostileSpell", gameunit, SendMessageOptions.DontRequireReceiver);
         }
 
         gameunit.Cast(spellIndex, spellTarget);

@@ -1058,8 +1058,8 @@ public class Player : PlayerBase
     {
         get
         {
-            var maxInteractive = (float)ConstantTemplateData.GetValue("MAX_INTERACTIVE_VALUE");
-            var intervalRecover = (float)ConstantTemplateData.GetValue("RATE_INTERACTIVE_RECOVER");
+            var maxInteractive = ConstantTemplateData.GetValue("MAX_INTERACTIVE_VALUE");
+            var intervalRecover = ConstantTemplateData.GetValue("RATE_INTERACTIVE_RECOVER");
             // Example: max 10, recovery every 60 s, 150 s left gives ceil(150/60)=3 missing, so 7
             // available.
             var interval = Mathf.CeilToInt(Mathf.Max(_interactiveRecoverLeftTime - Time.realtimeSinceStartup, 0) / intervalRecover);

@@ -46,12 +46,12 @@ public class RelicCaptain : MonoBehaviour
 	void Awake () 
 	{
         // Always adds a new NavMeshAgent, so an object that already has one ends up with two.
-        navAgent = gameObject.AddComponent<UnityEngine.NavMeshAgent>() as UnityEngine.NavMeshAgent;
+        navAgent = gameObject.AddComponent<UnityEngine.NavMeshAgent>();
         navAgent.acceleration = 100f;
         navAgent.speed = 10f;
         navAgent.angularSpeed = 360.0f;
         KofJoystickEvent.Instance.relicCaptain = this;
-        followTargetCamera = Camera.main.GetComponent<FollowTargetCamera>() as FollowTargetCamera;
+        followTargetCamera = Camera.main.GetComponent<FollowTargetCamera>();
         // The static instance points at the last captain woken and is cleared when any captain is
         // destroyed.
         relicCaptain = this;

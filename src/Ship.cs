@@ -393,10 +393,10 @@ public class Ship:GameUnit
 
     protected override void CreateHud()
     {
-        this.hudTarget = this.gameObject.GetComponent<HudTarget>() as HudTarget;
+        this.hudTarget = this.gameObject.GetComponent<HudTarget>();
         if (this.hudTarget == null)
         {
-            this.hudTarget = this.gameObject.AddComponent<HudTarget>() as HudTarget;
+            this.hudTarget = this.gameObject.AddComponent<HudTarget>();
             this.hudTarget.defaultHudPanelName = "gameunit_hud";
             // Both branches pass this ship as the panel parameter; the panel name is only set on a
             // newly added HudTarget.

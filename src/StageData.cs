@@ -47,8 +47,8 @@ public class StageData
     {
         get
         {
-            var clearCountCostBase = (float)ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST_BASE");
-            var clearCountCostStepAddation = (float)ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST");
+            var clearCountCostBase = ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST_BASE");
+            var clearCountCostStepAddation = ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST");
             // Example: base 20, step 10, reset twice gives 20 + 10*2 = 40.
             return (int)(clearCountCostBase + clearCountCostStepAddation * resetCount.value);
         }

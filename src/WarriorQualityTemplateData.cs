@@ -136,7 +136,7 @@ public class WarriorQualityTemplateData : TemplateDict<int, WarriorQualityTempla
         WarriorQualityTemplate template = GetProperty(entry, quality);
         if (template == null)
             return 0;
-        return (float)soul / (float)template.soul;
+        return (float)soul / template.soul;
     }
 
     /// <summary>

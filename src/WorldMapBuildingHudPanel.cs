@@ -122,7 +122,7 @@ public class WorldMapBuildingHudPanel : HudPanelLogic
 
 			objlock.SetActive(false);
 			slider.gameObject.SetActive(true);
-			slider.value = ((float)nScore/starTotal);
+			slider.value = (nScore/starTotal);
 			
 			lblprogress.text = ((int)(slider.value*100)).ToString() + "%";
 
