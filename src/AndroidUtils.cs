@@ -357,8 +357,7 @@ public class AndroidUtils : MonoBehaviour
             activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
             using (AndroidJavaObject context = activity.Call<AndroidJavaObject>("getApplicationContext"))
             {
-                string buildId = context.Call<string>("getPackageName");
-                return buildId;
+                return context.Call<string>("getPackageName");
             }
         }
         catch (Exception ex)

@@ -116,8 +116,7 @@ public class ControllerClubStage : MonoBehaviour {
         FightMgr.Instance.listSelfWarriorTeam.Clear();
         for (int i = 0; i < warriorsAttending.Count; ++i) {
             FightMgr.Instance.listSelfWarriorTeam.Add(null);
-            int k = i;
-            Spawn(warriorsAttending[i], FightMgr.Instance.listSelfWarriorTeam, k);
+            Spawn(warriorsAttending[i], FightMgr.Instance.listSelfWarriorTeam, i);
         }
 
         // The boss is loaded only after slot 0 has spawned and become activeWarrior.

@@ -89,8 +89,7 @@ public class ControllerDemoBattle : MonoBehaviour
 		for (int i = 0; i < BattleMgr.Instance.listSelfShipCards.Count; ++i)
 		{
 			shipList.Add(null);
-			int k = i;
-			Spawn(BattleMgr.Instance.listSelfShipCards[i], k);
+			Spawn(BattleMgr.Instance.listSelfShipCards[i], i);
 		}
 
 		yield return null;

@@ -73,8 +73,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
         {
 
             shipList.Add(null);
-            int nIndex = i;
-            Spawn(BattleMgr.Instance.listSelfShipCards[i], nIndex);
+            Spawn(BattleMgr.Instance.listSelfShipCards[i], i);
 
         }
         yield return null;
@@ -125,8 +124,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
             }
 
 
-            GameUnitCombatData combat_data = GetShipCardCombatData(card);
-            ship.BindCombatData(combat_data);
+            ship.BindCombatData(GetShipCardCombatData(card));
 
             // A ship already in this slot is destroyed immediately so only one ship per index
             // stays in the scene.

@@ -173,9 +173,7 @@ public class ControllerGuideStage : MonoBehaviour
         {
             FightMgr.Instance.listSelfWarriorTeam.Add(null);
 
-            int nIndex = i;
-
-            Spawn(attendingWarriors[i], FightMgr.Instance.listSelfWarriorTeam, nIndex);
+            Spawn(attendingWarriors[i], FightMgr.Instance.listSelfWarriorTeam, i);
         }
 
 

@@ -64,8 +64,7 @@ public class ControllerSeaPvE : MonoBehaviour
 			// A null placeholder is reserved per card so the async callback can fill its own
 			// index.
 			shipList.Add(null);
-			int k = i;
-			Spawn(BattleMgr.Instance.listSelfShipCards[i], k);
+			Spawn(BattleMgr.Instance.listSelfShipCards[i], i);
 		}
 		yield return null;
 	}

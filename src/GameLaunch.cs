@@ -134,13 +134,11 @@ public class GameLaunch : MonoBehaviour
         // once Awake has run.
         if(txtErrorMessage != null)
         {
-            var br = new ByteReader(txtErrorMessage);
-            errorMsgTable = br.ReadDictionary();
+            errorMsgTable = new ByteReader(txtErrorMessage).ReadDictionary();
         }
         if (txtMessage != null)
         {
-            var br = new ByteReader(txtMessage);
-            msgTable = br.ReadDictionary();
+            msgTable = new ByteReader(txtMessage).ReadDictionary();
         }
 
         //统一用init解析。传过来object又判断。用object解析。

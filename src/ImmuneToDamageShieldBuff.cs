@@ -58,8 +58,7 @@ public class ImmuneToDamageShieldBuff : NormalBuff
 		{
 			if (triggerEffectId != 0)
 			{
-				SpecialEffectTarget component = GetComponent<SpecialEffectTarget>();
-				component.CreateEffect(triggerEffectId, string.Empty, (Action<GameObject>)null);
+				GetComponent<SpecialEffectTarget>().CreateEffect(triggerEffectId, string.Empty, (Action<GameObject>)null);
 			}
 			eventParam.dmgAmount = 0f;
 			HudTarget hudTarget = effected.hudTarget;

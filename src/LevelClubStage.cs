@@ -69,8 +69,7 @@ public class LevelClubStage : LevelBase
             return null;
         }
 
-        LevelClubStage stage = new LevelClubStage(idStage, template);
-        return stage;
+        return new LevelClubStage(idStage, template);
     }
 
     protected override void OnStart()

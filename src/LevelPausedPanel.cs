@@ -18,8 +18,7 @@ public class LevelPausedPanel : PanelLogic {
 				objPkBattle.SetActive(true);
 			}
 			if(lblExpRemain != null){
-				var text = LuaSystem.Instance().CacheCall("CWorldBattleMgr.GetExpReaminText")[0] as string;
-				lblExpRemain.text = text;
+				lblExpRemain.text = LuaSystem.Instance().CacheCall("CWorldBattleMgr.GetExpReaminText")[0] as string;
 			}
 			if(objHideInMime != null) {
 				// Hidden in mime wars and 3v3 levels.

@@ -278,8 +278,7 @@ public class LevelTreasureStage : LevelPvE
     /// </summary>
     private float GetFollowerCondEffect(WarriorCard card)
     {
-        float res = 1f;
-        return res;
+        return 1f;
     }
 
     /// <summary>

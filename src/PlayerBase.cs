@@ -364,8 +364,7 @@ public class PlayerBase
 		{
 			if (enrty == 0)
 				continue;
-			WarriorCard card = GetWarriorCard(enrty);
-			rt.Add(card);
+			rt.Add(GetWarriorCard(enrty));
 		}
 		return rt.ToArray();
 	}

@@ -96,8 +96,7 @@ public class RewardTemplateData : TemplateDict<int, RewardTemplate>
             List<RewardTemplate> rewardClone = new List<RewardTemplate>();
             for (int i = 0; i < ret.Count; i++)
             {
-                RewardTemplate raw = new RewardTemplate(ret[i]);
-                rewardClone.Add(raw);
+                rewardClone.Add(new RewardTemplate(ret[i]));
             }
             ret = rewardClone;
         }

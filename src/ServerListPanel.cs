@@ -77,9 +77,7 @@ public class ServerListPanel : MonoBehaviour {
 					serverItem.SetData(null);
 					return false;
 				}
-				GameConfig.ServerConfigData data;
-				data = GameConfig.Instance.serverListConfigData.list[index];
-				serverItem.SetData(data);
+				serverItem.SetData(GameConfig.Instance.serverListConfigData.list[index]);
 				break;
 			default:
 				return false;

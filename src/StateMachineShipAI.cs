@@ -126,8 +126,7 @@ public class StateMachineShipAI : MonoBehaviour
         {
             return false;
         }
-        NormalSpellBase normalSpellBase = this.gameunit.Spell(this.spellIndex);
-        NormalParabolaSpell normalParabolaSpell = normalSpellBase as NormalParabolaSpell;
+        NormalParabolaSpell normalParabolaSpell = this.gameunit.Spell(this.spellIndex) as NormalParabolaSpell;
         // Only parabola spells have a range check here. Any other spell type counts as out of
         // range.
         return normalParabolaSpell != null && normalParabolaSpell.IsTargetInRange(this.target);

@@ -38,8 +38,7 @@ public class TournamentWarrior
         prop.critDmgRatio = UnityEngine.Random.Range(1.0f, 5.0f);
         prop.dodge = UnityEngine.Random.Range(0.1f, 0.6f);
 
-        var tourWar = Create(11011001, prop);
-        return tourWar;
+        return Create(11011001, prop);
     }
 }
 

@@ -74,10 +74,7 @@ public class WorldBossWarriorController : MonoBehaviour
         // Input control runs before the position is read for the camera and the static position.
         ControllerUtility.UpdateWarriorControl(gameCamera, warrior, ref controlState);
 
-        Vector3 position = warrior.transform.position;
-
-
-        cameraController.targetPosition = position;
+        cameraController.targetPosition = warrior.transform.position;
         WorldBossWarriorController.warriorPosition = warrior.transform.position;
     }
 

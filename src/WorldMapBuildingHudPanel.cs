@@ -71,8 +71,7 @@ public class WorldMapBuildingHudPanel : HudPanelLogic
 		
 		nameLabel.text = cityBuilding.buildingName;
 
-		string tmpName = "WorldMapBuildingHudPanel" + cityBuilding.idWorldMap.ToString();
-		this.gameObject.name = tmpName;
+		this.gameObject.name = "WorldMapBuildingHudPanel" + cityBuilding.idWorldMap.ToString();
 	}
 	
 	/// <summary>
