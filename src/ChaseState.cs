@@ -37,7 +37,7 @@ public class ChaseState : BaseState
         float spellRange = this.ship.normalSpells[this.ai.spellIndex].spellRantrge;
         if (toTarget.magnitude < spellRange)
         {
-            this.ai.SwitchState(4);
+            this.ai.SwitchState(AIState.SpellState);
             return;
         }
         Vector2 rhs = new Vector2(toTarget.x, toTarget.z);

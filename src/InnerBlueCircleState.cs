@@ -27,7 +27,7 @@ public class InnerBlueCircleState : BaseState
         }
         if (toTarget.magnitude > this.ship.blueRange)
         {
-            this.ai.SwitchState(31);
+            this.ai.SwitchState(AIState.InnerGreenRange);
             return;
         }
         // Eases speed toward maxSpeed times blueSpeedRate by acceleration per second; with

@@ -24,7 +24,7 @@ public class InnerGreenCircleState : BaseState
         // to the green-range check, so this state only ever runs between the two radii.
         if (toTarget.magnitude < this.ship.blueRange)
         {
-            ai.SwitchState(32);
+            ai.SwitchState(AIState.InnerBlueRange);
             return;
         }
         if (toTarget.magnitude > this.ship.greenRange)

@@ -191,12 +191,12 @@ public class LoginPanel : PanelLogic
         if (checkServerStatus == -1)
         {
             //服务器状态不可用
-            if (GameConfig.Instance.currentServer.status == 0)
+            if (GameConfig.Instance.currentServer.status == (int)GameConfig.ServerStatus.NotOpen)
             {
                 // 服务器暂未开放
                 MessageBoxPanel.Show(string.Format(GameLocalization.GetValue("ui_server_status_open_time"), GameConfig.Instance.currentServer.openAt), string.Empty, MessageBoxButtonTypes.OK);
             }
-            else if (GameConfig.Instance.currentServer.status == 1)
+            else if (GameConfig.Instance.currentServer.status == (int)GameConfig.ServerStatus.Maintain)
             {
                 //正在维护中
                 MessageBoxPanel.Show(GameLocalization.GetValue("ui_server_status_maintenance_time"), string.Empty, MessageBoxButtonTypes.OK);
