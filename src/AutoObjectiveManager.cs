@@ -9,9 +9,6 @@ public class AutoObjectiveManager {
 	/// </summary>
 	SortedDictionary<int, List<AutoObjective>> objectives = new SortedDictionary<int, List<AutoObjective>>();
 
-	public AutoObjectiveManager() {
-	}
-
     /// <summary>
     /// Add sets this and GetNext clears it, so callers can tell whether objectives arrived since
     /// the last pick. Clear does not reset it.

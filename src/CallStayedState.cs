@@ -4,10 +4,6 @@ public class CallStayedState : BaseState
 {
     private float antiSpeed;
 
-    public CallStayedState()
-    {
-    }
-
     public override void EnterState()
     {
         // Taking the entry speed as the slowdown rate brings the ship to a stop in about one

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ChaseState : BaseState
 {
-    public ChaseState()
-    {
-    }
-
     public override void EnterState()
     {
     }

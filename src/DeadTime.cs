@@ -5,15 +5,8 @@ public partial class DeadTime : MonoBehaviour
 {
     public float deadTime;
 
-    public DeadTime()
-    {
-    }
-
     /// <summary>
     /// The delay starts at Awake, so deadTime counts seconds from when the object appears.
     /// </summary>
     public void Awake() => Destroy(gameObject, deadTime);
-    public void Main()
-    {
-    }
 }

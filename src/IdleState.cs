@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class IdleState : BaseState
 {
-    public IdleState()
-    {
-    }
-
     public override void EnterState()
     {
     }

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class InnerBlueCircleState : BaseState
 {
-    public InnerBlueCircleState()
-    {
-    }
-
     public override void EnterState()
     {
     }

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class InnerGreenCircleState : BaseState
 {
-    public InnerGreenCircleState()
-    {
-    }
-
     public override void EnterState()
     {
     }

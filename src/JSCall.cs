@@ -6,11 +6,4 @@ using UnityEngine;
 [System.Serializable]
 public class JSCall : MonoBehaviour
 {
-    public JSCall()
-    {
-    }
-
-    public void Main()
-    {
-    }
 }

@@ -5,10 +5,6 @@ public class Mount : GameUnit
 {       
     public Transform bindPoint;
 
-    public Mount()
-    {
-    }
-
     GameUnit following = null;
 
     float autoShowOffTimer = 0;

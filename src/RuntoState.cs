@@ -4,10 +4,6 @@ public class RuntoState : BaseState
 {
     private float lastCheck;
 
-    public RuntoState()
-    {
-    }
-
     public override void EnterState()
     {
         if (this.ai.destPos != null)

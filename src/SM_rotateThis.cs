@@ -19,7 +19,4 @@ public partial class SM_rotateThis : MonoBehaviour
     /// frame rate.
     /// </summary>
     public void Update() => transform.Rotate(new Vector3(rotationSpeedX, rotationSpeedY, rotationSpeedZ) * Time.deltaTime);
-    public void Main()
-    {
-    }
 }

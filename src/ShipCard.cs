@@ -49,8 +49,6 @@ public class ShipCard
         }
     }
 
-    public ShipCard() { } 
-
     #region Property
 
     public PlayerBase player { get; set; }   //主角随从对象的玩家对象的引用

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class SpellState : BaseState
 {
-    public SpellState()
-    {
-    }
-
     public override void EnterState()
     {
     }

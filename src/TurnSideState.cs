@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class TurnSideState : BaseState
 {
-    public TurnSideState()
-    {
-    }
-
     public override void EnterState()
     {
     }

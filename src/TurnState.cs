@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class TurnState : BaseState
 {
-    public TurnState()
-    {
-    }
-
     public override void EnterState()
     {
         Vector3 toTarget = this.ai.target.transform.position - this.ship.transform.position;

@@ -16,10 +16,6 @@ public class WarPushProp
     public float critDmgRatio; //! 暴击伤害比
     
 
-    public WarPushProp()
-    {
-    }
-
     public Property GetProperty()
     {
         Property p = new Property();
