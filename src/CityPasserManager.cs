@@ -85,11 +85,11 @@ public class CityPasserManager : MonoBehaviour {
 				return;
 			}
 			lstPassers4Show.AddRange(JsonHelper.ToObject<int[]>(result, false));
-			StartCoroutine(ShowPasserts());
+			StartCoroutine(ShowPassers());
 		}, "filter", req_pids, "amount", MAX_QUERY_AMOUNT);
 	}
 
-	IEnumerator ShowPasserts() {
+	IEnumerator ShowPassers() {
 		yield return new WaitForSeconds(2);
 		// Fills only the free display slots, one request every 2 s.
 		for (int i = lstPassersShowing.Count; i < MAX_SHOWING_COUNT && lstPassers4Show.Count > 0 ; ++i) {
@@ -162,11 +162,11 @@ public class CityPasserManager : MonoBehaviour {
 		if (lstPassers4Show.Count == 0) {
 			RequestPassers ();
 		} else {
-			StartCoroutine (ShowPasserts ());
+			StartCoroutine (ShowPassers ());
 		}
 	}
 
-	private static Action<Warrior> bcm;
+	private static Action<Warrior> destroyOtherWarriors;
 	void ReRequestCityPasser() {
 		MAX_SHOWING_COUNT = GameSetting.DisplayCount;
 		MAX_QUERY_AMOUNT = Mathf.FloorToInt (MAX_SHOWING_COUNT * 1.2f);
@@ -178,15 +178,15 @@ public class CityPasserManager : MonoBehaviour {
 		passers.Clear ();
 
 		List<Warrior> warriors = new List<Warrior> (GameObject.FindObjectsOfType<Warrior> ());
-		if (bcm == null) {
+		if (destroyOtherWarriors == null) {
 			// Destroys every warrior in the scene except the main player's own.
-			bcm = w=>{
+			destroyOtherWarriors = w=>{
 				if (w.warriorCard.player.pid != Player.mainPlayer.pid) {
 					Destroy (w.gameObject);
 				}
 			};
 		}
-		warriors.ForEach (bcm);
+		warriors.ForEach (destroyOtherWarriors);
 
 		RequestPassers ();
 	}

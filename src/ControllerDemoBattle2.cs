@@ -25,7 +25,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
 
     public DemoSubStage[] stages;
     private int SpawnWarriorNum = 0;
-    private bool isAllSpwaned = false;
+    private bool isAllSpawned = false;
     #region Unity Event Function
 
     public virtual void Awake()
@@ -78,7 +78,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
         }
         yield return null;
         // Waits until every slot is done; a load that never calls back keeps the panel closed.
-        while (isAllSpwaned == false)
+        while (isAllSpawned == false)
         {
             yield return null;
         }
@@ -153,7 +153,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
     {
         SpawnWarriorNum++;
         if (SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count)
-            isAllSpwaned = true;
+            isAllSpawned = true;
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class ControllerDemoBattle2 : MonoBehaviour
         // Completion is a plain count against the card list, so a card added after spawning starts
         // would keep this from ever matching.
         if (SpawnWarriorNum == BattleMgr.Instance.listSelfShipCards.Count)
-            isAllSpwaned = true;
+            isAllSpawned = true;
 
         StateMachineShipAI shipAI = null;
 

@@ -41,7 +41,7 @@ public class ControllerGuideStage : MonoBehaviour
 
     private bool isSecondHeroTrigger;
 
-    private bool isBossEscapeTriiger;
+    private bool isBossEscapeTrigger;
 
     void Awake()
     {

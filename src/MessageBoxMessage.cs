@@ -10,7 +10,7 @@ public class MessageBoxMessage : MessageBoxSubPanel
 	public int MarginHeight;
     private bool clickClose;
 	private float delaySeconds;
-	private float lastInterval;
+	private float lastRealtime;
 
 	private bool isTips;
 
@@ -54,7 +54,7 @@ public class MessageBoxMessage : MessageBoxSubPanel
         if (this.delaySeconds > 0f)
         {
             this.clickClose = false;
-            this.lastInterval = Time.realtimeSinceStartup;
+            this.lastRealtime = Time.realtimeSinceStartup;
         }
         else
         {
@@ -90,8 +90,8 @@ public class MessageBoxMessage : MessageBoxSubPanel
         if (delaySeconds > 0f)
         {
             float now = Time.realtimeSinceStartup;
-            delaySeconds -= (now - lastInterval);
-            this.lastInterval = now;
+            delaySeconds -= (now - lastRealtime);
+            this.lastRealtime = now;
             if (this.delaySeconds <= 0f)
             {
                 TweenAlpha tweenAlpha = TweenAlpha.Begin(base.gameObject, 0.5f, 0f);
