@@ -418,7 +418,7 @@ public class AndroidUtils : MonoBehaviour
         YiJieAHelper.DoYJLogout();
     }
 
-    public static void OnAppicationStart()
+    public static void OnApplicationStart()
 	{
 	}
 

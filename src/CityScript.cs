@@ -187,7 +187,7 @@ public class CityScript : LevelScriptBase
                 return;
 
 
-            if (warriorOwner.isMainPLayer)
+            if (warriorOwner.isMainPlayer)
             {
                 // Only one main warrior is kept. The old one is unmounted, its mount dismissed and
                 // its weapon soul removed before it is destroyed.
@@ -239,7 +239,7 @@ public class CityScript : LevelScriptBase
 
             warr.EquipWeaponSoul();
 
-            if (warriorOwner.isMainPLayer)
+            if (warriorOwner.isMainPlayer)
             {
                 PlayerWalkManager.Instance().OnWarriorLoad(warr, card);
             }
@@ -270,7 +270,7 @@ public class CityScript : LevelScriptBase
         LuaSystem.Instance().CacheCall("OnSceneLoaded", Scene.entry);
     }
 
-    public Warrior GetMainWarroir()
+    public Warrior GetMainWarrior()
     {
         return mainWarrior;
     }

@@ -357,7 +357,7 @@ public class ControllerGuideStage : MonoBehaviour
         }
 
         // The chosen hero is placed at the first spawn point before the current one is sent away.
-        warrior.RestoreFormFarAway(warriorSpawnPoint.position, warriorSpawnPoint.rotation);
+        warrior.RestoreFromFarAway(warriorSpawnPoint.position, warriorSpawnPoint.rotation);
 
         if (FightMgr.Instance.activeWarrior != null)
         {
@@ -385,7 +385,7 @@ public class ControllerGuideStage : MonoBehaviour
 
         // Unlike SwitchWarrior, this overload also moves the isControlled flag over to the new
         // hero.
-        warrior.RestoreFormFarAway(warriorNextSpawnPoint.position, warriorNextSpawnPoint.rotation);
+        warrior.RestoreFromFarAway(warriorNextSpawnPoint.position, warriorNextSpawnPoint.rotation);
 
         if (FightMgr.Instance.activeWarrior != null)
         {

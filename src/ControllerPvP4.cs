@@ -247,7 +247,7 @@ public class ControllerPvP4 : MonoBehaviour
 			{
 				if(warrior != null && !warrior.isDead)
 				{
-					var handler = GetWarriorAutoPvpHanlder(warrior);
+					var handler = GetWarriorAutoPvpHandler(warrior);
 					
 					if(handler.target == null || handler.target.isDead)
 					{
@@ -566,7 +566,7 @@ public class ControllerPvP4 : MonoBehaviour
 	private static WarriorCardActionValueComparer actionValueComparer = new WarriorCardActionValueComparer();
 	
 	#region WarriorAutoPvpHandler
-	protected WarriorAutoPvpHandler GetWarriorAutoPvpHanlder(Warrior warrior)
+	protected WarriorAutoPvpHandler GetWarriorAutoPvpHandler(Warrior warrior)
 	{
 		WarriorAutoPvpHandler pvpHandler = warrior.gameObject.GetComponent<WarriorAutoPvpHandler>();
 		

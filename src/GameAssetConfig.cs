@@ -25,7 +25,7 @@ public static class GameAssetConfig
     static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_Never2http_standalone_www_anysource = null;//测试用
     static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_Prerequisite_http_standalone_www_anysource = null;
     static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_Require_http_standalone_www_pre = null;
-    static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_Require_http_standalone_www_reqire = null;
+    static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_Require_http_standalone_www_require = null;
     static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_Require_http_www_anysource = null;
     static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_http_standalone_file = null;
     static Dlgt_GetAssetbundleUrl dlgt_GetAssetbundleUrl_http_mobile_file = null;
@@ -244,7 +244,7 @@ public static class GameAssetConfig
             {
                 if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer)
                 {
-                    handleGetAssetbundleUrl = dlgt_GetAssetbundleUrl_Require_http_standalone_www_reqire ?? (dlgt_GetAssetbundleUrl_Require_http_standalone_www_reqire = (assName) =>
+                    handleGetAssetbundleUrl = dlgt_GetAssetbundleUrl_Require_http_standalone_www_require ?? (dlgt_GetAssetbundleUrl_Require_http_standalone_www_require = (assName) =>
                     {
                         // A server URL is used when no local file exists yet. Otherwise the choice
                         // between the local and bundled copy follows isReadFromLocal.

@@ -73,7 +73,7 @@ public class GameLocalization
     /// ui_numString must hold at least 10 characters for the digits 0 to 9, and ui_numUnit at least
     /// 8 for the units, or indexing throws.
     /// </summary>
-    public static string CovertToChinese(string num)
+    public static string ConvertToChinese(string num)
     {
         string numStr = GetValue("ui_numString");
         string[] nums = new string[] { numStr[0].ToString(), numStr[1].ToString(), numStr[2].ToString(), numStr[3].ToString(),

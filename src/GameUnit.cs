@@ -262,7 +262,7 @@ public class GameUnit : MonoBehaviour
         }
     }
 
-    public bool IsCurrrentAnimationName(string stateName, int layer, bool includeTransition)
+    public bool IsCurrentAnimationName(string stateName, int layer, bool includeTransition)
     {
         return animator != null && animator.currentState == stateName;
     }
@@ -732,12 +732,12 @@ public class GameUnit : MonoBehaviour
     /// <summary>
     /// Runs action on the next frame.
     /// </summary>
-    public void YieldExcute(Action action)
+    public void YieldExecute(Action action)
     {
-        StartCoroutine(YieldExcuteRoutine(action));
+        StartCoroutine(YieldExecuteRoutine(action));
     }
 
-    private IEnumerator YieldExcuteRoutine(Action action)
+    private IEnumerator YieldExecuteRoutine(Action action)
     {
         yield return null;
         if (action != null)

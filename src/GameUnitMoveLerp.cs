@@ -23,7 +23,7 @@ public class GameUnitMoveLerp : MonoBehaviour
     Vector3 vStartPos;
     float startTime;
     float journeyLength = 1.0f;
-    IEnumerator StartPlayCoroute()
+    IEnumerator StartPlayCoroutine()
     {
         yield return new WaitForSeconds(delay);
 
@@ -39,12 +39,12 @@ public class GameUnitMoveLerp : MonoBehaviour
         // Calculate the journey length.
         journeyLength = Vector3.Distance(vStartPos, targetpos.position);
        
-        LookTargetCamera cmpLookTagetCamera
+        LookTargetCamera cmpLookTargetCamera
              = Camera.main.GetComponent<LookTargetCamera>();
         // The camera damping speed is saved here and only put back when the glide completes;
         // stopping the coroutine early leaves camSpeed in place.
-        float fOldCamSpeed = cmpLookTagetCamera.dampSpeed;        
-        cmpLookTagetCamera.dampSpeed = camSpeed;
+        float fOldCamSpeed = cmpLookTargetCamera.dampSpeed;        
+        cmpLookTargetCamera.dampSpeed = camSpeed;
         while (true)
         {
             float distCovered = (Time.time - startTime) * speed; 
@@ -58,7 +58,7 @@ public class GameUnitMoveLerp : MonoBehaviour
                 target.transform.position = targetpos.position;
                 target.navAgent.enabled = true;
                 FightMgr.pause = false;
-                cmpLookTagetCamera.dampSpeed = fOldCamSpeed;
+                cmpLookTargetCamera.dampSpeed = fOldCamSpeed;
                 target.SetAnimatorSpeed(1);
                 break;
             }
@@ -75,7 +75,7 @@ public class GameUnitMoveLerp : MonoBehaviour
             return;
         }
 
-        StartCoroutine(StartPlayCoroute());
+        StartCoroutine(StartPlayCoroutine());
     }
     
     [ContextMenu("Play")] 

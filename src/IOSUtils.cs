@@ -170,7 +170,7 @@ public class IOSUtils : MonoBehaviour
     }
 	#endregion
 
-    public static void OnAppicationStart()
+    public static void OnApplicationStart()
     {
     }
 

@@ -362,7 +362,7 @@ public class KofJoystickEvent : MonoBehaviour
 	/// 船长对应的遥感事件.
 	/// </summary>
 	/// <param name="move">Move.</param>
-	void On_CaptainJoysticMove(MovingJoystick move)
+	void On_CaptainJoystickMove(MovingJoystick move)
 	{
 		if (move.joystickName == "Move_Turn_Joystick")
 		{
@@ -437,7 +437,7 @@ public class KofJoystickEvent : MonoBehaviour
         // do not require an active warrior.
         if (Scene.entry == 900003 || Scene.entry == 900005)
         {
-            On_CaptainJoysticMove(move);
+            On_CaptainJoystickMove(move);
             return;
         }
 

@@ -373,7 +373,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 
             if (spellIndex < 0 || gameunit.Spell(spellIndex).IsCooling())
             {
-                spellIndex = warriorController.GetspellCastRule.SelectAutoSpell(gameunit);
+                spellIndex = warriorController.GetSpellCastRule.SelectAutoSpell(gameunit);
             }
 
             if (spellIndex >= 0 && target != null)
@@ -530,7 +530,7 @@ public class LevelPveWarriorAI : MonoBehaviour
         // The spell is swapped when it cooled down while the unit was waiting.
         if (gameunit.Spell(spellIndex).IsCooling())
         {
-            spellIndex = warriorController.GetspellCastRule.SelectAutoSpell(this.gameunit);
+            spellIndex = warriorController.GetSpellCastRule.SelectAutoSpell(this.gameunit);
         }
 
         GameUnit realTarget = gameunit.SelectTarget(spellIndex, spellTarget);
@@ -544,7 +544,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 
         gameunit.Cast(spellIndex, realTarget);
         this.isCanScape = true;
-        warriorController.GetspellCastRule.OnAutoSpellFire(gameunit);
+        warriorController.GetSpellCastRule.OnAutoSpellFire(gameunit);
 
         while (gameunit.isSpellProcessing)
         {
@@ -820,7 +820,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 
             if (spellIndex < 0)
             {
-                spellIndex = warriorController.GetspellCastRule.SelectAutoSpell(gameunit);
+                spellIndex = warriorController.GetSpellCastRule.SelectAutoSpell(gameunit);
             }
 
             if (spellIndex >= 0)
@@ -859,7 +859,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 
         gameunit.Cast(spellIndex, spellTarget);
         this.isCanScape = true;
-        warriorController.GetspellCastRule.OnAutoSpellFire(gameunit);
+        warriorController.GetSpellCastRule.OnAutoSpellFire(gameunit);
 
         while (gameunit.isSpellProcessing)
         {

@@ -16,7 +16,7 @@ public class LevelScript : LevelScriptBase
     protected virtual void Awake()
     {
         Instance = this;
-        LevelSelector.CurLevelSript = this;
+        LevelSelector.CurLevelScript = this;
         Init();
     }
 

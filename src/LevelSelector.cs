@@ -3,5 +3,5 @@
 /// </summary>
 public static class LevelSelector
 {
-    public static LevelScriptBase CurLevelSript;
+    public static LevelScriptBase CurLevelScript;
 }

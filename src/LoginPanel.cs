@@ -214,7 +214,7 @@ public class LoginPanel : PanelLogic
             {
                 if (string.IsNullOrEmpty(this.serverToken))
                 {
-                    yield return StartCoroutine(LoginProcessEx(string.IsNullOrEmpty(password) ? PlatformUtils.GetAcountName() : name));
+                    yield return StartCoroutine(LoginProcessEx(string.IsNullOrEmpty(password) ? PlatformUtils.GetAccountName() : name));
                 }
             }
             if (!string.IsNullOrEmpty(this.serverToken))
@@ -682,7 +682,7 @@ public class LoginPanel : PanelLogic
 
     IEnumerator PreCheckLogin()
     {
-        yield return StartCoroutine(LoginProcessEx(PlatformUtils.GetAcountName()));
+        yield return StartCoroutine(LoginProcessEx(PlatformUtils.GetAccountName()));
         OnLoginFinishWithToken(PlatformUtils.GetToken());
     }
 
@@ -693,7 +693,7 @@ public class LoginPanel : PanelLogic
             yield return StartCoroutine(GameConfig.Instance.InitPlatform());
 
 
-        if (PlatformUtils.GetAcountName() == string.Empty)
+        if (PlatformUtils.GetAccountName() == string.Empty)
         {
             PlatformUtils.StartLogin();
         }
@@ -709,7 +709,7 @@ public class LoginPanel : PanelLogic
           yield break;  
         }
         //同步
-        yield return StartCoroutine(LoginProcessEx(PlatformUtils.GetAcountName()));
+        yield return StartCoroutine(LoginProcessEx(PlatformUtils.GetAccountName()));
         if (string.IsNullOrEmpty(this.serverToken))
         {
             PlatformUtils.LogoutSDK();

@@ -1274,7 +1274,7 @@ public class LuaHelp
 
     public static string GetAccount()
     {
-        return PlatformUtils.GetAcountName();
+        return PlatformUtils.GetAccountName();
     }
 
     public static void OnUserUpdate()
@@ -1464,7 +1464,7 @@ public class LuaHelp
 
     public static void InitBaiduSDK(string channel)
     {
-        PlatformUtils.InitBaiduSDK(channel, Application.version, PlatformUtils.GetAcountName());
+        PlatformUtils.InitBaiduSDK(channel, Application.version, PlatformUtils.GetAccountName());
     }
 
     public static void BaiduSetAccountName(string str)

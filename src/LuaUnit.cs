@@ -206,7 +206,7 @@ public class LuaUnit : LuaBehaviour, IAnimatorMove
     /// <summary>
     /// 获得高光
     /// </summary>
-    public void AcquireHightLight()
+    public void AcquireHighLight()
     {
         PPEffectTarget target = NGUITools.AddMissingComponent<PPEffectTarget>(gameObject);
         // A lifetime of -1 is kept for both highlight and clearing; only the effect type differs.
@@ -268,7 +268,7 @@ public class LuaUnit : LuaBehaviour, IAnimatorMove
             new object[] { instanceId, "AppearEnd", string.Empty });
     }
     
-    public bool IsCurrrentAnimationName(string statename, int layerindex = 0)
+    public bool IsCurrentAnimationName(string statename, int layerindex = 0)
     {
         if (animator == null)
         {

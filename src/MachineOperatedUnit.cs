@@ -92,15 +92,15 @@ public class MachineOperatedUnit : GameUnit
         // lowers it back by the same amount.
         this.avatarNode.localPosition = new Vector3(0, avatarNode.localPosition.y + 1000, 0);
 
-        StartCoroutine(PlayConroute());
+        StartCoroutine(PlayCoroutine());
     }
 
     
 
-    IEnumerator PlayConroute()
+    IEnumerator PlayCoroutine()
     {
         yield return StartCoroutine(SkillCastForDropStone());
-        yield return StartCoroutine(DelayDestory());
+        yield return StartCoroutine(DelayDestroy());
     }
 
     IEnumerator SkillCastForDropStone()
@@ -121,7 +121,7 @@ public class MachineOperatedUnit : GameUnit
         this.avatarNode.localPosition = new Vector3(0, avatarNode.localPosition.y - 1000, 0);
     }
 
-    public IEnumerator DelayDestory()
+    public IEnumerator DelayDestroy()
     {
         yield return new WaitForSeconds(deaddelay);
         // A unit that died first is not destroyed here.

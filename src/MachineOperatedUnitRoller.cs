@@ -10,13 +10,13 @@ public class MachineOperatedUnitRoller : MachineOperatedUnit
         // Unlike the base, it can be damaged and is not hidden, so OnDead can trigger the spell.
         invincible = false;
 
-        StartCoroutine(PlayConroute());
+        StartCoroutine(PlayCoroutine());
     }
 
-    IEnumerator PlayConroute()
+    IEnumerator PlayCoroutine()
     {
         yield return StartCoroutine(SkillCastForRoller());
-        yield return StartCoroutine(DelayDestory());
+        yield return StartCoroutine(DelayDestroy());
     }
 
     IEnumerator SkillCastForRoller()

@@ -157,7 +157,7 @@ public class NormalShipCreatureAI : MonoBehaviour
         // The wait gives the CrossFade time to take effect, so the animation check does not see
         // the previous state and end the loop at once.
         yield return new WaitForSeconds(0.5f);
-        while(gameunit != null && gameunit.IsCurrrentAnimationName("Appear", 0, true))
+        while(gameunit != null && gameunit.IsCurrentAnimationName("Appear", 0, true))
         {
             yield return null;
         }

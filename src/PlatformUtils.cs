@@ -28,7 +28,7 @@ public static class PlatformUtils
         return GameConfig.Instance.channelType.ToString();
     }
 
-    public static string GetAcountName()
+    public static string GetAccountName()
     {
         if (Application.platform == RuntimePlatform.Android)
         {
@@ -53,7 +53,7 @@ public static class PlatformUtils
 		
 		// Example: channel UC and platform account 123 give "UC_123". Off device the account is
 		// empty, which gives "UC_".
-		return PlatformUtils.GetPlatformName() + "_" + PlatformUtils.GetAcountName();
+		return PlatformUtils.GetPlatformName() + "_" + PlatformUtils.GetAccountName();
 	}
 	
     public static void ClearAcountName()
@@ -976,15 +976,15 @@ public static class PlatformUtils
 #endregion
 	
 #region Version and repair
-    public static void OnAppicationStart()
+    public static void OnApplicationStart()
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidUtils.OnAppicationStart();
+            AndroidUtils.OnApplicationStart();
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            IOSUtils.OnAppicationStart();
+            IOSUtils.OnApplicationStart();
         }
     }
 #endregion

@@ -449,7 +449,7 @@ public class Player : PlayerBase
     {
         // The title level is filled in lazily on first access; a null template retriggers the
         // update every call.
-        if (title.titleTeamplate == null)
+        if (title.titleTemplate == null)
         {
             title.UpdateTitle(this);
         }

@@ -350,21 +350,21 @@ public class PlayerBase
 	public void BuildFullTeam()
 	{
 		fullTeam.Clear();
-		fullTeam.AddRange(GetTrimedFightTeamCard());
+		fullTeam.AddRange(GetTrimmedFightTeamCard());
 	}
 
 	/// <summary>
 	/// Entry 0 marks an empty slot and is skipped, so indices here do not match teams. Ids missing
 	/// from the inventory still add a null.
 	/// </summary>
-	public WarriorCard[] GetTrimedFightTeamCard()
+	public WarriorCard[] GetTrimmedFightTeamCard()
 	{
 		var rt = new List<WarriorCard>();
-		foreach (var enrty in teams)
+		foreach (var entry in teams)
 		{
-			if (enrty == 0)
+			if (entry == 0)
 				continue;
-			rt.Add(GetWarriorCard(enrty));
+			rt.Add(GetWarriorCard(entry));
 		}
 		return rt.ToArray();
 	}
@@ -515,7 +515,7 @@ public class PlayerBase
 		return count;
 	}
 
-	public bool isMainPLayer
+	public bool isMainPlayer
 	{
 		get
 		{

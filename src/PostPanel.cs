@@ -177,9 +177,9 @@ public class PostPanel : PanelLogic {
 
 				Transform child = NGUITools.FindChild(objTex,"texLabel");
 				if (child != null) {
-					UILabel lable = child.GetComponent<UILabel>();
-					if(lable != null) {
-						lable.text = data.list[index].text;
+					UILabel label = child.GetComponent<UILabel>();
+					if(label != null) {
+						label.text = data.list[index].text;
 						// When the picture layout has its own label, the text goes there and the
 						// plain label is hidden.
 						lblText.gameObject.SetActive(false);

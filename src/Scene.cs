@@ -301,8 +301,8 @@ public static class Scene
         LoginPanel.ClearToken();
 		PlatformUtils.ClearAcountName();
 
-        GameLaunch lanchScene = GameObject.FindObjectOfType<GameLaunch>();
-        if (lanchScene != null)
+        GameLaunch launchScene = GameObject.FindObjectOfType<GameLaunch>();
+        if (launchScene != null)
             return;
 
         NetManager.Instance().Close();

@@ -90,7 +90,7 @@ public class SceneTriggerBase : Doodad
         yield break;
     }
 
-    private bool AllRealyTrigger()
+    private bool AllReadyTrigger()
     {
         SceneTriggerBase[] groupTriggers = base.GetComponents<SceneTriggerBase>();
         foreach (SceneTriggerBase trigger in groupTriggers)

@@ -231,7 +231,7 @@ public class Ship:GameUnit
         set;
     }
 
-    public void SlowDownImmdiate()
+    public void SlowDownImmediate()
     {
         targetPos = null;
         curShipState = ShipState.SlowDown;

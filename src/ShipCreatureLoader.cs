@@ -87,7 +87,7 @@ public class ShipCreatureLoader : UnityEngine.MonoBehaviour
             var trigger = NGUITools.AddMissingComponent<UnitTrigger>((cre.avatarNode).gameObject);
             trigger.range = selfTrigger.range;
             trigger.unit = cre;
-            trigger.CreatTrigger();
+            trigger.CreateTrigger();
         }
 
         var hudTarget = cre.GetComponent<HudTarget>();
@@ -117,7 +117,7 @@ public class ShipCreatureLoader : UnityEngine.MonoBehaviour
         {
             // Deferred, so the move starts after the ship has finished setting up. A ship without
             // an AI is not sent.
-            cre.YieldExcute(delegate()
+            cre.YieldExecute(delegate()
             {
                 ai.RuntoDest(desTransform.position);
             });

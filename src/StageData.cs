@@ -48,9 +48,9 @@ public class StageData
         get
         {
             var clearCountCostBase = ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST_BASE");
-            var clearCountCostStepAddation = ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST");
+            var clearCountCostStepAddition = ConstantTemplateData.GetValue("CLEAR_STAGE_CHALLENGE_COUNT_COST");
             // Example: base 20, step 10, reset twice gives 20 + 10*2 = 40.
-            return (int)(clearCountCostBase + clearCountCostStepAddation * resetCount.value);
+            return (int)(clearCountCostBase + clearCountCostStepAddition * resetCount.value);
         }
     }
 

@@ -18,7 +18,7 @@ public class TitleInfo
     /// <summary>
     /// 官衔模板
     /// </summary>
-    public TitleTemplate titleTeamplate;
+    public TitleTemplate titleTemplate;
     /// <summary>
     /// Bit flags for the day: bit 1 is exp decay applied, bit 2 is reward given.
     /// </summary>
@@ -37,7 +37,7 @@ public class TitleInfo
         {
             level = (int)(double)player.HeroData.rawget("title");
         }
-        titleTeamplate = TitleTemplateData.GetTitleByLevel(level);
+        titleTemplate = TitleTemplateData.GetTitleByLevel(level);
        
     }
     public bool Reduced()
@@ -61,12 +61,12 @@ public class TitleInfo
     /// <returns></returns>
     public TitleTemplate GetNextTemplate()
     {
-        if (titleTeamplate == null)
+        if (titleTemplate == null)
         {
             return null;
         }
 
-        return TitleTemplateData.GetTitleByLevel(titleTeamplate.level + 1);
+        return TitleTemplateData.GetTitleByLevel(titleTemplate.level + 1);
     }
 
 
@@ -78,8 +78,8 @@ public class TitleInfo
     {
         Property property = new Property();
         // Assumes a loaded template; a null template throws here.
-        property.damage = titleTeamplate.damage ;//官衔对主角攻击力有影响
-        property.armor = titleTeamplate.armor;//官衔对护甲有影响
+        property.damage = titleTemplate.damage ;//官衔对主角攻击力有影响
+        property.armor = titleTemplate.armor;//官衔对护甲有影响
         return property;
     }
 

@@ -8,7 +8,7 @@ public class UnitTrigger : MonoBehaviour
     public float range = 1f;
     public GameUnit unit;
 
-    public void CreatTrigger()
+    public void CreateTrigger()
     {
         SphereCollider sphere = gameObject.AddMissingComponent<SphereCollider>();
         sphere.isTrigger = true;

@@ -84,7 +84,7 @@ public class Warrior : GameUnit
     /// <summary>
     /// Brings a parked hero back at pos, facing rot, into the fight.
     /// </summary>
-    public void RestoreFormFarAway(Vector3 pos, Quaternion rot)
+    public void RestoreFromFarAway(Vector3 pos, Quaternion rot)
     {
         transform.position = pos;
         transform.rotation = rot;

@@ -118,7 +118,7 @@ public class WarriorAutoObjectiveHandler : MonoBehaviour {
         if (autoTarget == null)
         {
             // 宙斯放完所有技能之后，会卡住不动。兼容性考虑，只对x_only以及继承LevelGoScript的关卡生效
-            if (GameMode.IsXOnly() && LevelSelector.CurLevelSript is LevelGoScript)
+            if (GameMode.IsXOnly() && LevelSelector.CurLevelScript is LevelGoScript)
             {
                 if (gameunit.IsStop())
                 {
@@ -161,7 +161,7 @@ public class WarriorAutoObjectiveHandler : MonoBehaviour {
             {
                 return;
             }
-            spellIndex = warriorController.GetspellCastRule.SelectAutoSpell(gameunit);
+            spellIndex = warriorController.GetSpellCastRule.SelectAutoSpell(gameunit);
         }
 
         if (spellIndex >= 0)
@@ -197,7 +197,7 @@ public class WarriorAutoObjectiveHandler : MonoBehaviour {
                 if (gameunit.Spell(spellIndex).isUltimateSpell && GameMode.IsHeroJoinSeq)
                     FightMgr.Instance.SetUltimateSpellsCCD(5.0f);
 
-                warriorController.GetspellCastRule.OnAutoSpellFire(gameunit);
+                warriorController.GetSpellCastRule.OnAutoSpellFire(gameunit);
 
                 spellIndexOld = spellIndex;
                 spellIndex = -1;

@@ -24,7 +24,7 @@ public class WarriorAutoPvpHandler : MonoBehaviour
             return;
         }
         WarriorController controller = warrior.GetWarriorController();
-        int spellIndex = controller.GetspellCastRule.SelectAutoSpell(warrior);
+        int spellIndex = controller.GetSpellCastRule.SelectAutoSpell(warrior);
         if (spellIndex < 0)
         {
             return;
@@ -34,7 +34,7 @@ public class WarriorAutoPvpHandler : MonoBehaviour
             warrior.Stop();
             if (warrior.Cast(spellIndex, target))
             {
-                controller.GetspellCastRule.OnAutoSpellFire(warrior);
+                controller.GetSpellCastRule.OnAutoSpellFire(warrior);
             }
         }
         else

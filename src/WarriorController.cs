@@ -23,7 +23,7 @@ public class WarriorController : MonoBehaviour
     /// <summary>
     /// The rule that picks auto spells: the warrior's own, else the shared default.
     /// </summary>
-    public SpellCastRuleBase GetspellCastRule
+    public SpellCastRuleBase GetSpellCastRule
     {
         get
         {
@@ -83,14 +83,14 @@ public class WarriorController : MonoBehaviour
         {
             return;
         }
-        int spellIndex = GetspellCastRule.SelectAutoSpell(Unit);
+        int spellIndex = GetSpellCastRule.SelectAutoSpell(Unit);
         GameUnit enemy = Unit.Spell(spellIndex) == null ? null : Unit.FindNearestEnemy(Unit.Spell(spellIndex).spellRantrge);
         if (enemy != null)
         {
             Unit.Stop();
             if (Unit.Cast(spellIndex, enemy))
             {
-                GetspellCastRule.OnAutoSpellFire(Unit);
+                GetSpellCastRule.OnAutoSpellFire(Unit);
             }
         }
         else if (!Unit.CheckPosition(destPoint.Value))

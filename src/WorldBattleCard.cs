@@ -10,7 +10,7 @@ public class WorldBattleCard
     public bool isInSafeZone;
 
     /// <summary>Called when the crystal the player carries changes.</summary>
-    public Action onCryStalChange;
+    public Action onCrystalChange;
 
     private int mCrystal;
 
@@ -25,9 +25,9 @@ public class WorldBattleCard
                 return;
             }
             mCrystal = value;
-            if (onCryStalChange != null)
+            if (onCrystalChange != null)
             {
-                onCryStalChange();
+                onCrystalChange();
             }
         }
     }

@@ -54,7 +54,7 @@ public class WorldBattleHudPanel : HudPanelLogic {
 	{
 		// The card outlives the panel, so its handler goes with the panel.
 		if ((object)_curWarrior != null && _curWarrior.warriorCard != null && _curWarrior.warriorCard.player != null && _curWarrior.warriorCard.player.worldBattleCard != null)
-			_curWarrior.warriorCard.player.worldBattleCard.onCryStalChange -= OnCrystalChange;
+			_curWarrior.warriorCard.player.worldBattleCard.onCrystalChange -= OnCrystalChange;
 	}
 	
 	void InitShow(){
@@ -81,7 +81,7 @@ public class WorldBattleHudPanel : HudPanelLogic {
 		PlayerBase player = curWarrior.warriorCard.player;
 		WorldBattleCard wbCard = player.worldBattleCard;
 		// Subscribed once per warrior assignment and removed when the panel is destroyed.
-		wbCard.onCryStalChange += OnCrystalChange;
+		wbCard.onCrystalChange += OnCrystalChange;
 
 		//名称
 		if (playerNameLabel != null)

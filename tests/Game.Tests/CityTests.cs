@@ -33,7 +33,7 @@ public class CityTests
         Assert.True(UIUtility.IsPanelShowing((int)MainUIRoot.UILayer.Main, "MainPanel"));
         Assert.True(UIUtility.IsPanelShowing("ToolbarPanel") && UIUtility.IsPanelShowing("ChatPanel"));
         Assert.True(CityScript.IsCityReady());
-        Warrior hero = CityScript.Instance.GetMainWarroir();
+        Warrior hero = CityScript.Instance.GetMainWarrior();
         Assert.Same(hero, CityWarriorController.warrior);
         Assert.Same(player.captainWarriorCard, hero.warriorCard);
         Assert.NotNull(hero.GetComponent<CityWarriorController>());
@@ -53,7 +53,7 @@ public class CityTests
         player.warriorInventory[102] = second;
         player.RepositionWarriorTeamReturn(new[] { 102 }, true);
         Assert.True(EngineLoop.RunUntil(() => CityWarriorController.warrior != null && CityWarriorController.warrior != hero
-            && CityScript.Instance.GetMainWarroir() == CityWarriorController.warrior, 10f));
+            && CityScript.Instance.GetMainWarrior() == CityWarriorController.warrior, 10f));
         Assert.Same(second, CityWarriorController.warrior.warriorCard);
         Assert.Equal("w102(Clone)", CityWarriorController.warrior.name);
         Assert.True(hero == null);

@@ -45,7 +45,7 @@ public class PlayerTests
         Player main = NewMainPlayer("erin");
         Assert.Same(main, Player.mainPlayer);
         Assert.Equal(main.pid, GameClient.pid);
-        Assert.True(main.isMainPLayer);
+        Assert.True(main.isMainPlayer);
         Assert.Equal("erin", main.nickname);
         Assert.Equal(new[] { 101 }, main.teams);
         Assert.Equal(101, main.captainWarriorCard.entry);
