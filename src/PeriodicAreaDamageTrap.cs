@@ -13,17 +13,17 @@ public class PeriodicAreaDamageTrap : Doodad {
 
 	public int soundId;//受击声音
 
-	private bool isSeverType;//是否服务器类型
+	private bool isServerType;//是否服务器类型
 
-	private short severHitMode;
+	private short serverHitMode;
 
-	private int severParam1;
+	private int serverParam1;
 
-	private int severParam2;
+	private int serverParam2;
 
-	private int severParam3;
+	private int serverParam3;
 
-	private int severParam4;
+	private int serverParam4;
 
 	public float StompSpeed;//击退，击飞速度
 	public float StompRadius;//击飞，击退半径
@@ -117,19 +117,19 @@ public class PeriodicAreaDamageTrap : Doodad {
 	/// Server mode sends the hits in a message and deals no local damage; the hit mode and params
 	/// go along with that message.
 	/// </summary>
-	public void SetSeverType(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0,int param4 = 0)
+	public void SetServerType(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0,int param4 = 0)
 	{
-		isSeverType = true;
+		isServerType = true;
 
-		severHitMode = hitMode;
+		serverHitMode = hitMode;
 		
-		severParam1 = param1;
+		serverParam1 = param1;
 
-		severParam2 = param2;
+		serverParam2 = param2;
 
-		severParam3 = param3;
+		serverParam3 = param3;
 
-		severParam4 = param4;
+		serverParam4 = param4;
 	}
 	private void Update() {
 		if(this.caster == null)
@@ -153,7 +153,7 @@ public class PeriodicAreaDamageTrap : Doodad {
 					}
 				}
 				GameUnit[] arrEnemies = caster.FindEnemiesInRadius(transform.position, this.range);	
-				if(!isSeverType)
+				if(!isServerType)
 				{
 					// The hit sound plays once per tick, on the first enemy damaged, and not once
 					// per enemy.
@@ -189,7 +189,7 @@ public class PeriodicAreaDamageTrap : Doodad {
 						}
 						MsgSkill msgskill = new MsgSkill ();
 						msgskill.CreateSKillHit (caster.pid, caster.transform.position, this.casterSpell.skillentry, 
-						                         targetPids, validCount, severHitMode, severParam1, severParam2, severParam3, severParam4);
+						                         targetPids, validCount, serverHitMode, serverParam1, serverParam2, serverParam3, serverParam4);
 						msgskill.SendMsg ();
 					}
 				}
