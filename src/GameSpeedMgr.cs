@@ -6,9 +6,6 @@ using UnityEngine;
 public static class GameSpeedMgr
 {
     /// <summary>
-    /// Back to normal speed.
-    /// </summary>
-    /// <summary>
     /// Sets the speed of game time for layer.
     /// </summary>
     public static void SetSpeed(GameSpeedLayer layer, float speed)
@@ -16,6 +13,9 @@ public static class GameSpeedMgr
         Time.timeScale = speed;
     }
 
+    /// <summary>
+    /// Back to normal speed.
+    /// </summary>
     public static void ClearSpeed()
     {
         Time.timeScale = 1f;
